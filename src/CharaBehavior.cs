@@ -1,0 +1,1387 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using CTypes;
+using UnityEngine;
+
+public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
+{
+	private int Attacked(eDamageType damageType, CharaBehavior attacker, int damage, float pushPower, long attackFlag, Bullet bullet, bool bNoSkillShock, int effDmgFlag, bool hitEffect, string hitEffectName, bool isPlaySE, AttackEffectCtrl atkEffCtrl)
+	{
+		// Keeps the damage type as it came in. damageType itself may later become Guard or
+		// Counter, and the death handler near the end is given this original value.
+		eDamageType eDamageType = damageType;
+		bool flag = false;
+		// A character that cannot be damaged while jumping ignores every hit except skill damage.
+		if (damageType != eDamageType.Skill)
+		{
+			if (this.isJumpNoDamage())
+			{
+				return 0;
+			}
+		}
+		BattleManager.eBattleSeq battleSequence = this._battleManager.GetBattleSequence();
+		if (battleSequence != BattleManager.eBattleSeq.Battle)
+		{
+			return 0;
+		}
+		if (this._charaStatus.isSteelGuard())
+		{
+			// Steel guard blocks every hit. Poison and crack-up ticks are blocked without the
+			// shake and the guard sound.
+			if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISPOISON) && !Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISCRACKUP))
+			{
+				this.charaMat.SetShake(CharaMaterial.eShakeMode.OneShot, 0.3f, 2f);
+				SoundManager.GetSePlayer().PlaySE("SE_GUARD", this.cachedTransform.position, 1f, false);
+			}
+			return 0;
+		}
+		if (this._charaStatus.isDamageZero())
+		{
+			SoundManager.GetSePlayer().PlaySE("SE_GUARD", this.cachedTransform.position, 1f, false);
+			return 0;
+		}
+		eBehaviorMode behaviorMode = this.GetBehaviorMode();
+		// During a forced skill, the character can only be hit while in Skill or ExAttack mode.
+		if (this.isForceSkillProcess)
+		{
+			if (behaviorMode != eBehaviorMode.Skill)
+			{
+				if (behaviorMode != eBehaviorMode.ExAttack)
+				{
+					return 0;
+				}
+			}
+		}
+		if (behaviorMode == eBehaviorMode.Skill)
+		{
+			if (this.isSkillAction)
+			{
+				if (!this.isSkillAccumulate)
+				{
+					// A player using a skill (not charging it) is immune to everything but Force
+					// damage, unless the skill type allows hits. When it does, flag records this
+					// so the hit does not cause a stagger later.
+					if (this._type == eCharaType.PLAYER)
+					{
+						if (damageType != eDamageType.Force)
+						{
+							SKILL_TYPE sKILL_TYPE;
+							if (this.skillUtil != null)
+							{
+								sKILL_TYPE = this.skillUtil.SkillType;
+							}
+							else
+							{
+								sKILL_TYPE = this._param.atvSkillID;
+							}
+							if (Constants.isSkillHitDamage(sKILL_TYPE))
+							{
+								flag = true;
+							}
+							else
+							{
+								return 0;
+							}
+						}
+					}
+				}
+			}
+		}
+		// While invisible, bullets miss unless they deal Skill or Force damage.
+		if (!this._isVisible && damageType != eDamageType.Skill && damageType != eDamageType.Force)
+		{
+			if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+			{
+				return 0;
+			}
+		}
+		if (this.isMutating())
+		{
+			return 0;
+		}
+		if (this.isResurrecting())
+		{
+			return 0;
+		}
+		if (!this.IsAlive())
+		{
+			return 0;
+		}
+		if (this.isParachuting())
+		{
+			return 0;
+		}
+		bool flag2 = false;
+		if (attacker != null)
+		{
+			if (attacker.isForceSkillProcess)
+			{
+				flag2 = true;
+			}
+		}
+		// Height of this character above the attacker, or its own jump height when there is no
+		// attacker. More than 0.5 means the hit misses unless the attacker is in a forced skill.
+		float num = (!(attacker != null)) ? this.JumpHeight : (this.JumpHeight - attacker.JumpHeight);
+		if (!flag2)
+		{
+			if (num > 0.5f)
+			{
+				return 0;
+			}
+		}
+		long num2 = this.CalcPowupFlag();
+		bool flag3 = false;
+		bool flag4 = false;
+		// A guard is only possible while waiting, moving or already guarding. A character whose
+		// shield has been lost cannot guard.
+		bool flag5 = this._state == eCharaState.Wait || this._state == eCharaState.Move || this._state == eCharaState.Guard;
+		bool flag6 = false;
+		if (this._param.UseShield && !this._param.HaveShield)
+		{
+			flag6 = true;
+		}
+		if (flag5 && !this._isCounterReq && !this._isCounterAttack && !flag6)
+		{
+			if (damageType != eDamageType.Skill || (damageType == eDamageType.Skill && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.GUARDABLE)))
+			{
+				if (damageType != eDamageType.Force)
+				{
+					if (!this.isMutating())
+					{
+						if (!this._charaStatus.isStop())
+						{
+							if (!this._charaStatus.isSteelGuard())
+							{
+								if (UnityEngine.Random.Range(0f, 1f) <= this._param.guardRate)
+								{
+									flag3 = true;
+								}
+								// Shield-job characters and those with GUARD_BULLET always guard
+								// bullets. MULTIHITGURD also stops a multi-hit bullet.
+								if (this._param.jobType == JOB_TYPE.SHIELD || Constants.HasPowupFlag(num2, POWERUP_FLAG.GUARD_BULLET))
+								{
+									if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+									{
+										flag3 = true;
+										if (bullet != null)
+										{
+											if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.MULTIHITGURD))
+											{
+												bullet.StopMultihit();
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		Bullet bullet2 = null;
+		int num3 = damage;
+		// Reflection only works when the cooldown has run out. A successful reflection restarts it
+		// with the merged param5.
+		if (this._fReflectionBulletTime <= 0f)
+		{
+			if (damageType != eDamageType.Skill)
+			{
+				if (bullet != null)
+				{
+					if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+					{
+						bool attackFlag2 = Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISREFLECTION_BULLET);
+						bool flag7 = this._charaStatus.isDown() || this._charaStatus.isStop() || this._charaStatus.isBone() || this._charaStatus.isSteelGuard();
+						if (!attackFlag2 && !flag7)
+						{
+							this._listSkillParameterListBuf.Clear();
+							this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.ReflectionBullet);
+							List<skillParameter> listSkillParameterListBuf = this._listSkillParameterListBuf;
+							if (listSkillParameterListBuf.Count > 0)
+							{
+								skillParameter skillParameter = new skillParameter();
+								long num4 = 0L;
+								float num5 = 0f;
+								float num6 = 0f;
+								float num7 = 0f;
+								float num8 = 0f;
+								float num9 = 0f;
+								float num10 = -1f;
+								// The reflection mode comes from the first matching ability only.
+								// The other values are merged from all of them: param0 to param4
+								// take the largest, param5 (the cooldown) takes the smallest, and
+								// the flags are OR-ed together.
+								float param = listSkillParameterListBuf[0].param6;
+								for (int i = 0; i < listSkillParameterListBuf.Count; i++)
+								{
+									skillParameter skillParameter2 = listSkillParameterListBuf[i];
+									if (skillParameter2.param0 > num5)
+									{
+										num5 = skillParameter2.param0;
+									}
+									if (skillParameter2.param1 > num6)
+									{
+										num6 = skillParameter2.param1;
+									}
+									if (skillParameter2.param2 > num7)
+									{
+										num7 = skillParameter2.param2;
+									}
+									if (skillParameter2.param3 > num8)
+									{
+										num8 = skillParameter2.param3;
+									}
+									if (skillParameter2.param4 > num9)
+									{
+										num9 = skillParameter2.param4;
+									}
+									if (num10 < 0f || skillParameter2.param5 < num10)
+									{
+										num10 = skillParameter2.param5;
+									}
+									num4 |= skillParameter2.flag;
+								}
+								skillParameter.skillid = listSkillParameterListBuf[0].skillid;
+								skillParameter.name = listSkillParameterListBuf[0].name;
+								skillParameter.text = string.Empty;
+								skillParameter.ability = ABILITY_TYPE.ReflectionBullet;
+								skillParameter.param0 = num5;
+								skillParameter.param1 = num6;
+								skillParameter.param2 = num7;
+								skillParameter.param3 = num8;
+								skillParameter.param4 = num9;
+								skillParameter.param5 = num10;
+								skillParameter.param6 = param;
+								skillParameter.iParam0 = 0;
+								skillParameter.flag = num4;
+								this._listSkillParameterListBuf.Clear();
+								bool flag8 = false;
+								if (flag3 && !this._isCounterReq)
+								{
+									flag8 = true;
+								}
+								bool flag9 = false;
+								// Mode 0 always reflects. Mode 1 reflects only when this hit was
+								// guarded and no counter is pending. Any other value never
+								// reflects.
+								int reflectionMode = (int)skillParameter.param6;
+								if (reflectionMode != 0)
+								{
+									if (reflectionMode == 1)
+									{
+										if (flag8)
+										{
+											flag9 = true;
+										}
+									}
+								}
+								else
+								{
+									flag9 = true;
+								}
+								bool attackFlag3 = Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISMAGIC);
+								// Magic bullets use param2 and param3 for the damage ratio and the
+								// speed; other bullets use param0 and param1.
+								float num11 = (!attackFlag3) ? skillParameter.param0 : skillParameter.param2;
+								float num12 = (!attackFlag3) ? skillParameter.param1 : skillParameter.param3;
+								if (flag9 && num11 > 0f)
+								{
+									if (num12 > 0f)
+									{
+										SoundManager.GetSePlayer().PlaySE("SE_BATTLE_ALERT", 1f, false, 4f);
+										this._fReflectionBulletTime = skillParameter.param5;
+										// Example: a 200-damage bullet with ratio 0.5 comes back
+										// with 100 damage.
+										int num13 = (int)((float)bullet.Damage * num11);
+										// The reflected bullet flies opposite to the incoming
+										// horizontal velocity, at the speed chosen from the
+										// ability.
+										float num14 = (bullet.Velocity.x >= 0f) ? (-num12) : num12;
+										GameObject gameObject = new GameObject("bullet");
+										gameObject.transform.parent = this._battleManager.Group_Bullet;
+										long flag10 = skillParameter.flag;
+										long flags = attackFlag | flag10;
+										// The reflected bullet carries ISREFLECTION_BULLET, and
+										// the check above skips any bullet with that flag, so a
+										// reflected bullet cannot be reflected a second time.
+										flags = Constants.AddAttackFlag(flags, ATTACK_FLAG.ISREFLECTION_BULLET);
+										GameObject effect = bullet.effect;
+										// The rotation is applied to the incoming bullet's effect
+										// before it is copied, so the copy faces the new
+										// direction.
+										if (num14 < 0f)
+										{
+											effect.transform.Rotate(new Vector3(0f, 180f, 0f));
+										}
+										GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(effect);
+										ParticleSystem[] componentsInChildren = gameObject2.GetComponentsInChildren<ParticleSystem>();
+										if (componentsInChildren != null && componentsInChildren.Length > 0)
+										{
+											ParticleSystem[] array = componentsInChildren;
+											for (int j = 0; j < array.Length; j++)
+											{
+												ParticleSystem particleSystem = array[j];
+												// Each particle system is advanced by one second so
+												// the copy appears already in flight, not just
+												// starting.
+												particleSystem.Simulate(1f);
+												particleSystem.Play(true);
+											}
+										}
+										Bullet bullet3 = gameObject.AddComponent<Bullet>();
+										bullet3.Initialize(gameObject2, this, this._type, new Vector2(num14, 0f), num13, flags, bullet.PushPower, damageType, false, 0.1f);
+										// Only one reflection effect is kept on the character; any
+										// earlier one is destroyed first.
+										Transform transform = this.cachedTransform.Find("REFLECTION_EFF");
+										if (transform != null)
+										{
+											UnityEngine.Object.Destroy(transform.gameObject);
+										}
+										Vector3 position = this.cachedTransform.position + GroundManager.GetOffsetEffect();
+										string name = (!attackFlag3) ? "Prefab/BtEffect_SP_BarrierShield3" : "Prefab/BtEffect_SP_BarrierShield4";
+										bool flag11 = (num14 <= 0f) ? false : true;
+										Transform transform2 = BattleEffectManager.Get().SetParticleSystem(false, name, position, this._bodyLocalScale, 1f, true, true);
+										if (transform2 != null)
+										{
+											transform2.name = "REFLECTION_EFF";
+											transform2.parent = this.cachedTransform;
+											if (!flag11)
+											{
+												transform2.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
+											}
+										}
+										bullet.StopMultihit();
+										// If param4 is 1, the reflecting character takes no
+										// damage, and the rest of the hit (guard, death, rewards)
+										// is skipped.
+										if (Mathf.Abs(skillParameter.param4 - 1f) <= Mathf.Epsilon)
+										{
+											return 0;
+										}
+										// The part that is not cut still applies and is at least
+										// 1. Example: damage 100 with param4 0.3 gives 70.
+										num3 = (int)((float)damage * (1f - skillParameter.param4));
+										if (num3 <= 0)
+										{
+											num3 = 1;
+										}
+										// Kept so it can be destroyed at the end if this hit kills
+										// the character.
+										bullet2 = bullet3;
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		int num15 = damage;
+		bool guardBreak = false;
+		if (!this.isGutsInvincibility)
+		{
+			guardBreak = this._charaStatus.execReflectionGuardPre(damageType, attacker, ref num15, pushPower, attackFlag, bullet, bNoSkillShock, effDmgFlag, atkEffCtrl);
+		}
+		int num16 = damage;
+		if (this._param.IsReflectionDamage(damage, attacker, attackFlag, damageType))
+		{
+			num16 = this._param.ExecReflectionDamage(damage, attacker, attackFlag, damageType);
+		}
+		int num17 = damage;
+		// Each reduction is applied as a ratio of the incoming damage, so they stack. Example:
+		// damage 100, reflection leaves 70, reflection guard leaves 50, reflection damage leaves
+		// 100; the result is 100*70/100 = 70, then 70*50/100 = 35, then 35*100/100 = 35.
+		num17 = (int)((float)num17 * (float)num3 / (float)damage);
+		num17 = (int)((float)num17 * (float)num15 / (float)damage);
+		num17 = (int)((float)num17 * (float)num16 / (float)damage);
+		damage = num17;
+		long num18 = 0L;
+		int num19 = 0;
+		bool flag12 = false;
+		bool flag13 = false;
+		if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISCRACKUP))
+		{
+			if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.GUARD_BREAK))
+			{
+				float abilityDefence = this._param.GetAbilityDefence(this._type, attacker, false, damageType);
+				float num20 = 1f;
+				this._listSkillParameterListBuf.Clear();
+				this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.FlagDefense);
+				List<skillParameter> listSkillParameterListBuf2 = this._listSkillParameterListBuf;
+				if (listSkillParameterListBuf2 != null)
+				{
+					if (listSkillParameterListBuf2.Count > 0)
+					{
+						for (int k = 0; k < listSkillParameterListBuf2.Count; k++)
+						{
+							skillParameter skillParameter3 = listSkillParameterListBuf2[k];
+							long flag10 = skillParameter3.flag;
+							long num21 = attackFlag & flag10;
+							int num22 = (int)skillParameter3.param2;
+							int num23 = skillParameter3.iParam0;
+							// An entry applies if any attack flag bit matches, or its param2 home
+							// target matches the attacker, or bit jobType of iParam0 is set for
+							// the attacker's job. When several entries apply, their param0
+							// multipliers are multiplied together.
+							if (num21 != 0L || (num22 != 0 && BattleParam.IsTargetHome(num22, attacker)) || (attacker != null && (num23 & 1 << (int)attacker._param.jobType) != 0))
+							{
+								float param = skillParameter3.param0;
+								num20 *= param;
+								num18 |= num21;
+								if (num22 != 0 && BattleParam.IsTargetHome(num22, attacker))
+								{
+									flag12 = true;
+								}
+								else
+								{
+									if (attacker != null)
+									{
+										if ((num23 & 1 << (int)attacker._param.jobType) != 0)
+										{
+											flag13 = true;
+										}
+									}
+								}
+							}
+						}
+						if (num18 != 0L || flag12 || flag13)
+						{
+							// Records only the change made by FlagDefense, before ManaCostDefense
+							// further changes num20. Example: damage 100 with a combined
+							// multiplier of 0.8 gives 80 - 100 = -20.
+							num19 = Mathf.FloorToInt((float)damage * num20) - damage;
+						}
+					}
+				}
+				this._listSkillParameterListBuf.Clear();
+				if (damageType == eDamageType.Skill)
+				{
+					this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.ManaCostDefense);
+					List<skillParameter> listSkillParameterListBuf3 = this._listSkillParameterListBuf;
+					if (listSkillParameterListBuf3 != null)
+					{
+						if (listSkillParameterListBuf3.Count > 0)
+						{
+							for (int l = 0; l < listSkillParameterListBuf3.Count; l++)
+							{
+								skillParameter skillParameter4 = listSkillParameterListBuf3[l];
+								int num24 = (int)skillParameter4.param2;
+								int num25 = skillParameter4.iParam0;
+								float num26 = 1f;
+								bool flag14 = num24 == 0 || (num24 != 0 && BattleParam.IsTargetHome(num24, attacker));
+								bool flag15 = num25 == 0 || (attacker != null && (num25 & 1 << (int)attacker._param.jobType) != 0);
+								if (flag14 && flag15)
+								{
+									// The attacker's last skill mana cost, from 0 to 4, picks
+									// param1 to param5 as the multiplier. Any other cost leaves it
+									// unchanged.
+									int lastSkillUsedMana = attacker._param.GetLastSkillUsedMana();
+									if (lastSkillUsedMana != 0)
+									{
+										if (lastSkillUsedMana != 1)
+										{
+											if (lastSkillUsedMana != 2)
+											{
+												if (lastSkillUsedMana != 3)
+												{
+													if (lastSkillUsedMana == 4)
+													{
+														num26 *= skillParameter4.param5;
+														num20 *= skillParameter4.param5;
+													}
+												}
+												else
+												{
+													num26 *= skillParameter4.param4;
+													num20 *= skillParameter4.param4;
+												}
+											}
+											else
+											{
+												num26 *= skillParameter4.param3;
+												num20 *= skillParameter4.param3;
+											}
+										}
+										else
+										{
+											num26 *= skillParameter4.param2;
+											num20 *= skillParameter4.param2;
+										}
+									}
+									else
+									{
+										num26 *= skillParameter4.param1;
+										num20 *= skillParameter4.param1;
+									}
+								}
+							}
+						}
+					}
+				}
+				// Final defence formula. Example: 100 * 0.9 * 0.8 = 72. The result is never below
+				// 1 here. Crack-up and guard-break hits skip this whole block.
+				damage = Mathf.FloorToInt((float)damage * abilityDefence * num20);
+				if (damage <= 0)
+				{
+					damage = 1;
+				}
+			}
+		}
+		if (!this.isParachuting())
+		{
+			if (!flag2)
+			{
+				// A hit on a character more than 0.1 above the attacker (but not more than 0.5,
+				// which was ruled out earlier) deals 1.5 times damage and makes it stagger. This
+				// does not happen if the attacker is in a forced skill.
+				if (num > 0.1f)
+				{
+					damage = (int)((float)damage * 1.5f);
+					this.reqState(eCharaState.DamageS);
+					this.SetState(eCharaState.Wait);
+					this.SetBehaviorIndex(this._behaviorArray.Count);
+				}
+			}
+		}
+		long num27 = 0L;
+		float num28 = 1f;
+		float num29 = 1f;
+		bool flag16 = false;
+		// May change the damage, the attack flags, both rate multipliers, the push power and the
+		// stagger-cancel flag. The defence mask and difference are also passed in and may change.
+		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref flag16, ref num18, ref num19, damageType, attacker, this, flag3);
+		int num30 = damage;
+		damage = Mathf.FloorToInt((float)damage * num28 * num29);
+		// The minimum of 1 applies only to hits that were already positive, so zero-damage hits
+		// stay at zero.
+		if (num30 > 0)
+		{
+			if (damage <= 0)
+			{
+				damage = 1;
+			}
+		}
+		if (damageType == eDamageType.Normal || damageType == eDamageType.Critical)
+		{
+			if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+			{
+				// Only direct Normal or Critical hits record the attacker as the damaged target;
+				// bullets do not.
+				this._damagedTarget = attacker;
+			}
+		}
+		if (flag3 && !this._isCounterReq)
+		{
+			// A guarded hit keeps 40% of the damage. Each HighGuard entry adds its param0 minus
+			// 0.4. Example: two entries of 0.3 give 0.4 - 0.1 - 0.1 = 0.2, so 100 damage becomes
+			// 20.
+			float num31 = 0.4f;
+			float num32 = 0f;
+			this._listSkillParameterListBuf.Clear();
+			this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.HighGuard);
+			List<skillParameter> listSkillParameterListBuf4 = this._listSkillParameterListBuf;
+			if (listSkillParameterListBuf4 != null)
+			{
+				if (listSkillParameterListBuf4.Count > 0)
+				{
+					for (int m = 0; m < listSkillParameterListBuf4.Count; m++)
+					{
+						skillParameter skillParameter5 = listSkillParameterListBuf4[m];
+						if (skillParameter5 != null)
+						{
+							num32 += skillParameter5.param0 - 0.4f;
+						}
+					}
+					num31 += num32;
+				}
+			}
+			this._listSkillParameterListBuf.Clear();
+			this._param.incGuardNum(attacker, eGuardType.kGuard);
+			int num33 = damage;
+			damage = Mathf.FloorToInt((float)damage * num31);
+			if (num33 > 0)
+			{
+				if (damage <= 0)
+				{
+					damage = 1;
+				}
+			}
+			// The guard animation plays and the type becomes Guard only if this guarded hit will
+			// not kill the character.
+			if (this._param.hp > damage)
+			{
+				if (flag4)
+				{
+					this.SetMotionState(eCharaMotionState.MotionGuard, 1, 1f, 0f, 2f, true);
+				}
+				else if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.HITSTOP))
+				{
+					this.SetMotionState(eCharaMotionState.MotionGuard, 1, 1f, 0f, 2f, true);
+				}
+				else
+				{
+					this.reqStateSpeed(eCharaState.Guard, 2f);
+					this.SetState(eCharaState.Wait);
+				}
+				this.charaMat.SetShake(CharaMaterial.eShakeMode.OneShot, 0.4f, 1f);
+				damageType = eDamageType.Guard;
+			}
+		}
+		else
+		{
+			// A walking knockback character staggers only when the bullet's horizontal direction
+			// matches its facing as reported by GetDirection.
+			if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.KNOCKBACK) && !Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.NOT_FALTER))
+			{
+				bool flag17 = this._state == eCharaState.Walk;
+				if (flag17 && bullet != null && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+				{
+					float x = bullet.Velocity.x;
+					eCharaType direction = this.charaMat.GetDirection();
+					if ((x > 0f && direction == eCharaType.PLAYER) || (x < 0f && direction == eCharaType.ENEMY))
+					{
+						float speed = 2f;
+						this.reqStateSpeed(eCharaState.DamageS, speed);
+						this.SetState(eCharaState.Wait);
+					}
+				}
+			}
+		}
+		bool flag18 = this._state == eCharaState.Move && this._param != null;
+		if (flag18)
+		{
+			if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.HIT_DamageS))
+			{
+				float speed2 = 2f;
+				this.reqStateSpeed(eCharaState.DamageS, speed2);
+				this.SetState(eCharaState.Wait);
+			}
+		}
+		if (damageType != eDamageType.Skill && damageType != eDamageType.Force && attacker != null)
+		{
+			if (!this._isCounterReq && !this._isCounterAttack)
+			{
+				if (this._CounterRigorTime <= 0f)
+				{
+					if (bullet == null)
+					{
+						if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+						{
+							if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISPOISON))
+							{
+								if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISCRACKUP))
+								{
+									if (this.GetBehaviorMode() != eBehaviorMode.Skill)
+									{
+										this._listSkillParameterListBuf.Clear();
+										this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.Counter);
+										List<skillParameter> listSkillParameterListBuf5 = this._listSkillParameterListBuf;
+										if (listSkillParameterListBuf5.Count > 0)
+										{
+											skillParameter skillParameter6 = null;
+											skillParameter skillParameter7 = null;
+											skillParameter skillParameter8 = null;
+											skillParameter skillParameter9 = null;
+											skillParameter skillParameter10 = null;
+											long num34 = 0L;
+											float num35 = 0f;
+											float num36 = 0f;
+											float num37 = 0f;
+											float num38 = 0f;
+											float num39 = 0f;
+											int num40 = 0;
+											for (int n = 0; n < listSkillParameterListBuf5.Count; n++)
+											{
+												skillParameter skillParameter11 = listSkillParameterListBuf5[n];
+												// The counter values are merged across abilities.
+												// param0 to param3 take the largest, param4 (the
+												// recovery time) takes the smallest, and the entry
+												// that supplied each value is remembered. The first
+												// entry sets all of them.
+												num34 |= skillParameter11.flag;
+												if (num40 == 0)
+												{
+													num35 = skillParameter11.param0;
+													num36 = skillParameter11.param1;
+													num37 = skillParameter11.param2;
+													num38 = skillParameter11.param3;
+													num39 = skillParameter11.param4;
+													skillParameter6 = skillParameter11;
+													skillParameter7 = skillParameter11;
+													skillParameter8 = skillParameter11;
+													skillParameter9 = skillParameter11;
+													skillParameter10 = skillParameter11;
+												}
+												else
+												{
+													if (num35 < skillParameter11.param0)
+													{
+														num35 = skillParameter11.param0;
+														skillParameter6 = skillParameter11;
+													}
+													if (num36 < skillParameter11.param1)
+													{
+														num36 = skillParameter11.param1;
+														skillParameter7 = skillParameter11;
+													}
+													if (num37 < skillParameter11.param2)
+													{
+														num37 = skillParameter11.param2;
+														skillParameter8 = skillParameter11;
+													}
+													if (num38 < skillParameter11.param3)
+													{
+														num38 = skillParameter11.param3;
+														skillParameter9 = skillParameter11;
+													}
+													if (num39 > skillParameter11.param4)
+													{
+														num39 = skillParameter11.param4;
+														skillParameter10 = skillParameter11;
+													}
+												}
+												num40++;
+											}
+											if (skillParameter6 != null && skillParameter7 != null && skillParameter8 != null && skillParameter9 != null && skillParameter10 != null)
+											{
+												// A critical hit can only be countered if the merged
+												// param3 is above zero.
+												if (damageType != eDamageType.Critical || (damageType == eDamageType.Critical && skillParameter9.param3 > 0f))
+												{
+													bool flag19 = UnityEngine.Random.Range(0f, 1f) <= skillParameter6.param0;
+													if (flag19)
+													{
+														bool flag20 = false;
+														for (int num41 = 0; num41 < this._nearEnemyList.Count; num41++)
+														{
+															if (this._nearEnemyList[num41].Chara == attacker)
+															{
+																flag20 = true;
+																break;
+															}
+														}
+														// The counter is used only if the attacker is among
+														// the nearby enemies. This also makes the counter
+														// recovery time start, which blocks further counters
+														// until it runs out.
+														if (flag20)
+														{
+															this._param.incGuardNum(attacker, eGuardType.kCounter);
+															damageType = eDamageType.Counter;
+															this.ResetActionTime(0f, 0f);
+															this._isCounterReq = true;
+															this._CounterAttackFlag = num34;
+															this._CounterTarget = attacker;
+															this._counterRate = skillParameter7.param1;
+															this._CounterRigorTime = skillParameter10.param4;
+															this.SetMotionState(eCharaMotionState.MotionGuard, 1, 1f, 0f, 2f, true);
+															this.charaMat.SetShake(CharaMaterial.eShakeMode.OneShot, 0.4f, 0.6f);
+															int num42 = damage;
+															// Countered damage is scaled by param2. It stays at
+															// least 1 if it was positive before.
+															damage = Mathf.FloorToInt((float)damage * skillParameter8.param2);
+															if (num42 > 0)
+															{
+																if (damage <= 0)
+																{
+																	damage = 1;
+																}
+															}
+														}
+													}
+												}
+											}
+										}
+										this._listSkillParameterListBuf.Clear();
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		bool flag21 = false;
+		bool flag22 = false;
+		if (attacker != null)
+		{
+			if (Constants.GetActionFlag(attacker._param.Aparam, ACTION_FLAG.WARRIOR))
+			{
+				if (attacker._param.jobType == JOB_TYPE.WARRIOR)
+				{
+					if (this._param.jobType == JOB_TYPE.SHIELD)
+					{
+						// A warrior attacker with the WARRIOR action flag deals 10% more damage to
+						// shield-job characters.
+						damage = (int)((float)damage * 1.1f);
+					}
+				}
+			}
+		}
+		// -1 means no curse damage. A curse adds a fixed amount to this hit and uses up one curse
+		// stack.
+		int num43 = -1;
+		if (this._charaStatus.isCurse())
+		{
+			num43 = this._charaStatus.getCurseDamage();
+			damage += num43;
+			this._charaStatus.decCurse();
+		}
+		// Only one of these outcomes applies, in this order: guts invincibility, hero, absorb (all
+		// zero damage), then resist-heal (damage set to 1).
+		if (this.isGutsInvincibility)
+		{
+			damage = 0;
+		}
+		else if (this._param.isHero)
+		{
+			damage = 0;
+		}
+		else if (damage > 0 && this._param.OnDamageAbilityFlagAbsorb(attacker, damage, attackFlag, damageType))
+		{
+			damage = 0;
+		}
+		else if (damage > 0 && this._param.IsResistFlagDamageHeal(attackFlag, damageType, flag3))
+		{
+			damage = 1;
+			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, num18, num19, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
+		}
+		else
+		{
+			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, num18, num19, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
+		}
+		// Force hits with zero damage still go through the health and death handling.
+		if (damage > 0 || damageType == eDamageType.Force)
+		{
+			if (damage > 0)
+			{
+				this.SetVisible(true);
+			}
+			// The low-health state before the hit is saved so the code at the end can tell when
+			// this hit pushed a player into low health.
+			bool flag23 = this.isWarnLife();
+			int hp = this._param.hp;
+			this._param.hp -= damage;
+			this._param.incDamagedNum(damage);
+			if (this._type == eCharaType.ENEMY)
+			{
+				this._param.damageAutoCount += damage;
+			}
+			// NO_DEAD leaves the character at 1 health instead of dying. This also stops a later
+			// guard-break reflection.
+			if (Constants.HasPowupFlag(num2, POWERUP_FLAG.NO_DEAD))
+			{
+				if (this._param.hp <= 0)
+				{
+					this._param.hp = 1;
+					this._statusGage.SetResultStatus(StatusMessage.eStatusType.NonDead, false);
+					flag22 = true;
+				}
+			}
+			int hp2 = this._param.hp;
+			if (damage > 0 && hp2 > 0 && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.CANCEL))
+			{
+				float skillAtkRate = this._param.skillAtkRate;
+				float skillMovRate = this._param.skillMovRate;
+				float skillDefRate = this._param.skillDefRate;
+				this._param.skillAtkRate = 1f;
+				this._param.skillMovRate = 1f;
+				this._param.skillDefRate = 1f;
+				// The cancel message shows only if one of the skill rates was actually different
+				// from 1.
+				if (this._param.skillAtkRate != skillAtkRate || this._param.skillMovRate != skillMovRate || this._param.skillDefRate != skillDefRate)
+				{
+					this._statusGage.SetResultStatus(StatusMessage.eStatusType.Cancel, false);
+				}
+			}
+			if (this._param.isRaidBoss)
+			{
+				this._enemyManager.SetRaidHp(this._param.hp);
+			}
+			bool flag24 = false;
+			bool flag25 = false;
+			bool flag26 = this._param.isBigBossType();
+			// A skill causes a stagger unless shock is disabled, it is guardable or non-faltering,
+			// or this character is in a hit-damage skill. Big bosses are staggered only while
+			// moving or waiting. A player who is charging a skill is not staggered.
+			if (damageType == eDamageType.Skill && !bNoSkillShock && !Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.GUARDABLE))
+			{
+				if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.NOT_FALTER))
+				{
+					if (!flag)
+					{
+						if (!flag26 || this._state == eCharaState.Move || this._state == eCharaState.Wait)
+						{
+							if (this._type != eCharaType.PLAYER || !this.isSkillAccumulate)
+							{
+								flag25 = true;
+							}
+						}
+					}
+				}
+			}
+			if (damageType == eDamageType.Chronicle)
+			{
+				if (!bNoSkillShock)
+				{
+					flag25 = true;
+				}
+			}
+			if (this.isSkillAction)
+			{
+				if (this._type == eCharaType.ENEMY)
+				{
+					skillParameter ab_Param = this._param.GetAbility_Param0(ABILITY_TYPE.SuperArmor, null, true);
+					if (ab_Param != null)
+					{
+						int num44 = this.SuperArmorDamage;
+						if (damageType == eDamageType.Skill)
+						{
+							if (ab_Param.param2 > 0f)
+							{
+								num44 += damage;
+							}
+						}
+						if (damageType != eDamageType.Skill)
+						{
+							if (ab_Param.param1 > 0f)
+							{
+								num44 += damage;
+							}
+						}
+						// SuperArmorDamage adds up over hits. While the total stays below param0,
+						// the stagger becomes no push back instead.
+						if (flag25)
+						{
+							if (num44 < ab_Param.param0)
+							{
+								flag25 = false;
+								flag24 = true;
+							}
+						}
+						this.SuperArmorDamage = num44;
+					}
+				}
+			}
+			// Set by CalcAttackedPre. It also replaces the stagger with no push back.
+			if (flag16)
+			{
+				flag25 = false;
+				flag24 = true;
+			}
+			if (flag25)
+			{
+				this.reqState(eCharaState.DamageS);
+				this.SetState(eCharaState.Wait);
+				this.SetBehaviorIndex(this._behaviorArray.Count);
+			}
+			if (flag24)
+			{
+				pushPower = 0f;
+			}
+			// True only for the hit that takes health from above zero to zero or below. A
+			// character already at zero or less does not revive again or count as killed again.
+			if (hp > 0 && hp2 <= 0)
+			{
+				// An enchanted guts effect is used before the Guts ability and is used up. Its
+				// heal is capped at the maximum health.
+				if (this._charaStatus.IsEnchantedGuts())
+				{
+					CharaStatus.EnchantGutsParam enchantedGutsParam = this._charaStatus.GetEnchantedGutsParam();
+					hp2 = enchantedGutsParam._healHp;
+					hp2 = Mathf.Min(this._param.hpMax, hp2);
+					this._param.hp = hp2;
+					this._fGutsInvincibilityTime = enchantedGutsParam._invincibilityTime;
+					flag21 = true;
+					if (!string.IsNullOrEmpty(enchantedGutsParam._effectName))
+					{
+						Transform transform = BattleEffectManager.Get().SetParticleSystem(false, enchantedGutsParam._effectName, this.cachedTransform.position + GroundManager.GetOffsetEffect(), this.BodyTransform.localScale);
+						transform.parent = this.cachedTransform;
+					}
+					if (Mathf.Abs(enchantedGutsParam._attack_rate) > Mathf.Epsilon || Mathf.Abs(enchantedGutsParam._guard_rate) > Mathf.Epsilon || Mathf.Abs(enchantedGutsParam._move_rate) > Mathf.Epsilon)
+					{
+						CharaStatus.TimePowerUpData timePowerUpData = new CharaStatus.TimePowerUpData();
+						timePowerUpData._attack = enchantedGutsParam._attack_rate;
+						timePowerUpData._move = enchantedGutsParam._move_rate;
+						timePowerUpData._defense = enchantedGutsParam._guard_rate;
+						this._charaStatus.setSupport2(this, null, 0, ABILITY_TYPE.SA_EnchantGuts, SKILL_TYPE.NONE, timePowerUpData, enchantedGutsParam._support_time, true);
+					}
+					this._charaStatus.ClearEnchantGuts();
+				}
+				else
+				{
+					skillParameter ab_Param2 = this._param.GetAbility_Param0(ABILITY_TYPE.Guts, null, false);
+					if (ab_Param2 != null)
+					{
+						// Guts can be used param5 times in total, and only when this hit dealt at
+						// least param0 damage. It restores param4 health, capped at the maximum,
+						// and gives 3 seconds of invincibility.
+						if (this._nGutsNum < (int)ab_Param2.param5)
+						{
+							if (damage >= (int)ab_Param2.param0)
+							{
+								hp2 = (int)ab_Param2.param4;
+								hp2 = Mathf.Min(this._param.hpMax, hp2);
+								this._param.hp = hp2;
+								this._fGutsInvincibilityTime = 3f;
+								this._nGutsNum++;
+								float param2 = ab_Param2.param1;
+								float param3 = ab_Param2.param2;
+								float param4 = ab_Param2.param3;
+								if (Mathf.Abs(param2) > Mathf.Epsilon || Mathf.Abs(param3) > Mathf.Epsilon || Mathf.Abs(param4) > Mathf.Epsilon)
+								{
+									float param5 = ab_Param2.param6;
+									CharaStatus.TimePowerUpData timePowerUpData2 = new CharaStatus.TimePowerUpData();
+									timePowerUpData2._attack = param2;
+									timePowerUpData2._move = param3;
+									timePowerUpData2._defense = param4;
+									this._charaStatus.setSupport2(this, ab_Param2, ab_Param2.skillid, ab_Param2.ability, SKILL_TYPE.NONE, timePowerUpData2, param5, false);
+								}
+								if ((int)ab_Param2.param7 > 0)
+								{
+									this._param.ProduceManaFromField((int)ab_Param2.iParam0, (int)ab_Param2.param7);
+								}
+								flag21 = true;
+							}
+						}
+					}
+				}
+				if (flag21)
+				{
+					// After a revival, every member of this side runs its dead bonus. The others
+					// also run OnDeadAbilitySuperSkill here; the revived character runs it in the
+					// line after the loop.
+					List<CharaBehavior> memberList = this._battleManager.GetMemberList(this._type, true, false, true, false);
+					memberList.ForEach(delegate(CharaBehavior chr)
+					{
+						chr.ExecDeadBonus();
+						if (chr != this)
+						{
+							chr._param.OnDeadAbilitySuperSkill(this);
+						}
+					});
+					this._param.OnDeadAbilitySuperSkill(this);
+				}
+			}
+			this._charaStatus.CalcAttackedPost(damage, pushPower, attackFlag, num27, flag, attacker, damageType);
+			this._charaStatus.CalcAttackedPost_Curse(attacker, attackFlag, num27, damageType);
+			this.break_shield(attackFlag, attacker, damageType);
+			if (bullet != null)
+			{
+				if (attacker != null)
+				{
+					this.heal_bullet(damage, attackFlag, attacker, damageType, bullet);
+				}
+			}
+			this._charaStatus.execReactiveHeal(attackFlag, attacker, damageType);
+			this._param.OnDamageAbilityDamageHeal(damageType, flag3, attackFlag);
+			// Checked after revival, so a character saved by guts has hp2 above zero and gives the
+			// attacker no kill rewards.
+			if (hp > 0 && hp2 <= 0)
+			{
+				if (attacker != null)
+				{
+					this._listSkillParameterListBuf.Clear();
+					this._playerManager.checkKillPartyAbility(attacker, this);
+					JOB_TYPE jobType = attacker._param.jobType;
+					attacker._param.deathEnemy(this, damageType);
+					attacker._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.KillUp);
+					List<skillParameter> listSkillParameterListBuf6 = this._listSkillParameterListBuf;
+					for (int num45 = 0; num45 < listSkillParameterListBuf6.Count; num45++)
+					{
+						skillParameter skillParameter12 = listSkillParameterListBuf6[num45];
+						attacker._param.AddSkillBonus(skillParameter12.param1, skillParameter12.param2, skillParameter12.param3, 0f, 0f);
+						float param4 = skillParameter12.param4;
+						if (Mathf.Abs(param4) > Mathf.Epsilon)
+						{
+							attacker.Heal((int)((float)attacker._param.hpMax * param4), 0L, 0f, false, attacker, eDamageType.Normal);
+						}
+					}
+					this._listSkillParameterListBuf.Clear();
+					attacker._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.KillUpPlus);
+					List<skillParameter> listSkillParameterListBuf7 = this._listSkillParameterListBuf;
+					for (int num46 = 0; num46 < listSkillParameterListBuf7.Count; num46++)
+					{
+						skillParameter skillParameter13 = listSkillParameterListBuf7[num46];
+						// Mode 0 always applies. Mode 1 needs the victim's status attack flags to
+						// overlap the entry's flag. Mode 2 needs the victim's job to be in
+						// iParam0. Any other mode is skipped.
+						int param6 = (int)skillParameter13.param0;
+						if (param6 != 0)
+						{
+							if (param6 != 1)
+							{
+								if (param6 != 2)
+								{
+									continue;
+								}
+								if (!Constants.GetJobFlag((int)skillParameter13.iParam0, this._param.jobType))
+								{
+									continue;
+								}
+							}
+							else
+							{
+								long charaStatusAttackFlag = this._charaStatus.getCharaStatusAttackFlag();
+								if ((charaStatusAttackFlag & skillParameter13.flag) == 0L)
+								{
+									continue;
+								}
+							}
+						}
+						CharaStatus.TimePowerUpData timePowerUpData3 = new CharaStatus.TimePowerUpData();
+						timePowerUpData3._attack = skillParameter13.param1;
+						timePowerUpData3._move = skillParameter13.param2;
+						timePowerUpData3._defense = skillParameter13.param3;
+						timePowerUpData3._critical = skillParameter13.param5;
+						timePowerUpData3._criticalDmgRate = skillParameter13.param6;
+						attacker._charaStatus.setSupport2(attacker, skillParameter13, skillParameter13.skillid, skillParameter13.ability, SKILL_TYPE.NONE, timePowerUpData3, skillParameter13.param4, false);
+						float param7 = skillParameter13.param7;
+						if (Mathf.Abs(param7) > Mathf.Epsilon)
+						{
+							attacker.Heal((int)((float)attacker._param.hpMax * param7), 0L, 0f, false, attacker, eDamageType.Normal);
+						}
+					}
+					this._listSkillParameterListBuf.Clear();
+					// KillUpPlusAll buffs and heals every living member of the attacker's side,
+					// using the same mode rules. The attacker is recorded as the source.
+					List<CharaBehavior> memberList2 = this._battleManager.GetMemberList(attacker._type, true, false, true, true);
+					attacker._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.KillUpPlusAll);
+					List<skillParameter> listSkillParameterListBuf8 = this._listSkillParameterListBuf;
+					for (int num47 = 0; num47 < listSkillParameterListBuf8.Count; num47++)
+					{
+						skillParameter skillParameter14 = listSkillParameterListBuf8[num47];
+						int param6 = (int)skillParameter14.param0;
+						if (param6 != 0)
+						{
+							if (param6 != 1)
+							{
+								if (param6 != 2)
+								{
+									continue;
+								}
+								if (!Constants.GetJobFlag((int)skillParameter14.iParam0, this._param.jobType))
+								{
+									continue;
+								}
+							}
+							else
+							{
+								long charaStatusAttackFlag = this._charaStatus.getCharaStatusAttackFlag();
+								if ((charaStatusAttackFlag & skillParameter14.flag) == 0L)
+								{
+									continue;
+								}
+							}
+						}
+						CharaStatus.TimePowerUpData timePowerUpData4 = new CharaStatus.TimePowerUpData();
+						timePowerUpData4._attack = skillParameter14.param1;
+						timePowerUpData4._move = skillParameter14.param2;
+						timePowerUpData4._defense = skillParameter14.param3;
+						timePowerUpData4._critical = skillParameter14.param5;
+						timePowerUpData4._criticalDmgRate = skillParameter14.param6;
+						for (int num48 = 0; num48 < memberList2.Count; num48++)
+						{
+							if (!(memberList2[num48] == null))
+							{
+								if (memberList2[num48].IsAlive())
+								{
+									memberList2[num48]._charaStatus.setSupport2(attacker, skillParameter14, skillParameter14.skillid, skillParameter14.ability, SKILL_TYPE.NONE, timePowerUpData4, skillParameter14.param4, false);
+									int num49 = Mathf.FloorToInt((float)memberList2[num48]._param.hpMax * skillParameter14.param7);
+									if (Mathf.Abs((float)num49) > Mathf.Epsilon)
+									{
+										memberList2[num48].Heal(num49, 0L, 0f, false, attacker, eDamageType.Normal);
+									}
+								}
+							}
+						}
+					}
+					this._listSkillParameterListBuf.Clear();
+					if (attacker._type == eCharaType.PLAYER)
+					{
+						if (this._type == eCharaType.ENEMY)
+						{
+							if (attacker != null)
+							{
+								List<skillParameter> abilityList = attacker._param.GetAbilityList(ABILITY_TYPE.ManaHunter);
+								int stageNo = this._groundManager.GetStageNo();
+								int bgFlag = DataManager.battleinfo.GetBgFlag(stageNo);
+								float num50 = 0f;
+								float num51 = 0f;
+								skillParameter skillParameter15 = null;
+								skillParameter skillParameter16 = null;
+								for (int num52 = 0; num52 < abilityList.Count; num52++)
+								{
+									skillParameter skillParameter17 = abilityList[num52];
+									if (skillParameter17 != null)
+									{
+										int param8 = (int)skillParameter17.param6;
+										int param9 = (int)skillParameter17.param7;
+										int param10 = (int)skillParameter17.param8;
+										// param6 to param8 are bit positions matched against the
+										// stage background flag; values of zero or below are
+										// ignored. Example: 2, 0 and 5 give (1<<2)|(1<<5) = 36.
+										int num53 = ((param8 <= 0) ? 0 : (1 << param8)) | ((param9 <= 0) ? 0 : (1 << param9)) | ((param10 <= 0) ? 0 : (1 << param10));
+										// The best base chance and the best stage-matched chance
+										// are picked separately, then added together for one roll.
+										// Criticals use param1 and param4, skills use param2 and
+										// param5, and other hits use param0 and param5.
+										if (damageType == eDamageType.Critical)
+										{
+											float param11 = skillParameter17.param1;
+											if (skillParameter15 == null || num50 < param11)
+											{
+												skillParameter15 = skillParameter17;
+												num50 = param11;
+											}
+											if ((bgFlag & num53) != 0)
+											{
+												param11 = skillParameter17.param4;
+												if (skillParameter16 == null || num51 < param11)
+												{
+													skillParameter16 = skillParameter17;
+													num51 = param11;
+												}
+											}
+										}
+										else if (damageType == eDamageType.Skill)
+										{
+											float param13 = skillParameter17.param2;
+											if (skillParameter15 == null || num50 < param13)
+											{
+												skillParameter15 = skillParameter17;
+												num50 = param13;
+											}
+											if ((bgFlag & num53) != 0)
+											{
+												param13 = skillParameter17.param5;
+												if (skillParameter16 == null || num51 < param13)
+												{
+													skillParameter16 = skillParameter17;
+													num51 = param13;
+												}
+											}
+										}
+										else
+										{
+											float param12 = skillParameter17.param0;
+											if (skillParameter15 == null || num50 < param12)
+											{
+												skillParameter15 = skillParameter17;
+												num50 = param12;
+											}
+											if ((bgFlag & num53) != 0)
+											{
+												param12 = skillParameter17.param5;
+												if (skillParameter16 == null || num51 < param12)
+												{
+													skillParameter16 = skillParameter17;
+													num51 = param12;
+												}
+											}
+										}
+									}
+								}
+								if (skillParameter15 != null || skillParameter16 != null)
+								{
+									float num54 = UnityEngine.Random.Range(0f, 1f);
+									if (num54 <= num50 + num51)
+									{
+										this._playerManager.GenerateManaBonus(this.cachedTransform.position);
+									}
+								}
+								if (atkEffCtrl != null)
+								{
+									atkEffCtrl.OnKilled(this, damageType);
+								}
+								this._battleManager.Mission_FinishJob(jobType);
+								if (attacker._param.WeaponParam != null)
+								{
+									this._battleManager.Mission_FinishWeapon(attacker._param.WeaponParam.type);
+								}
+								this._battleManager.Mission_FinishPoison(false);
+							}
+						}
+					}
+					attacker.ResetReturnTime();
+					this._charaStatus.ResetStatus(false, true);
+				}
+				else if (this._type == eCharaType.ENEMY)
+				{
+					this._battleManager.Mission_FinishJob(JOB_TYPE.MAX);
+					this._battleManager.Mission_FinishWeapon(WeaponKind.OTHER);
+					if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISPOISON))
+					{
+						this._battleManager.Mission_FinishPoison(true);
+					}
+					else if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISCRACKUP))
+					{
+						this._battleManager.Mission_FinishPoison(true);
+					}
+				}
+				if (this._type == eCharaType.ENEMY)
+				{
+					if (damageType == eDamageType.Skill)
+					{
+						this._playerManager.skillFinish = true;
+					}
+					else
+					{
+						this._playerManager.skillFinish = false;
+					}
+					this.divideEnemy(damageType, attacker);
+				}
+				this._param.OnDeadAbilityCommon(attacker, eDamageType);
+			}
+			if (this._type == eCharaType.PLAYER && !flag23)
+			{
+				// A player who just entered low health re-enters its current Wait or Move state.
+				if (this._state == eCharaState.Wait || this._state == eCharaState.Move)
+				{
+					if (this.isWarnLife())
+					{
+						this.SetState(this._state);
+					}
+				}
+			}
+			this._param.OnAttackedAbilitySuperSkill(damage);
+			this._param.OnAttackedAbilityAwakening(damage);
+			this._param.OnAttackedAbilityHyperMode(damage);
+		}
+		// The reflected bullet is removed if the reflecting character died from this same hit.
+		if (bullet2 != null)
+		{
+			if (!this.IsAlive())
+			{
+				UnityEngine.Object.Destroy(bullet2.cachedGameObject);
+			}
+		}
+		if (damage > 0)
+		{
+			this._battleManager.notifyAttakedToEchoArea(this, damage, damageType, attackFlag);
+			if (atkEffCtrl != null)
+			{
+				atkEffCtrl.OnDamagedFrom(this, damageType, num27);
+			}
+		}
+		// The guard-break reflection prepared earlier runs only if the character was not revived,
+		// is not in guts invincibility, and was not saved by NO_DEAD.
+		if (guardBreak)
+		{
+			if (!flag21)
+			{
+				if (!this.isGutsInvincibility)
+				{
+					if (!flag22)
+					{
+						this._charaStatus.execReflectionGuard();
+					}
+				}
+			}
+		}
+		// Returns the damage actually applied. It is zero when the hit is absorbed or nullified by
+		// the hero or guts rules.
+		return damage;
+	}
+}

@@ -1,0 +1,76 @@
+public enum RES_TYPE
+{
+	/// <summary>
+	/// Negative values are the error kinds; an unset field holds USER_DATA (0).
+	/// </summary>
+	TYPE_ERROR = -3,
+	PROC_ERROR = -2,
+	DATA_ERROR = -1,
+	USER_DATA = 0,
+	CARD_LIST = 1,
+	ITEM_LIST = 2,
+	FRIEND_LIST = 3,
+	PLACE_LIST = 4,
+	MAIN_QUEST_LIST = 5,
+	CHARA_QUEST_LIST = 6,
+	OTHER_QUEST_LIST = 7,
+	HELP_LIST = 8,
+	FRIEND_OFFERED_LIST = 9,
+	RAID_BOSS_LIST = 10,
+	GET_CARD_ID = 11,
+	TMP_DATA = 12,
+	PRESENT_LIST = 13,
+	GAME_DATA = 14,
+	STONE_CNT = 15,
+	EVENT_PLACE_LIST = 16,
+	EVENT_USER_DATA = 17,
+	RAID_USER_DATA = 18,
+	USER_PARAM = 19,
+	USER_DECK = 20,
+	MISSION_LIST = 21,
+	ROULETTE_LIST = 22,
+	PURCHASE_CHECK = 23,
+	REPEAT_MISSION_LIST = 24,
+	CONQUEST_USER_DATA = 25,
+	CONQUEST_BASE_DATA = 26,
+	CONQUEST_PARTY_DATA = 27,
+	TOTALWAR_USER_DATA = 28,
+	TOTALWAR_TARGET_DATA = 29,
+	SEARCH_MATERIAL_USER_DATA = 30,
+	NAVIGATION_DATA = 31,
+	STUDENT_DATA = 32,
+	TEACHER_DATA = 33,
+	CASINO_DATA = 34,
+	UZU_DATA = 35,
+	EXCHANGESHOP_DATA = 36,
+	UZU_HELPER_LIST = 37,
+	UZU_FRIEND_LIST = 38,
+	TOWER_USER_DATA = 39,
+	TOWER_DECK = 40,
+	/// <summary>
+	/// 41 has no member.
+	/// </summary>
+	TOWER_HELPER_LIST = 42,
+	TOWER_FRIEND_LIST = 43,
+	/// <summary>
+	/// Values jump from 43 to 101, so this is no dense range.
+	/// </summary>
+	MAIN_QUEST_LIST_V3 = 101,
+	FAVOR_LEVEL = 102,
+	DENJU_DATA = 103,
+	/// <summary>
+	/// 104 has no member.
+	/// </summary>
+	WEAPON_ITEM_LIST = 105,
+	SORTIE_DATA = 106,
+	SPEEDRUN_DATA = 107,
+	MEDALHUNT_DATA = 108,
+	SECRET_QUEST_DATA = 109,
+	STORY_BUFF_RECV_DATA = 110,
+	TOTAL_FAVOR_DATA = 111,
+	/// <summary>
+	/// 112 to 119 have no member.
+	/// </summary>
+	RUNE_SET_DATA = 120,
+	UNION_PASSIVE_DATA = 121
+}

@@ -1,0 +1,40 @@
+/// <summary>
+/// Base is 0, the value an unset field holds; MAX is 33, the count of modes.
+/// </summary>
+public enum eBehaviorMode
+{
+	Base,
+	Skill,
+	MoveToTarget,
+	MoveToEnemy,
+	MoveToPlayer,
+	MoveAlone,
+	MoveWrap,
+	MoveAvoid,
+	MoveWeak,
+	MoveGuard,
+	AttackNear,
+	AttackLine,
+	AttackDragon,
+	SaveField,
+	Heal,
+	Explosion,
+	SearchLine,
+	Wait,
+	JumpAttack,
+	JumpSkip,
+	Mutate,
+	ManaBreak,
+	ExAttack,
+	MoveAvoid2,
+	MoveBack,
+	MoveToBuddy,
+	MoveToBuddyTarget,
+	MoveToBuddyTargetLine,
+	MoveToEnemyOnBuddyLine,
+	MoveToHealer,
+	exAppearRight,
+	exResult,
+	exRunAway,
+	MAX
+}

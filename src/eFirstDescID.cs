@@ -1,0 +1,28 @@
+/// <summary>
+/// Order follows USER_FLAGS but skips the two review flags, so index n is not bit n after
+/// DATA_DOWNLOAD.
+/// </summary>
+public enum eFirstDescID
+{
+	MEET_QUEST,
+	CHARA_QUEST,
+	LVUP_QUEST,
+	CHAIN_QUEST,
+	RAID_SYSTEM,
+	LIMIT_BREAK,
+	WEAPON_EVOLVE,
+	WEAPON_REINFORCE,
+	CHAIN_COMBO,
+	SHOP_GUIDE,
+	SCENARIO_GUIDE,
+	USER_LVUP,
+	NAKAMAP,
+	FORTUNE_RING,
+	DATA_DOWNLOAD,
+	WEAPON_REIN_OVER_100,
+	SUPER_GUTS,
+	MEET_EVENT,
+	REVIVAL_ITEM,
+	LIMIT_BREAK_CARD,
+	MAX
+}
