@@ -1,0 +1,6 @@
+/// <summary>
+/// A file the server delivers.
+/// </summary>
+public class DeliverFileInfo
+{
+}

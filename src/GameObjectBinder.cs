@@ -1,0 +1,6 @@
+/// <summary>
+/// The binder of a panel's objects.
+/// </summary>
+public class GameObjectBinder : DORBETOR.ObjectBinder
+{
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// The single instance of T, made on first use.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+	private static T _instance;
+
+	public static T Instance
+	{
+		get {
+			if ( _instance == null ) {
+				_instance = new T();
+			}
+			return _instance;
+		}
+	}
+}

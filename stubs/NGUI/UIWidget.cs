@@ -1,0 +1,35 @@
+// Stand-in for the NGUI interface kit: widgets, with the members the game calls.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+}
+
+public class UILabel : UIWidget
+{
+	public string text = string.Empty;
+}
+
+public class UISprite : UIWidget
+{
+	public string spriteName = string.Empty;
+}
+
+public class UIInput : MonoBehaviour
+{
+	public string value = string.Empty;
+}
+
+public class UIToggle : MonoBehaviour
+{
+	public bool startsActive;
+}
+
+public class UIWidgetContainer : MonoBehaviour
+{
+	public GameObject cachedGameObject { get { return gameObject; } }
+}
+
+public class UIGrid : UIWidgetContainer
+{
+}

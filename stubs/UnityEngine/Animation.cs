@@ -1,0 +1,34 @@
+// Stand-in for the Unity engine: Animation and ParticleSystem play from their start and finish on
+// the next frame.
+namespace UnityEngine
+{
+	public sealed class Animation : Behaviour
+	{
+		private int _playFrame = -1;
+		private void Awake() { Play(); }
+		public bool Play() { _playFrame = Time.frameCount; return true; }
+		public bool isPlaying { get { return _playFrame == Time.frameCount; } }
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		private int _playFrame = -1;
+		private void Awake() { Play(); }
+		public void Play() { _playFrame = Time.frameCount; }
+		public bool isPlaying { get { return _playFrame == Time.frameCount; } }
+	}
+
+	public struct Vector2
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+	}
+}

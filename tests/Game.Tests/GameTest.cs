@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty engine, a fresh data folder, and the server stand-in on a free port.
+public abstract class GameTest : IDisposable
+{
+	protected readonly GameServer.Server server;
+
+	protected GameTest()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		server = new GameServer.Server(GameServer.Server.FreePort());
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		server.Dispose();
+	}
+
+	protected static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) Engine.RunFrame();
+	}
+
+	// Runs frames until the condition holds.
+	protected static void FramesUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 10000 && !done(); i++)
+		{
+			Engine.RunFrame();
+			System.Threading.Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+}
