@@ -59,7 +59,7 @@ public class WidgetTests : GameTest
 	}
 
 	[Fact]
-	public void TabAndPopSetTheirWidgets()
+	public void TabSetsItsToggleAndHighlight()
 	{
 		GameObject go = new GameObject("Tab");
 		UIToggle toggle = go.AddComponent<UIToggle>();
@@ -68,7 +68,11 @@ public class WidgetTests : GameTest
 		tab.SetDesign(ArcanaListTab.TabPos.Middle);
 		Assert.True(toggle.startsActive);
 		Assert.Equal("Com_tab12", go.transform.Find("_highLight").GetComponent<UISprite>().spriteName);
+	}
 
+	[Fact]
+	public void PopWritesLabelAndShadow()
+	{
 		EventPop pop = new GameObject("Pop").AddComponent<EventPop>();
 		pop.SetMessage("Event");
 		pop.SetDate("12/14");
