@@ -81,3 +81,8 @@ namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
 }
+
+namespace UnityEngine.UI
+{
+	public class Text : Behaviour { }
+}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Engine.Reset();
+		ResetStatics();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		server = new GameServer.Server(GameServer.Server.FreePort());
 		server.Start();
@@ -23,6 +25,25 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Reset();
 		server.Dispose();
+	}
+
+	// What a restart of the game leaves: the files, not the memory.
+	protected static void Restart()
+	{
+		Engine.Reset();
+		ResetStatics();
+	}
+
+	// Puts the game's statics back as they are at start, running each static constructor again.
+	private static unsafe void ResetStatics()
+	{
+		foreach (Type type in typeof(DataManager).Assembly.GetTypes())
+		{
+			if (type.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+			if (type.TypeInitializer != null) ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
+		}
 	}
 
 	protected static void Frames(int n)

@@ -1,0 +1,6 @@
+public class LimitBattleParam
+{
+	public int[] home;				// homeland ids
+	public LimitParamType compare;
+	public int border;				// number of members
+}

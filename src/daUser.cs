@@ -1,0 +1,4 @@
+public class daUser
+{
+	public daPlayer player = new daPlayer();
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The whirlpool (DataManager.Uzu), as the server sends it.
+/// </summary>
+public class daUzu
+{
+	public bool open;
+	public int[] homes = new int[0];		// the homelands the whirlpool's filters offer
+
+	public static bool IsUzuOpen()
+	{
+		return DataManager.Uzu.open;
+	}
+
+	/// <summary>
+	/// The whirlpool's homeland names by id.
+	/// </summary>
+	public Dictionary<int, string> GetFilterIndexNameList()
+	{
+		Dictionary<int, string> list = new Dictionary<int, string>();
+		foreach ( int id in homes ) {
+			list[ id ] = DataManager.home.GetName( id );
+		}
+		return list;
+	}
+}
