@@ -1,12 +1,75 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
 /// The game's data: what the server sends and the master tables.
 /// </summary>
 public static class DataManager
 {
+	public static DataAccessor accessor = new DataAccessor();
+
+	public static daSession session = new daSession();
+	public static daClientData clientData = new daClientData();
 	public static daUser user = new daUser();
 	public static daTower tower = new daTower();
 	public static daUzu Uzu = new daUzu();
 	public static daMap map = new daMap();
+	public static daBattle battle = new daBattle();
+	public static daRune rune = new daRune();
+	public static daConfig config = new daConfig();
+	public static daStory story = new daStory();
+	public static daTips tips = new daTips();
 	public static daChara chara = new daChara();
 	public static daHome home = new daHome();
+
+	private static bool _initialize;
+
+	/// <summary>
+	/// True once the server has sent the player's data.
+	/// </summary>
+	public static bool isInitialize()
+	{
+		return _initialize;
+	}
+
+	public static void SetInitialize()
+	{
+		_initialize = true;
+	}
+
+	/// <summary>
+	/// Drops everything the server sent; the master tables stay.
+	/// </summary>
+	public static void ClearAll()
+	{
+		_initialize = false;
+		session = new daSession();
+		clientData = new daClientData();
+		user = new daUser();
+		tower = new daTower();
+		Uzu = new daUzu();
+		map = new daMap();
+		battle = new daBattle();
+		rune = new daRune();
+		config = new daConfig();
+	}
+
+	/// <summary>
+	/// Drops the progress of a play: the battle and the client's marks.
+	/// </summary>
+	public static void ClearProgress()
+	{
+		battle = new daBattle();
+		clientData.Clear();
+	}
+
+	public static void loadStoryData( TextAsset text )
+	{
+		story.storyList = new List<string>( text.text.Split( new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries ) );
+	}
+
+	public static void loadTipsData( TextAsset text )
+	{
+		tips.tipsList = new List<string>( text.text.Split( new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries ) );
+	}
 }

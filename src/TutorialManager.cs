@@ -261,7 +261,7 @@ public static class TutorialManager
 				{
 					SequenceManager.ShowProgressIcon( false );
 
-					if ( result != DP_RESULT.SUCCESS )
+					if ( result != DP_RESULT.OK )
 					{
 						// Failure is raised as an exception named "ReturnToTitle". The progress
 						// icon is hidden first, so it does not stay on screen.
@@ -406,7 +406,7 @@ public static class TutorialManager
 			{
 				SequenceManager.ShowProgressIcon( false );
 
-				if ( result != DP_RESULT.SUCCESS )
+				if ( result != DP_RESULT.OK )
 				{
 					throw new System.Exception( "ReturnToTitle" );
 				}

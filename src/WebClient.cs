@@ -5,15 +5,23 @@ using UnityEngine;
 /// </summary>
 public class WebClient
 {
-	private WWW _www;
+	public WWW www;
 
 	public WebClient( string url, WWWForm form )
 	{
-		_www = ( form != null ) ? new WWW( url, form ) : new WWW( url );
+		www = ( form != null ) ? new WWW( url, form ) : new WWW( url );
 	}
 
 	public float progress
 	{
-		get { return _www.progress; }
+		get { return www.progress; }
+	}
+
+	/// <summary>
+	/// API-layer errors (1 to 11) come with the server's own texts.
+	/// </summary>
+	public static bool isServerError( DP_RESULT result )
+	{
+		return result >= DP_RESULT.ERR_API_INVALID_SESSION && result <= DP_RESULT.ERR_API_APPLICATION_CLOSE;
 	}
 }

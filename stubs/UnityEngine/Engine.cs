@@ -26,7 +26,12 @@ namespace UnityEngine
 			foreach (Component c in Live())
 				if (c is MonoBehaviour mb)
 				{
-					foreach (Coroutine co in mb.coroutines.ToArray()) if (Runs(mb)) co.Step();
+					foreach (Coroutine co in mb.coroutines.ToArray())
+						if (Runs(mb))
+						{
+							try { co.Step(); }
+							catch (Exception e) { co.done = true; Debug.LogException(e); }
+						}
 					mb.coroutines.RemoveAll(co => co.done);
 				}
 			foreach (Component c in Live()) Call(c, "LateUpdate", null, false);
@@ -43,6 +48,8 @@ namespace UnityEngine
 			_awoken.Clear();
 			_started.Clear();
 			Time.Reset();
+			Application.Reset();
+			UnityEngine.SceneManagement.SceneManager.Reset();
 			Input.EndFrame();
 			Resources.Clear();
 			PlayerPrefs.Clear();
@@ -139,6 +146,7 @@ namespace UnityEngine
 
 		// Calls a method by name, public or not, with no argument or one; a string argument is
 		// converted to the parameter's type. A method returning IEnumerator runs as a coroutine.
+		// What the method throws is logged, as Unity does, and the frame goes on.
 		internal static bool Call(Component c, string method, object arg, bool withArg)
 		{
 			MethodInfo m = Find(c.GetType(), method, withArg && arg != null);
@@ -154,7 +162,7 @@ namespace UnityEngine
 			}
 			object result;
 			try { result = m.Invoke(c, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return true; }
 			if (result is System.Collections.IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
 			return true;
 		}

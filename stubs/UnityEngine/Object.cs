@@ -86,3 +86,17 @@ namespace UnityEngine.UI
 {
 	public class Text : Behaviour { }
 }
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene { public string name { get; internal set; } }
+
+	// Scenes have no content here: loading one only makes it the active one.
+	public static class SceneManager
+	{
+		private static string _active = string.Empty;
+		public static Scene GetActiveScene() { return new Scene { name = _active }; }
+		public static void LoadScene(string sceneName) { _active = sceneName; }
+		internal static void Reset() { _active = string.Empty; }
+	}
+}

@@ -29,6 +29,8 @@ namespace UnityEngine
 
 		internal static void Clear() { _cache.Clear(); }
 
+		public static void UnloadUnusedAssets() { }
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 

@@ -29,16 +29,56 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 	}
 
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+		private static void Write(string message, string stackTrace, LogType type)
+		{
+			Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+			Application.Report(message, stackTrace, type);
+		}
+		public static void Log(object message) { Write(message + "", string.Empty, LogType.Log); }
+		public static void LogWarning(object message) { Write(message + "", string.Empty, LogType.Warning); }
+		public static void LogError(object message) { Write(message + "", string.Empty, LogType.Error); }
+		public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceModel { get { return "StandIn"; } }
+		public static string deviceName { get { return Environment.MachineName; } }
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+		// The stand-in's device id: kept in the persistent data folder.
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				string file = Path.Combine(Application.persistentDataPath, "DeviceId");
+				if (!File.Exists(file)) File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+				return File.ReadAllText(file);
+			}
+		}
+	}
+
+	public static class Shader
+	{
+		public static void WarmupAllShaders() { }
 	}
 
 	public static class Application
 	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		internal static void Report(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
+
+		// Stand-in's own: set once Quit was asked for, the last address opened.
+		public static bool isQuitting { get; private set; }
+		public static string openedURL { get; private set; }
+		public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
+		public static void OpenURL(string url) { openedURL = url; Debug.Log("Application.OpenURL " + url); }
+		internal static void Reset() { isQuitting = false; openedURL = null; logMessageReceived = null; }
+
 		private static string _persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 
 		// The setter is the stand-in's own: the host chooses the folder.

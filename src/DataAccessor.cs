@@ -1,0 +1,133 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The game's requests to the server (DataManager.accessor). Each posts a form, applies the reply
+/// to DataManager, then calls back with the result.
+/// </summary>
+public class DataAccessor
+{
+	public ServerProvider provider = new ServerProvider();
+
+	private class Runner : MonoBehaviour
+	{
+	}
+
+	private Runner _runner;
+
+	private static readonly JsonSerializerSettings _replace = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
+
+	public void startLogin( Action<DP_RESULT> callback, bool isRetry )
+	{
+		Post( "startLogin", callback, "uuid", SystemInfo.deviceUniqueIdentifier, "device", SystemInfo.deviceModel );
+	}
+
+	public void updateAllData( Action<DP_RESULT> callback )
+	{
+		Post( "updateAllData", callback );
+	}
+
+	public void updateOptionFlag( Action<DP_RESULT> callback )
+	{
+		Post( "updateOptionFlag", callback, "option_flag", DataManager.user.player.option_flag.ToString() );
+	}
+
+	public void questEntry( Action<DP_RESULT> callback, QuestType type, int questId, int helperIdx )
+	{
+		questEntry( callback, type, questId, helperIdx, 0, 0 );
+	}
+
+	public void questEntry( Action<DP_RESULT> callback, QuestType type, int questId, int helperIdx, int partyIdx, int itemId )
+	{
+		Post( "questEntry", callback, "type", ((int)type).ToString(), "quest_id", questId.ToString(), "helper", helperIdx.ToString(),
+			  "party", partyIdx.ToString(), "item", itemId.ToString() );
+	}
+
+	public void proceedTutorial( Action<DP_RESULT> callback, int step )
+	{
+		Post( "proceedTutorial", callback, "step", step.ToString() );
+	}
+
+	public void transferAccount( Action<DP_RESULT> callback, string id, string password )
+	{
+		Post( "transferAccount", callback, "uuid", SystemInfo.deviceUniqueIdentifier, "id", id, "password", password );
+	}
+
+	public void restoreSetRune( Action<DP_RESULT> callback )
+	{
+		Post( "restoreSetRune", callback );
+	}
+
+	/// <summary>
+	/// Fields go in pairs of name and value; the session and version go with every request.
+	/// </summary>
+	private void Post( string api, Action<DP_RESULT> callback, params string[] fields )
+	{
+		WWWForm form = new WWWForm();
+		form.AddField( "sid", DataManager.session.sid );
+		form.AddField( "version", AppInit.relVersion );
+		for ( int i = 0; i + 1 < fields.Length; i += 2 ) {
+			form.AddField( fields[ i ], fields[ i + 1 ] );
+		}
+		if ( _runner == null ) {
+			_runner = new GameObject( "DataAccessor" ).AddComponent<Runner>();
+		}
+		_runner.StartCoroutine( Request( new WebClient( provider.BaseURL + "api/" + api, form ), callback ) );
+	}
+
+	private IEnumerator Request( WebClient client, Action<DP_RESULT> callback )
+	{
+		yield return client.www;
+
+		DP_RESULT result = DP_RESULT.ERR_NETWORK_OFFLINE;
+		if ( client.www.error == null ) {
+			try {
+				JObject reply = JObject.Parse( client.www.text );
+				result = (DP_RESULT)(int)reply[ "result" ];
+				Apply( reply );
+			}
+			catch ( JsonException ) {
+				result = DP_RESULT.ERR_INVALID_RESPONSE;
+			}
+		}
+		if ( callback != null ) {
+			callback( result );
+		}
+	}
+
+	/// <summary>
+	/// Each member of the reply fills the DataManager set of that name; "error" and "app" fill AppInit.
+	/// </summary>
+	private static void Apply( JObject reply )
+	{
+		foreach ( JProperty prop in reply.Properties() ) {
+			if ( prop.Name == "app" ) {
+				JsonConvert.PopulateObject( prop.Value.ToString(), new AppInitFields() );
+				continue;
+			}
+			FieldInfo field = typeof( DataManager ).GetField( prop.Name, BindingFlags.Public | BindingFlags.Static );
+			if ( field == null || field.GetValue( null ) == null || !( prop.Value is JObject ) ) {
+				continue;
+			}
+			JsonConvert.PopulateObject( prop.Value.ToString(), field.GetValue( null ), _replace );
+			if ( prop.Name == "user" ) {
+				DataManager.SetInitialize();
+			}
+		}
+	}
+
+	// What a reply may set of AppInit.
+	private class AppInitFields
+	{
+		public bool needSoftUpdate { set { AppInit.needSoftUpdate = value; } }
+		public string serverErrorMsg { set { AppInit.serverErrorMsg = value; } }
+		public string serverErrorTitle { set { AppInit.serverErrorTitle = value; } }
+		public string serverErrorWeb { set { AppInit.serverErrorWeb = value; } }
+		public string serverErrorWebUrl { set { AppInit.serverErrorWebUrl = value; } }
+		public string StoreURL { set { AppInit.StoreURL = value; } }
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A helper chosen for a quest.
+/// </summary>
+public class HelperData
+{
+}

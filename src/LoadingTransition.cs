@@ -1,0 +1,12 @@
+/// <summary>
+/// The screen transition between sequences.
+/// </summary>
+public static class LoadingTransition
+{
+	public enum TransitionState
+	{
+		FadeOut,
+		FadeIn,
+		Max,
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PanelAreaMap : MonoBehaviour
+{
+	public static bool _setRouteOpenEffect;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PanelTown : MonoBehaviour
+{
+	public static bool _setQuestEffect;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Settings the server sends (DataManager.config).
+/// </summary>
+public class daConfig
+{
+	public bool tutorial_name_skip;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class daStory
+{
+	public List<string> storyList;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class daTips
+{
+	public List<string> tipsList;
+}

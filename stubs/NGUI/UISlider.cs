@@ -1,0 +1,1 @@
+public class UISlider : UIWidget { public float value; }
