@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
+	public GameObject cachedGameObject { get { return gameObject; } }
 }
 
 public class UILabel : UIWidget

@@ -1,4 +1,0 @@
-using UnityEngine;
-public class SeqRestoreSetRune : MonoBehaviour
-{
-}
