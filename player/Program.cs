@@ -85,7 +85,7 @@ public static class Program
 		for (int i = 0; i < 100000 && idle < 2; i++)
 		{
 			Engine.RunFrame();
-			if (Engine.PendingRequests > 0) { idle = 0; Thread.Sleep(1); }
+			if (Engine.PendingRequests > 0 || AssetBundleManager.Get().GetLoadRequestNum() > 0) { idle = 0; Thread.Sleep(1); }
 			else idle++;
 		}
 	}

@@ -6,4 +6,16 @@ public static class DebugUtils
 	{
 		Debug.LogError( message );
 	}
+
+	public static void LogWarning( string message )
+	{
+		Debug.LogWarning( message );
+	}
+
+	public static void Assert( bool condition, string message )
+	{
+		if ( !condition ) {
+			Debug.LogError( message );
+		}
+	}
 }
