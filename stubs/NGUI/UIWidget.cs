@@ -19,6 +19,9 @@ public class UISprite : UIWidget
 public class UIInput : MonoBehaviour
 {
 	public string value = string.Empty;
+	// The label that shows the text, and whether the field has the focus.
+	public UILabel label;
+	public bool isSelected { get; set; }
 }
 
 public class UIToggle : MonoBehaviour
