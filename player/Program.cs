@@ -27,6 +27,7 @@ public static class Program
 				if (words[0] == "quit") break;
 				Run(words);
 				Settle();
+				if (Application.isQuitting) break;
 			}
 		}
 	}
@@ -78,14 +79,16 @@ public static class Program
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// Runs frames until nothing is pending.
+	// Runs frames until nothing has been pending for a second of game time.
 	private static void Settle()
 	{
 		int idle = 0;
-		for (int i = 0; i < 100000 && idle < 2; i++)
+		for (int i = 0; i < 100000 && idle < 30; i++)
 		{
 			Engine.RunFrame();
-			if (Engine.PendingRequests > 0 || AssetBundleManager.Get().GetLoadRequestNum() > 0) { idle = 0; Thread.Sleep(1); }
+			bool pending = Engine.PendingRequests > 0 || AssetBundleManager.Get().GetLoadRequestNum() > 0
+				|| SequenceManager.GetTransitionState() != LoadingTransition.TransitionState.Max;
+			if (pending) { idle = 0; Thread.Sleep(1); }
 			else idle++;
 		}
 	}

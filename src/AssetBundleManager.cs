@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -183,9 +182,7 @@ public class AssetBundleManager : MonoBehaviour
 	{
 		UnityEngine.Object obj = null;
 		if ( req.type == typeof( TextAsset ) ) {
-			obj = new TextAsset();
-			// The stand-in's TextAsset has no public way to set its bytes.
-			typeof( TextAsset ).GetProperty( "bytes" ).SetValue( obj, File.ReadAllBytes( file ) );
+			obj = new TextAsset( File.ReadAllText( file ) );
 		}
 		else if ( req.type == typeof( Texture2D ) || req.type == typeof( Sprite ) || req.type == typeof( AudioClip ) ) {
 			obj = (UnityEngine.Object)Activator.CreateInstance( req.type );

@@ -514,12 +514,12 @@ public class SeqTitle : MonoBehaviour
                 if (this._tutorialStep < TutorialManager.TutorialStep.Max)
                 {
                     SoundManager.GetBgmPlayer().FadeOut(0.5f);
-                    // The skip flag is read here, before the Title branch below clears it with
+                    // The skip flag is read here, before the IntroDrama branch below clears it with
                     // ClearPlayerPref.
                     int skipTutorial = PlayerPrefs.GetInt(TutorialManager._playerPrefSkipTutorial, 0);
-                    // Skipping applies only to steps up to Bad_Wolf in enum order. Later steps
+                    // Skipping applies only to steps up to IntroduceCompose in enum order. Later steps
                     // resume normally even when the flag is set.
-                    if (skipTutorial == 1 && this._tutorialStep <= TutorialManager.TutorialStep.Bad_Wolf)
+                    if (skipTutorial == 1 && this._tutorialStep <= TutorialManager.TutorialStep.IntroduceCompose)
                     {
                         SequenceManager.ChangeSequence("Intro", TransitionType.FadeWait);
                     }
@@ -533,7 +533,7 @@ public class SeqTitle : MonoBehaviour
                     {
                         string tutorialSeqName = TutorialManager.GetTutorialSeqName(this._tutorialStep);
                         TransitionType transitionType = TransitionType.Fade;
-                        if (this._tutorialStep == TutorialManager.TutorialStep.Title)
+                        if (this._tutorialStep == TutorialManager.TutorialStep.IntroDrama)
                         {
                             // Starting over from the Title step wipes the local prefs left on the
                             // device.
@@ -652,7 +652,7 @@ public class SeqTitle : MonoBehaviour
                     // The whole clear runs on a worker thread. Exceptions are caught and logged so
                     // the thread always ends, and CacheClearWait then shows the finished dialog
                     // even when the clear failed part way.
-                    this._cacheClearThread = new Thread(delegate
+                    this._cacheClearThread = new Thread(delegate ()
                     {
                         try
                         {
@@ -766,7 +766,7 @@ public class SeqTitle : MonoBehaviour
             }
             // Any result other than API_NOERROR throws with this message instead of showing a
             // dialog here.
-            if (result != DP_RESULT.API_NOERROR)
+            if (result != DP_RESULT.OK)
             {
                 throw new Exception("ReturnToTitle");
             }
@@ -798,7 +798,7 @@ public class SeqTitle : MonoBehaviour
     {
         // Success needs both a clean result and no pending soft update. When a soft update is
         // pending, even a good login goes to the error path.
-        if (result == DP_RESULT.API_NOERROR && !AppInit.needSoftUpdate)
+        if (result == DP_RESULT.OK && !AppInit.needSoftUpdate)
         {
             DataManager.session.news = string.Empty;
             this.CheckAssetBundleServer();

@@ -20,12 +20,14 @@ namespace GameServer
 
 		public string BaseUrl { get; }
 		public string DataPath { get; }
+		public GameApi Api { get; }
 
 		public Server(int port, string dataPath = null)
 		{
 			BaseUrl = "http://127.0.0.1:" + port + "/";
 			DataPath = Path.GetFullPath(dataPath ?? Path.Combine(AppContext.BaseDirectory, "GameServerData"));
 			_listener.Prefixes.Add(BaseUrl);
+			Api = new GameApi(this);
 		}
 
 		// A port that is free now, for tests.

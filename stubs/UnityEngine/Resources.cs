@@ -10,6 +10,8 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
+		public TextAsset() { }
+		public TextAsset(string text) { bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		public byte[] bytes { get; internal set; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}

@@ -1,0 +1,139 @@
+// Stand-in for the game's server: the request handlers under api/ and the accounts they keep for
+// the run. Accounts begin from data/new_account.json; data/accounts.json holds prepared accounts
+// that a device reaches by account transfer; data/settings.json holds the version the server asks.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public class Account
+	{
+		public string uuid;
+		public int openId;
+		public string transferId;
+		public string password;
+		public JsonObject player;
+		public JsonObject rune = new JsonObject { ["compose"] = new JsonObject() };
+	}
+
+	public class GameApi
+	{
+		// Result codes of the game's protocol.
+		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, NoTransferAccount = 1508;
+
+		private readonly Server _server;
+		private readonly JsonObject _settings;
+		private int _nextOpenId;
+		public readonly List<Account> Accounts = new List<Account>();
+		private readonly Dictionary<string, Account> _sessions = new Dictionary<string, Account>();
+
+		public GameApi(Server server)
+		{
+			_server = server;
+			_settings = Read("settings.json").AsObject();
+			_nextOpenId = (int)_settings["first_open_id"];
+			foreach (JsonNode prepared in Read("accounts.json").AsArray())
+			{
+				Account a = NewAccount(null);
+				a.openId = (int)prepared["open_id"];
+				a.transferId = (string)prepared["transfer_id"];
+				a.password = (string)prepared["password"];
+				foreach (KeyValuePair<string, JsonNode> p in prepared["player"].AsObject()) a.player[p.Key] = p.Value.DeepClone();
+				if (prepared["rune"] != null) a.rune = prepared["rune"].DeepClone().AsObject();
+			}
+			server.Handle("startLogin", StartLogin);
+			server.Handle("updateAllData", f => Reply(f, a => Full(a)));
+			server.Handle("updateOptionFlag", f => Reply(f, a => { a.player["option_flag"] = int.Parse(f["option_flag"]); return User(a); }));
+			server.Handle("proceedTutorial", f => Reply(f, a => Proceed(a, int.Parse(f["step"]))));
+			server.Handle("questEntry", f => Reply(f, a => QuestEntry(a, int.Parse(f["quest_id"]))));
+			server.Handle("transferAccount", TransferAccount);
+			server.Handle("restoreSetRune", f => Reply(f, a => { a.rune["compose"]["need_rune_set"] = false; return Full(a); }));
+		}
+
+		private JsonNode Read(string file) { return JsonNode.Parse(File.ReadAllText(Path.Combine(_server.DataPath, file))); }
+
+		private Account NewAccount(string uuid)
+		{
+			Account a = new Account { uuid = uuid, openId = _nextOpenId++, player = Read("new_account.json").AsObject() };
+			a.transferId = a.openId.ToString();
+			a.password = Guid.NewGuid().ToString("N").Substring(0, 8);
+			Accounts.Add(a);
+			return a;
+		}
+
+		// Runs the request for the session's account.
+		private JsonObject Reply(Dictionary<string, string> form, Func<Account, JsonObject> handle)
+		{
+			if (!_sessions.TryGetValue(form.GetValueOrDefault("sid", ""), out Account account)) return Result(InvalidSession);
+			return handle(account);
+		}
+
+		private static JsonObject Result(int code, JsonObject reply = null)
+		{
+			reply = reply ?? new JsonObject();
+			reply["result"] = code;
+			return reply;
+		}
+
+		private JsonObject User(Account a)
+		{
+			JsonObject player = a.player.DeepClone().AsObject();
+			player["open_id"] = a.openId.ToString();
+			return Result(OK, new JsonObject { ["user"] = new JsonObject { ["player"] = player } });
+		}
+
+		private JsonObject Full(Account a)
+		{
+			JsonObject reply = User(a);
+			reply["map"] = Read("map.json");
+			reply["rune"] = a.rune.DeepClone();
+			return reply;
+		}
+
+		private JsonObject StartLogin(Dictionary<string, string> form)
+		{
+			if (Version.Parse(form["version"]) < Version.Parse((string)_settings["required_version"]))
+			{
+				return Result(InvalidVersion, new JsonObject { ["app"] = new JsonObject {
+					["serverErrorTitle"] = (string)_settings["error_title"],
+					["serverErrorMsg"] = (string)_settings["error_message"],
+					["serverErrorWeb"] = (string)_settings["error_web"],
+					["serverErrorWebUrl"] = _server.BaseUrl + "news",
+					["StoreURL"] = _server.BaseUrl + "store" } });
+			}
+			Account account = Accounts.FirstOrDefault(a => a.uuid == form["uuid"]) ?? NewAccount(form["uuid"]);
+			string sid = Guid.NewGuid().ToString("N");
+			_sessions[sid] = account;
+			JsonObject reply = User(account);
+			reply["session"] = new JsonObject { ["sid"] = sid };
+			return reply;
+		}
+
+		// The step sent is the one finished; the account moves to the next.
+		private JsonObject Proceed(Account a, int step)
+		{
+			if ((int)a.player["tutorial"] == step) a.player["tutorial"] = step + 1;
+			return User(a);
+		}
+
+		private JsonObject QuestEntry(Account a, int questId)
+		{
+			JsonObject reply = User(a);
+			reply["battle"] = new JsonObject { ["hasDrama"] = true, ["drama"] = new JsonObject { ["dramaID"] = questId, ["chapter"] = 1 } };
+			return reply;
+		}
+
+		// The device moves to the account of that transfer ID and password.
+		private JsonObject TransferAccount(Dictionary<string, string> form)
+		{
+			Account account = Accounts.FirstOrDefault(a => a.transferId == form["id"] && a.password == form["password"]);
+			if (account == null) return Result(NoTransferAccount);
+			foreach (Account other in Accounts.Where(a => a.uuid == form["uuid"])) other.uuid = null;
+			account.uuid = form["uuid"];
+			return Result(OK);
+		}
+	}
+}
