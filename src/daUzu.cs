@@ -8,6 +8,14 @@ public class daUzu
 	public bool open;
 	public int[] homes = new int[0];		// the homelands the whirlpool's filters offer
 
+	/// <summary>
+	/// The prefs key of the new word closed on slot idx, e.g. "UzuClosedNewWord_3".
+	/// </summary>
+	public static string GetPlayerPrefsUzuClosedNewWord( int idx )
+	{
+		return "UzuClosedNewWord_" + idx;
+	}
+
 	public static bool IsUzuOpen()
 	{
 		return DataManager.Uzu.open;
