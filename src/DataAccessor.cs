@@ -63,6 +63,20 @@ public class DataAccessor
 	}
 
 	/// <summary>
+	/// Weapon alchemy from the chosen materials: their card IDs and counts, in the same order.
+	/// </summary>
+	public void ExecAlchemy( Action<DP_RESULT> callback, PanelArcanaBox.SelectedArcana[] materials, int eventId )
+	{
+		string[] ids = new string[ materials.Length ];
+		string[] nums = new string[ materials.Length ];
+		for ( int i = 0; i < materials.Length; ++i ) {
+			ids[ i ] = materials[ i ].arcana.ID.ToString();
+			nums[ i ] = materials[ i ].selectedNum.ToString();
+		}
+		Post( "execAlchemy", callback, "ids", string.Join( ",", ids ), "nums", string.Join( ",", nums ), "event_id", eventId.ToString() );
+	}
+
+	/// <summary>
 	/// Fields go in pairs of name and value; the session and version go with every request.
 	/// </summary>
 	private void Post( string api, Action<DP_RESULT> callback, params string[] fields )

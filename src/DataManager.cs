@@ -21,6 +21,9 @@ public static class DataManager
 	public static daTips tips = new daTips();
 	public static daChara chara = new daChara();
 	public static daHome home = new daHome();
+	public static daGameInfo gameinfo = new daGameInfo();
+	public static daAlchemy alchemy = new daAlchemy();
+	public static daAlchemyEvent alchemyEvent = new daAlchemyEvent();
 
 	private static bool _initialize;
 
@@ -52,6 +55,9 @@ public static class DataManager
 		battle = new daBattle();
 		rune = new daRune();
 		config = new daConfig();
+		gameinfo = new daGameInfo();
+		alchemy = new daAlchemy();
+		alchemyEvent = new daAlchemyEvent();
 	}
 
 	/// <summary>

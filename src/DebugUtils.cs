@@ -6,4 +6,14 @@ public static class DebugUtils
 	{
 		Debug.LogError( message );
 	}
+
+	/// <summary>
+	/// Logs the message as an error when the condition fails.
+	/// </summary>
+	public static void Assert( bool condition, string message )
+	{
+		if ( !condition ) {
+			Debug.LogError( "Assertion failed: " + message );
+		}
+	}
 }

@@ -605,7 +605,7 @@ public class SeqAlchemy : MonoBehaviour
 											 // 進捗表示終了
 											 SequenceManager.ShowProgressIcon(false);
 
-											 if ( result == DP_RESULT.RESULT_SUCCESS ) {
+											 if ( result == DP_RESULT.OK ) {
 												 // 鍊金結果
 
 												 var preSelectedArcanaIds = new List<int>();

@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The detail panel of one card. Its Exit and Map buttons send OnClickExit and OnClickMap to the
+/// owner.
+/// </summary>
+public class CharaInfo : MonoBehaviour
+{
+	/// <summary>
+	/// The screen the panel is opened from, which sets its side menu.
+	/// </summary>
+	public enum SideMenuType
+	{
+		ALCHEMY,
+		STATUS_CHANGE,
+		Scenario,
+	}
+
+	private Camera _camera;
+	private GameObject _owner;
+	private SideMenuType _sideMenuType;
+	private GameObject _root3D;
+	private Action _onExit;
+	private CardInfo _card;
+
+	public void Initialize( Camera camera, GameObject owner, SideMenuType sideMenuType, GameObject root3D, Action onExit )
+	{
+		_camera = camera;
+		_owner = owner;
+		_sideMenuType = sideMenuType;
+		_root3D = root3D;
+		_onExit = onExit;
+	}
+
+	public void Show( ArcanaItem item )
+	{
+		Show( item.cardInfo );
+	}
+
+	public void Show( CardInfo card )
+	{
+		_card = card;
+		gameObject.SetActive( true );
+	}
+
+	public void Hide( bool immediate )
+	{
+		gameObject.SetActive( false );
+	}
+
+	/// <summary>
+	/// Drops the panel and what it shows.
+	/// </summary>
+	public void Destroy()
+	{
+		_card = null;
+		Destroy( gameObject );
+	}
+
+	private void OnClickExit()
+	{
+		if ( _onExit != null ) {
+			_onExit();
+		}
+		_owner.SendMessage( "OnClickExit" );
+	}
+
+	private void OnClickMap()
+	{
+		_owner.SendMessage( "OnClickMap" );
+	}
+}

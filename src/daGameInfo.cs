@@ -1,0 +1,10 @@
+/// <summary>
+/// The game's switches and settings from the server (DataManager.gameinfo).
+/// </summary>
+public class daGameInfo
+{
+	/// <summary>
+	/// null until the server sends it.
+	/// </summary>
+	public WeaponComposeInfo weaponcompose;
+}
