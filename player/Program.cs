@@ -88,8 +88,8 @@ public static class Program
 			Engine.RunFrame();
 			bool pending = Engine.PendingRequests > 0 || AssetBundleManager.Get().GetLoadRequestNum() > 0
 				|| SequenceManager.GetTransitionState() != LoadingTransition.TransitionState.Max;
-			if (pending) { idle = 0; Thread.Sleep(1); }
-			else idle++;
+			idle = pending ? 0 : idle + 1;
+			Thread.Sleep(1);
 		}
 	}
 }

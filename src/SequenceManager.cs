@@ -162,6 +162,11 @@ public static class SequenceManager
 		return Input.GetKeyDown( KeyCode.Escape );
 	}
 
+	public static void SetErrorWindow( Action<bool> callback, string message )
+	{
+		SetErrorWindow( callback, message, "OK", null, false );
+	}
+
 	public static void SetErrorWindow( Action<bool> callback, string message, string ok, string cancel, bool isTop )
 	{
 		SystemWindow.SetErrorWindow( callback, message, ok, cancel, isTop );

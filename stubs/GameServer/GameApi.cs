@@ -37,8 +37,7 @@ namespace GameServer
 			_nextOpenId = (int)_settings["first_open_id"];
 			foreach (JsonNode prepared in Read("accounts.json").AsArray())
 			{
-				Account a = NewAccount(null);
-				a.openId = (int)prepared["open_id"];
+				Account a = NewAccount(null, (int)prepared["open_id"]);
 				a.transferId = (string)prepared["transfer_id"];
 				a.password = (string)prepared["password"];
 				foreach (KeyValuePair<string, JsonNode> p in prepared["player"].AsObject()) a.player[p.Key] = p.Value.DeepClone();
@@ -55,9 +54,9 @@ namespace GameServer
 
 		private JsonNode Read(string file) { return JsonNode.Parse(File.ReadAllText(Path.Combine(_server.DataPath, file))); }
 
-		private Account NewAccount(string uuid)
+		private Account NewAccount(string uuid, int openId)
 		{
-			Account a = new Account { uuid = uuid, openId = _nextOpenId++, player = Read("new_account.json").AsObject() };
+			Account a = new Account { uuid = uuid, openId = openId, player = Read("new_account.json").AsObject() };
 			a.transferId = a.openId.ToString();
 			a.password = Guid.NewGuid().ToString("N").Substring(0, 8);
 			Accounts.Add(a);
@@ -104,7 +103,7 @@ namespace GameServer
 					["serverErrorWebUrl"] = _server.BaseUrl + "news",
 					["StoreURL"] = _server.BaseUrl + "store" } });
 			}
-			Account account = Accounts.FirstOrDefault(a => a.uuid == form["uuid"]) ?? NewAccount(form["uuid"]);
+			Account account = Accounts.FirstOrDefault(a => a.uuid == form["uuid"]) ?? NewAccount(form["uuid"], _nextOpenId++);
 			string sid = Guid.NewGuid().ToString("N");
 			_sessions[sid] = account;
 			JsonObject reply = User(account);

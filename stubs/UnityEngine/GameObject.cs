@@ -101,14 +101,16 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
+		// A name, or a path of names separated by '/' (a leading '/' starts at a root).
 		public static GameObject Find(string name)
 		{
-			string[] path = name.Split(new[] { '/' }, 2);
+			bool fromRoot = name.StartsWith("/");
+			string[] path = name.TrimStart('/').Split(new[] { '/' }, 2);
 			foreach (GameObject go in Engine.SceneObjects())
 			{
-				if (!go.activeInHierarchy || go.name != path[0]) continue;
+				if (!go.activeInHierarchy || go.name != path[0] || fromRoot && go.transform.parent != null) continue;
 				if (path.Length == 1) return go;
-				Transform t = go.transform.parent == null ? go.transform.Find(path[1]) : null;
+				Transform t = go.transform.Find(path[1]);
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
 			return null;

@@ -51,6 +51,34 @@ public abstract class GameTest : IDisposable
 		for (int i = 0; i < n; i++) Engine.RunFrame();
 	}
 
+	// Runs frames, as the player does after a command, until nothing has been pending for a second.
+	protected static void Settle()
+	{
+		int idle = 0;
+		for (int i = 0; i < 20000 && idle < 30; i++)
+		{
+			Engine.RunFrame();
+			bool pending = Engine.PendingRequests > 0 || AssetBundleManager.Get().GetLoadRequestNum() > 0
+				|| SequenceManager.GetTransitionState() != LoadingTransition.TransitionState.Max;
+			idle = pending ? 0 : idle + 1;
+			System.Threading.Thread.Sleep(1);
+		}
+	}
+
+	// What a tap on a button does.
+	protected static void Tap(string name, string method, object arg = null)
+	{
+		GameObject target = GameObject.Find(name);
+		Assert.True(target != null, name + " is not on screen");
+		target.SendMessage(method, arg);
+		Settle();
+	}
+
+	protected static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
 	// Runs frames until the condition holds.
 	protected static void FramesUntil(Func<bool> done)
 	{

@@ -127,8 +127,8 @@ public class WidgetTests : GameTest
 	[Fact]
 	public void ASequenceMissingFromTheBuildLeavesNothingRunning()
 	{
-		SequenceManager.ChangeSequence("Title");
+		SequenceManager.ChangeSequence(SequenceManager.ChangePattern.Battle);
 		Frames(1);
-		Assert.Null(GameObject.Find("Title"));
+		Assert.Null(GameObject.Find("Battle"));
 	}
 }
