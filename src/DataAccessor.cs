@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -52,6 +53,29 @@ public class DataAccessor
 		Post( "proceedTutorial", callback, "step", step.ToString() );
 	}
 
+	public void proceedTutorialWithName( Action<DP_RESULT> callback, int step, string name, string nameKana )
+	{
+		Post( "proceedTutorialWithName", callback, "step", step.ToString(), "name", name, "name_kana", nameKana );
+	}
+
+	public void skipTutorial( Action<DP_RESULT> callback )
+	{
+		Post( "skipTutorial", callback );
+	}
+
+	/// <summary>
+	/// The files the tutorial needs, as "dir/name.ext".
+	/// </summary>
+	public void getTutorialBundleFiles( Action<DP_RESULT, List<string>> callback )
+	{
+		List<string> files = new List<string>();
+		PostRead( "getTutorialBundleFiles", ( DP_RESULT result ) => callback( result, files ), reply => {
+			foreach ( JToken file in reply[ "files" ] ?? new JArray() ) {
+				files.Add( (string)file );
+			}
+		} );
+	}
+
 	public void transferAccount( Action<DP_RESULT> callback, string id, string password )
 	{
 		Post( "transferAccount", callback, "uuid", SystemInfo.deviceUniqueIdentifier, "id", id, "password", password );
@@ -81,6 +105,12 @@ public class DataAccessor
 	/// </summary>
 	private void Post( string api, Action<DP_RESULT> callback, params string[] fields )
 	{
+		PostRead( api, callback, null, fields );
+	}
+
+	// read gets the whole reply before the callback.
+	private void PostRead( string api, Action<DP_RESULT> callback, Action<JObject> read, params string[] fields )
+	{
 		WWWForm form = new WWWForm();
 		form.AddField( "sid", DataManager.session.sid );
 		form.AddField( "version", AppInit.relVersion );
@@ -90,10 +120,10 @@ public class DataAccessor
 		if ( _runner == null ) {
 			_runner = new GameObject( "DataAccessor" ).AddComponent<Runner>();
 		}
-		_runner.StartCoroutine( Request( new WebClient( provider.BaseURL + "api/" + api, form ), callback ) );
+		_runner.StartCoroutine( Request( new WebClient( provider.BaseURL + "api/" + api, form ), callback, read ) );
 	}
 
-	private IEnumerator Request( WebClient client, Action<DP_RESULT> callback )
+	private IEnumerator Request( WebClient client, Action<DP_RESULT> callback, Action<JObject> read )
 	{
 		yield return client.www;
 
@@ -103,6 +133,9 @@ public class DataAccessor
 				JObject reply = JObject.Parse( client.www.text );
 				result = (DP_RESULT)(int)reply[ "result" ];
 				Apply( reply );
+				if ( read != null ) {
+					read( reply );
+				}
 			}
 			catch ( JsonException ) {
 				result = DP_RESULT.ERR_INVALID_RESPONSE;

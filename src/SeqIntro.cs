@@ -504,7 +504,7 @@ public class SeqIntro : MonoBehaviour {
 					SequenceManager.ShowProgressIcon(true);
 					DataManager.accessor.proceedTutorialWithName((t) => {
 						SequenceManager.ShowProgressIcon(false);
-						if(t==DP_RESULT.ERR_NONE){
+						if(t==DP_RESULT.OK){
 							_state = SeqState.Comment;
 							_step++;
 							// Once the name is accepted, any remaining starter downloads are
@@ -552,7 +552,7 @@ public class SeqIntro : MonoBehaviour {
 		SequenceManager.ShowProgressIcon(true);
 		DataManager.accessor.proceedTutorialWithName((t) => {
 			SequenceManager.ShowProgressIcon(false);
-			if(t==DP_RESULT.ERR_NONE){
+			if(t==DP_RESULT.OK){
 				_state = SeqState.Comment;
 				_step++;
 				if (AssetBundleManager.Get().GetLoadRequestNum() > 0) {
@@ -709,7 +709,7 @@ public class SeqIntro : MonoBehaviour {
 		DataManager.accessor.skipTutorial((res) => {
 			// Only a successful skip enables the digest OK button. On error the state stays
 			// SkippingTutorial and only the error window is shown.
-			if(res == DP_RESULT.ERR_NONE){
+			if(res == DP_RESULT.OK){
 				SequenceManager.ShowProgressIcon(false);
 				if (_skipDigest != null) {
 					_skipDigest.EnableOkButton();

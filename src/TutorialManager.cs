@@ -121,7 +121,7 @@ public static class TutorialManager
 	/// to go to. For TutorialQuest_1/2 with changeSequence set, the returned name is "Map", while
 	/// the real transition happens later in the quest-entry callback.
 	/// </summary>
-	public static string StartTutorial( TutorialManager.TutorialStep step, bool changeSequence )
+	public static string StartTutorial( TutorialManager.TutorialStep step, bool changeSequence = false )
 	{
 		_showTutorialEndNotify = false;
 		SeqCompose._baseCharaIdx = -1;

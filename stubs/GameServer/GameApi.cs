@@ -22,7 +22,9 @@ namespace GameServer
 	public class GameApi
 	{
 		// Result codes of the game's protocol.
-		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, NoTransferAccount = 1508;
+		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508;
+		// The tutorial's last step; one past it is finished.
+		public const int TutorialEnd = 21;
 
 		private readonly Server _server;
 		private readonly JsonObject _settings;
@@ -48,6 +50,9 @@ namespace GameServer
 			server.Handle("updateOptionFlag", f => Reply(f, a => { a.player["option_flag"] = int.Parse(f["option_flag"]); return User(a); }));
 			server.Handle("proceedTutorial", f => Reply(f, a => Proceed(a, int.Parse(f["step"]))));
 			server.Handle("questEntry", f => Reply(f, a => QuestEntry(a, int.Parse(f["quest_id"]))));
+			server.Handle("proceedTutorialWithName", f => Reply(f, a => ProceedWithName(a, int.Parse(f["step"]), f["name"])));
+			server.Handle("skipTutorial", f => Reply(f, a => { a.player["tutorial"] = TutorialEnd; return User(a); }));
+			server.Handle("getTutorialBundleFiles", f => Reply(f, a => Result(OK, new JsonObject { ["files"] = TutorialFiles() })));
 			server.Handle("transferAccount", TransferAccount);
 			server.Handle("restoreSetRune", f => Reply(f, a => { a.rune["compose"]["need_rune_set"] = false; return Full(a); }));
 		}
@@ -116,6 +121,23 @@ namespace GameServer
 		{
 			if ((int)a.player["tutorial"] == step) a.player["tutorial"] = step + 1;
 			return User(a);
+		}
+
+		// A name is 1 to 6 characters, not only spaces.
+		private JsonObject ProceedWithName(Account a, int step, string name)
+		{
+			if (name.Replace(" ", "").Replace("\u3000", "").Length == 0 || name.Length > 6) return Result(InvalidName);
+			a.player["heroName"] = name;
+			return Proceed(a, step);
+		}
+
+		// Every file the server holds under bundle/Tutorial.
+		private JsonArray TutorialFiles()
+		{
+			JsonArray files = new JsonArray();
+			foreach (string file in Directory.GetFiles(Path.Combine(_server.DataPath, "bundle", "Tutorial")).OrderBy(f => f))
+				files.Add("Tutorial/" + Path.GetFileName(file));
+			return files;
 		}
 
 		private JsonObject QuestEntry(Account a, int questId)

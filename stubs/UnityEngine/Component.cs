@@ -90,6 +90,17 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
+		// Runs the method of that name, public or not, as a coroutine.
+		public Coroutine StartCoroutine(string methodName)
+		{
+			System.Reflection.MethodInfo m = null;
+			for (Type t = GetType(); m == null && t != null; t = t.BaseType)
+				m = t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, null));
+			co.methodName = methodName;
+			return co;
+		}
+		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true; }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines) if (c.Runs(routine)) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }

@@ -27,6 +27,7 @@ namespace UnityEngine
 		private object _waitOn;
 		private float _resumeAt;
 		internal bool done;
+		internal string methodName;
 
 		internal Coroutine(IEnumerator routine) { _stack.Push(routine); }
 

@@ -182,7 +182,8 @@ namespace UnityEngine
 		}
 
 		// The scene's part: each serialized field that is a GameObject or a component and still null
-		// gets a blank child named after the field; such an array gets four.
+		// gets a blank child named after the field; such an array gets five (the intro's textures
+		// need five).
 		private static void FillFields(Component c)
 		{
 			if (_fillDepth > 3) return;
@@ -195,8 +196,8 @@ namespace UnityEngine
 					Type ft = f.FieldType;
 					if (ft.IsArray && IsSceneType(ft.GetElementType()))
 					{
-						Array array = Array.CreateInstance(ft.GetElementType(), 4);
-						for (int i = 0; i < 4; i++) array.SetValue(Blank(c.gameObject, f.Name + i, ft.GetElementType()), i);
+						Array array = Array.CreateInstance(ft.GetElementType(), 5);
+						for (int i = 0; i < 5; i++) array.SetValue(Blank(c.gameObject, f.Name + i, ft.GetElementType()), i);
 						f.SetValue(c, array);
 					}
 					else if (IsSceneType(ft)) f.SetValue(c, Blank(c.gameObject, f.Name, ft));

@@ -50,7 +50,7 @@ public class WidgetTests : GameTest
 		GameObject effect = go.transform.Find("SpriteProgressArrowClear01L").gameObject;
 		Assert.True(arrow.IsPlayEffect());
 		arrow.PlayEffect();
-		Assert.Equal(5, go.transform.childCount);
+		Assert.Equal(6, go.transform.childCount);
 
 		Frames(2);
 		Assert.True(effect == null);
