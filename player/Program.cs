@@ -80,7 +80,7 @@ public static class Program
 	}
 
 	// Runs frames until nothing has been pending for a second of game time.
-	private static void Settle()
+	public static void Settle()
 	{
 		int idle = 0;
 		for (int i = 0; i < 100000 && idle < 30; i++)

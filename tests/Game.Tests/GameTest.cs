@@ -51,18 +51,10 @@ public abstract class GameTest : IDisposable
 		for (int i = 0; i < n; i++) Engine.RunFrame();
 	}
 
-	// Runs frames, as the player does after a command, until nothing has been pending for a second.
+	// Runs frames, as the player does after a command.
 	protected static void Settle()
 	{
-		int idle = 0;
-		for (int i = 0; i < 20000 && idle < 30; i++)
-		{
-			Engine.RunFrame();
-			bool pending = Engine.PendingRequests > 0 || AssetBundleManager.Get().GetLoadRequestNum() > 0
-				|| SequenceManager.GetTransitionState() != LoadingTransition.TransitionState.Max;
-			idle = pending ? 0 : idle + 1;
-			System.Threading.Thread.Sleep(1);
-		}
+		Program.Settle();
 	}
 
 	// What a tap on a button does.
