@@ -138,6 +138,13 @@ public class TitleTests : GameTest
 		Tap("Panel_Common", "OnClickOK");
 		Tap("Title", "OnClickCacheClear");
 		Assert.True(GameObject.Find("Panel_Common") != null);
+
+		// The bundle clear acts at once, with no dialog, and leaves the prefs.
+		File.WriteAllText(Path.Combine(Documents, "HomeDesc.dat"), "x");
+		PlayerPrefs.SetInt("CardFilter3_SellChara_CardSort", 2);
+		Tap("Title", "OnClickBundleClear");
+		Assert.False(File.Exists(Path.Combine(Documents, "HomeDesc.dat")));
+		Assert.True(PlayerPrefs.HasKey("CardFilter3_SellChara_CardSort"));
 	}
 
 	[Fact]
