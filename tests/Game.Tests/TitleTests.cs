@@ -131,7 +131,7 @@ public class TitleTests : GameTest
 
 		Tap("Title", "OnClickCacheClear");
 		Tap("Panel_Common", "OnClickOK");
-		Assert.Equal("遊戲資訊已清除。", Text("Panel_Common/_message"));
+		FramesUntil(() => GameObject.Find("Panel_Common") != null && Text("Panel_Common/_message") == "遊戲資訊已清除。");
 		Assert.False(Directory.Exists(Path.Combine(Documents, "Bundle")));
 		Assert.False(File.Exists(Path.Combine(Documents, "HomeDesc.dat")));
 		Assert.False(PlayerPrefs.HasKey("CardFilter3_SellChara_CardSort"));
