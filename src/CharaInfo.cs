@@ -17,19 +17,13 @@ public class CharaInfo : MonoBehaviour
 		Scenario,
 	}
 
-	private Camera _camera;
 	private GameObject _owner;
-	private SideMenuType _sideMenuType;
-	private GameObject _root3D;
 	private Action _onExit;
 	private CardInfo _card;
 
 	public void Initialize( Camera camera, GameObject owner, SideMenuType sideMenuType, GameObject root3D, Action onExit )
 	{
-		_camera = camera;
 		_owner = owner;
-		_sideMenuType = sideMenuType;
-		_root3D = root3D;
 		_onExit = onExit;
 	}
 

@@ -20,17 +20,7 @@ public class PanelCommonEdge : MonoBehaviour
 	[SerializeField] private GameObject _buttonSort = null;
 	[SerializeField] private GameObject _buttonBack = null;
 
-	/// <summary>
-	/// The help dialog the edge opens over the screen.
-	/// </summary>
-	[SerializeField] private GameObject _helpDialog = null;
-
 	private GameObject _owner;
-
-	private void Awake()
-	{
-		_helpDialog.SetActive( false );
-	}
 
 	public void Initialize( GameObject owner )
 	{
@@ -60,9 +50,12 @@ public class PanelCommonEdge : MonoBehaviour
 		return GetObject( type ).activeInHierarchy;
 	}
 
+	/// <summary>
+	/// The edge opens no dialog of its own here.
+	/// </summary>
 	public bool IsDispDialog()
 	{
-		return _helpDialog.activeSelf;
+		return false;
 	}
 
 	private GameObject GetObject( ObjectType type )
@@ -104,15 +97,5 @@ public class PanelCommonEdge : MonoBehaviour
 	private void OnClickBack()
 	{
 		Touch( ObjectType.Back, "OnTouchBack" );
-	}
-
-	private void OnClickHelp()
-	{
-		_helpDialog.SetActive( true );
-	}
-
-	private void OnClickHelpClose()
-	{
-		_helpDialog.SetActive( false );
 	}
 }
