@@ -7,6 +7,7 @@ public class BgmPlayer
 {
 	public string nowPlaying = string.Empty;
 	public float volume = 1f;
+	private string _fadedOut = string.Empty;
 
 	public void Play( string name )
 	{
@@ -17,5 +18,19 @@ public class BgmPlayer
 	public void FadeOut( float seconds )
 	{
 		nowPlaying = string.Empty;
+	}
+
+	/// <summary>
+	/// Fades out for a while; FadeIn brings the same BGM back.
+	/// </summary>
+	public void FadeOut( float seconds, float volumeTo )
+	{
+		_fadedOut = nowPlaying;
+		nowPlaying = string.Empty;
+	}
+
+	public void FadeIn( float seconds )
+	{
+		nowPlaying = _fadedOut;
 	}
 }

@@ -415,7 +415,7 @@ public class CommonStatusCheck : MonoBehaviour {
 						// screen.
 						SequenceManager.ShowProgressIcon(false);
 						if( UnityObjectExtensions.IsDestroyedWithAssert(this) ) return;
-						if( res == DP_RESULT.DP_OK ){
+						if( res == DP_RESULT.OK ){
 							// OKだけ
 							CreateCommonDialog();
 							_commonDialog.SetCommonDialog( (bool r)=>{
@@ -576,7 +576,7 @@ public class CommonStatusCheck : MonoBehaviour {
 		DataManager.accessor.useItem( (DP_RESULT res)=> {
 			SequenceManager.ShowProgressIcon(false);
 			if( UnityObjectExtensions.IsDestroyedWithAssert(this) ) return;
-			if( res == DP_RESULT.DP_OK ){
+			if( res == DP_RESULT.OK ){
 
 				// STAMINA_02 used outside mop-up gets fever handling. Every other item, and
 				// mop-up, shows the plain "used" dialog.
@@ -655,7 +655,7 @@ public class CommonStatusCheck : MonoBehaviour {
 						
 					}, msg, "OK", null, false );
 			}
-		}, (int)itemCode, DataManager.cover == null || DataManager.cover.feverMode == default(CoverFeverMode) ? 0 : 1 );
+		}, (int)itemCode, DataManager.cover == null || DataManager.cover.feverMode == default(FeverType) ? 0 : 1 );
 	}
 
 	void RecoverAP( PanelRecoverSelect.RecoverApItem recoverItem ){
@@ -689,7 +689,7 @@ public class CommonStatusCheck : MonoBehaviour {
 			// 閉じる
 			DismissCommonDialog();
 			
-			if( res == DP_RESULT.DP_OK ){
+			if( res == DP_RESULT.OK ){
 				// OKだけ
 				CreateCommonDialog();
 				_commonDialog.SetCommonDialog( (bool r)=>{
@@ -762,7 +762,7 @@ public class CommonStatusCheck : MonoBehaviour {
 		DataManager.accessor.recoverBP( (DP_RESULT res)=> {
 			SequenceManager.ShowProgressIcon(false);
 			if( UnityObjectExtensions.IsDestroyedWithAssert(this) ) return;
-			if( res == DP_RESULT.DP_OK ){
+			if( res == DP_RESULT.OK ){
 				CreateCommonDialog();
 				_commonDialog.SetCommonDialog( (bool r)=>{
 					if( UnityObjectExtensions.IsDestroyedWithAssert(this) ) return;
@@ -871,7 +871,7 @@ public class CommonStatusCheck : MonoBehaviour {
 		DataManager.accessor.recoverChallengeKey((DP_RESULT res) => {
 			SequenceManager.ShowProgressIcon(false);
 			if (UnityObjectExtensions.IsDestroyedWithAssert(this)) return;
-			if (res == DP_RESULT.DP_OK) {
+			if (res == DP_RESULT.OK) {
 				// Subscribers continue the action. The same happens on the "already max" answer.
 				Exec();
 				DismissCommonDialog();

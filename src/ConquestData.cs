@@ -26,3 +26,23 @@ public enum ConquestBaseState
 	/// </summary>
 	ConquestStrategyParam_Max
 }
+
+/// <summary>
+/// The player's conquest progress (DataManager.conquest.data), as the server sends it. Times are
+/// server time.
+/// </summary>
+public class ConquestData
+{
+	public class RareExpedition
+	{
+		public int escape_at;		// when the rare base escapes, 0 for none
+	}
+
+	public int subjugation_id;		// the event taken part in, 0 for none
+	public int expedition_cnt;
+	public int reached_expedition_cnt;
+	public int bravely_time;		// the end of the courage effect
+	public int cmdRefillTime;		// when courage is full again
+	public bool trying;
+	public RareExpedition rare_expedition;
+}

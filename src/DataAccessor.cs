@@ -48,6 +48,52 @@ public class DataAccessor
 			  "party", partyIdx.ToString(), "item", itemId.ToString() );
 	}
 
+	/// <summary>
+	/// The helpers offered for a quest (or raid boss) into DataManager.battle.helpers.
+	/// </summary>
+	public void getHelperList( Action<DP_RESULT> callback, int questId )
+	{
+		Post( "getHelperList", callback, "quest_id", questId.ToString() );
+	}
+
+	public void openTreasure( Action<DP_RESULT> callback, int areaId, int placeId )
+	{
+		Post( "openTreasure", callback, "area_id", areaId.ToString(), "place_id", placeId.ToString() );
+	}
+
+	public void receivePlaceReward( Action<DP_RESULT> callback, int areaId, int placeId )
+	{
+		Post( "receivePlaceReward", callback, "area_id", areaId.ToString(), "place_id", placeId.ToString() );
+	}
+
+	public void recoverAP( Action<DP_RESULT> callback, ITEMUSE_TYPE type, int itemCode, int num )
+	{
+		Post( "recoverAP", callback, "type", ((int)type).ToString(), "item", itemCode.ToString(), "num", num.ToString() );
+	}
+
+	public void recoverBP( Action<DP_RESULT> callback, ITEMUSE_TYPE type, int itemCode )
+	{
+		Post( "recoverBP", callback, "type", ((int)type).ToString(), "item", itemCode.ToString() );
+	}
+
+	public void recoverChallengeKey( Action<DP_RESULT> callback, ITEMUSE_TYPE type, int itemCode )
+	{
+		Post( "recoverChallengeKey", callback, "type", ((int)type).ToString(), "item", itemCode.ToString() );
+	}
+
+	/// <summary>
+	/// fever: 1 while the event's fever runs.
+	/// </summary>
+	public void useItem( Action<DP_RESULT> callback, int itemCode, int fever )
+	{
+		Post( "useItem", callback, "item", itemCode.ToString(), "fever", fever.ToString() );
+	}
+
+	public void extendCardBox( Action<DP_RESULT> callback )
+	{
+		Post( "extendCardBox", callback );
+	}
+
 	public void proceedTutorial( Action<DP_RESULT> callback, int step )
 	{
 		Post( "proceedTutorial", callback, "step", step.ToString() );

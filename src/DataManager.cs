@@ -14,6 +14,13 @@ public static class DataManager
 	public static daTower tower = new daTower();
 	public static daUzu Uzu = new daUzu();
 	public static daMap map = new daMap();
+	public static daQuest quest = new daQuest();
+	public static daEpisode episode = new daEpisode();
+	public static daVarious various = new daVarious();
+	public static daRaid raid = new daRaid();
+	public static daItem item = new daItem();
+	public static daCover cover = new daCover();
+	public static daConquest conquest = new daConquest();
 	public static daBattle battle = new daBattle();
 	public static daRune rune = new daRune();
 	public static daConfig config = new daConfig();
@@ -35,6 +42,14 @@ public static class DataManager
 		return _initialize;
 	}
 
+	/// <summary>
+	/// The server's clock, in seconds.
+	/// </summary>
+	public static int getServerTime()
+	{
+		return (int)session.GetServerTime();
+	}
+
 	public static void SetInitialize()
 	{
 		_initialize = true;
@@ -52,6 +67,13 @@ public static class DataManager
 		tower = new daTower();
 		Uzu = new daUzu();
 		map = new daMap();
+		quest = new daQuest();
+		episode = new daEpisode();
+		various = new daVarious();
+		raid = new daRaid();
+		item = new daItem();
+		cover = new daCover();
+		conquest = new daConquest();
 		battle = new daBattle();
 		rune = new daRune();
 		config = new daConfig();

@@ -1,6 +1,9 @@
 /// <summary>
-/// A helper chosen for a quest.
+/// A helper offered for a quest, as the server sends it.
 /// </summary>
 public class HelperData
 {
+	public string name = string.Empty;
+	public int lv;
+	public HelperType type;
 }

@@ -26,10 +26,21 @@ public class PanelCommonDialog : MonoBehaviour
 	public GameObject _cancelButton;
 
 	private Action<bool> _callback;
+	private Action<bool> _closeCallback;
+	private bool _result;
 
 	public void SetCommonDialog( Action<bool> callback, TitleType titleType, string title, string message, bool okButton, bool cancelButton )
 	{
 		SetCommonDialog( callback, titleType, title, message, okButton, cancelButton, false );
+	}
+
+	/// <summary>
+	/// closeCallback is called when the dialog goes.
+	/// </summary>
+	public void SetCommonDialog( Action<bool> callback, Action<bool> closeCallback, TitleType titleType, string title, string message, bool okButton, bool cancelButton, bool isTop )
+	{
+		_closeCallback = closeCallback;
+		SetCommonDialog( callback, titleType, title, message, okButton, cancelButton, isTop );
 	}
 
 	/// <summary>
@@ -60,6 +71,7 @@ public class PanelCommonDialog : MonoBehaviour
 	public void OnClickOK()
 	{
 		if ( _okButton.activeSelf && _callback != null ) {
+			_result = true;
 			_callback( true );
 		}
 	}
@@ -83,5 +95,9 @@ public class PanelCommonDialog : MonoBehaviour
 	{
 		_callback = null;
 		Destroy( gameObject );
+		if ( _closeCallback != null ) {
+			_closeCallback( _result );
+			_closeCallback = null;
+		}
 	}
 }

@@ -6,4 +6,9 @@ using UnityEngine;
 public class PanelTotalWar : MonoBehaviour
 {
 	public static readonly string _playerPrefs = "TotalWar";
+
+	public void SetAllActive( bool active )
+	{
+		gameObject.SetActive( active );
+	}
 }

@@ -5,6 +5,12 @@ using UnityEngine;
 /// </summary>
 public class SeqCompose : MonoBehaviour
 {
+	public enum SceneOpenMode
+	{
+		ComposeMain,
+	}
+
+	public static SceneOpenMode _sceneOpenMode = SceneOpenMode.ComposeMain;
 	public static long _baseCharaIdx = -1;
 
 	public static void ClearComposeData()

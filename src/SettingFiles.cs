@@ -15,7 +15,7 @@ public class SettingFiles
 		Done,
 	}
 
-	private static readonly string[] _tables = new string[] { "charaParameter", "HomeDesc" };
+	private static readonly string[] _tables = new string[] { "charaParameter", "HomeDesc", "sameCharacter" };
 
 	private bool _forceDownload;
 	private int _table;
@@ -78,6 +78,11 @@ public class SettingFiles
 				charaParameter chara = new charaParameter();
 				chara.InitializeData( dic );
 				DataManager.chara.masterData[ chara.cid ] = chara;
+				break;
+			case "sameCharacter":
+				sameCharacter same = new sameCharacter();
+				same.InitializeData( dic );
+				DataManager.chara.sameData[ same.cid ] = same;
 				break;
 			case "HomeDesc":
 				HomeDesc home = new HomeDesc();

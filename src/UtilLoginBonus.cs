@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public static class UtilLoginBonus
 {
+	public enum VipBonusType
+	{
+		NONE,
+	}
+
 	private static readonly string[] VipAlertInfoPrefs = new string[] {
 		"VipAlertInfoDaily",
 		"VipAlertInfoExpire",

@@ -4,6 +4,7 @@
 public class daBattle
 {
 	public HelperData selectedHelper;
+	public HelperData[] helpers = new HelperData[0];	// offered for the quest being chosen
 	public bool hasDrama;
 	public daDrama drama = new daDrama();
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Starpoints;
 
 public class daConquest
 {
@@ -1559,7 +1558,7 @@ public class ConquestPartyDeck
         // Set after the decks are copied, so the form index and party type switch only once every
         // slot is written.
         DataManager.conquest.nowFormIdx = this.nowFormIdx;
-        DataManager.user.player.curPartyType = (int)PARTY_TYPE.CONQUEST;
+        DataManager.user.player.curPartyType = (int)PartyManager.PartyType.Conquest;
     }
 
     public void remove(int idx)

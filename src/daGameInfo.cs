@@ -7,4 +7,7 @@ public class daGameInfo
 	/// null until the server sends it.
 	/// </summary>
 	public WeaponComposeInfo weaponcompose;
+	public CoverInfo cover = new CoverInfo();
+	public GameSettings settings = new GameSettings();
+	public ConquestEvent[] subjugation = new ConquestEvent[0];
 }

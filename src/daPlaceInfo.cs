@@ -5,4 +5,9 @@ public class daPlaceInfo
 {
 	public int placeId;
 	public int gacha;
+	public string name = string.Empty;
+	public float x;					// the landmark's position on the area map
+	public float y;
+	public ItemDetail treasure;		// null once opened
+	public daPlaceReward reward;	// null once received
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's state, as the server sends it.
 /// </summary>
@@ -13,10 +15,24 @@ public class daPlayer
 	public PartyForm[] forms = new PartyForm[0];
 	public int nowFormIdx;
 	public int uzuFormIdx;
+	public int curPartyType;		// PartyManager.PartyType of the party in use
+	public int staminaNow;		// AP
+	public int staminaMax;
+	public int powerNow;		// soul
+	public int challengeKeyNow;
+	public int soulStone;
+	public int cardMax;
+	public Dictionary<int, long> items = new Dictionary<int, long>();	// count by ItemCode
 
 	public void SetOptionFlag( OPTION_FLAGS flag, bool on )
 	{
 		option_flag = on ? ( option_flag | (int)flag ) : ( option_flag & ~(int)flag );
+	}
+
+	public long GetItemNum( ItemCode code )
+	{
+		long num;
+		return items.TryGetValue( (int)code, out num ) ? num : 0;
 	}
 
 	public bool CheckOptionFlag( OPTION_FLAGS flag )
@@ -32,6 +48,12 @@ public class daPlayer
 	/// <summary>
 	/// null for a number no owned card has.
 	/// </summary>
+	public int GetCardIDByIndex( long idx )
+	{
+		CardInfo info = GetCardInfoByIndex( idx );
+		return info != null ? info.ID : -1;
+	}
+
 	public CardInfo GetCardInfoByIndex( long idx )
 	{
 		return System.Array.Find( card, c => c.idx == idx );

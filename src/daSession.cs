@@ -7,6 +7,22 @@ public class daSession
 	public string news = string.Empty;
 	public int continuousTotal;
 
+	private long _serverTime;
+	private float _serverTimeAt;
+
+	/// <summary>
+	/// The server's clock as a reply sent it; it runs on from there.
+	/// </summary>
+	public long server_time
+	{
+		set { _serverTime = value; _serverTimeAt = UnityEngine.Time.realtimeSinceStartup; }
+	}
+
+	public long GetServerTime()
+	{
+		return _serverTime + (long)( UnityEngine.Time.realtimeSinceStartup - _serverTimeAt );
+	}
+
 	public void setSID( string id )
 	{
 		sid = id;

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the request handlers under api/ and the accounts they keep for
 // the run. Accounts begin from data/new_account.json; data/accounts.json holds prepared accounts
-// that a device reaches by account transfer; data/settings.json holds the version the server asks.
+// that a device reaches by account transfer; data/settings.json holds the version the server asks;
+// data/map.json, quests.json and game.json hold the world every account shares.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,12 +18,17 @@ namespace GameServer
 		public string password;
 		public JsonObject player;
 		public JsonObject rune = new JsonObject { ["compose"] = new JsonObject() };
+		public JsonObject quest = new JsonObject { ["cleared"] = new JsonArray(), ["last_played"] = 0 };
+		public JsonObject raid = new JsonObject { ["go_area"] = 0, ["bosses"] = new JsonArray() };
+		public JsonArray taken = new JsonArray();	// the treasures and rewards received, as "kind:area:place"
 	}
 
 	public class GameApi
 	{
 		// Result codes of the game's protocol.
-		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508;
+		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508,
+			NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508;
+		public const int MainQuest = 2;
 		// The tutorial's last step; one past it is finished.
 		public const int TutorialEnd = 21;
 
@@ -44,12 +50,17 @@ namespace GameServer
 				a.password = (string)prepared["password"];
 				foreach (KeyValuePair<string, JsonNode> p in prepared["player"].AsObject()) a.player[p.Key] = p.Value.DeepClone();
 				if (prepared["rune"] != null) a.rune = prepared["rune"].DeepClone().AsObject();
+				if (prepared["quest"] != null) a.quest = prepared["quest"].DeepClone().AsObject();
+				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
 			}
 			server.Handle("startLogin", StartLogin);
 			server.Handle("updateAllData", f => Reply(f, a => Full(a)));
 			server.Handle("updateOptionFlag", f => Reply(f, a => { a.player["option_flag"] = int.Parse(f["option_flag"]); return User(a); }));
 			server.Handle("proceedTutorial", f => Reply(f, a => Proceed(a, int.Parse(f["step"]))));
 			server.Handle("questEntry", f => Reply(f, a => QuestEntry(a, int.Parse(f["quest_id"]))));
+			server.Handle("getHelperList", f => Reply(f, a => Result(OK, new JsonObject { ["battle"] = new JsonObject { ["helpers"] = Read("game.json")["helpers"].DeepClone() } })));
+			server.Handle("openTreasure", f => Reply(f, a => Receive(a, "treasure", f, p => p["treasure"]["id"], p => p["treasure"]["num"])));
+			server.Handle("receivePlaceReward", f => Reply(f, a => Receive(a, "reward", f, p => p["reward"]["item_id"], p => p["reward"]["num"])));
 			server.Handle("proceedTutorialWithName", f => Reply(f, a => ProceedWithName(a, int.Parse(f["step"]), f["name"])));
 			server.Handle("skipTutorial", f => Reply(f, a => { a.player["tutorial"] = TutorialEnd; return User(a); }));
 			server.Handle("getTutorialBundleFiles", f => Reply(f, a => Result(OK, new JsonObject { ["files"] = TutorialFiles() })));
@@ -92,9 +103,44 @@ namespace GameServer
 		private JsonObject Full(Account a)
 		{
 			JsonObject reply = User(a);
-			reply["map"] = Read("map.json");
+			reply["map"] = Map(a);
 			reply["rune"] = a.rune.DeepClone();
+			reply["quest"] = Quests(a);
+			JsonNode quests = Read("quests.json");
+			reply["episode"] = quests["episode"].DeepClone();
+			reply["various"] = new JsonObject { ["ap_bonus"] = quests["ap_bonus"].DeepClone() };
+			JsonNode game = Read("game.json");
+			foreach (string set in new[] { "gameinfo", "cover", "item", "config" }) reply[set] = game[set].DeepClone();
+			reply["raid"] = new JsonObject { ["bosses"] = a.raid["bosses"].DeepClone() };
+			reply["clientData"] = new JsonObject { ["goRaidArea"] = (int)a.raid["go_area"] };
+			reply["session"] = new JsonObject { ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
 			return reply;
+		}
+
+		// The map without the treasures and rewards the account has received.
+		private JsonNode Map(Account a)
+		{
+			JsonNode map = Read("map.json");
+			foreach (JsonNode area in map["areas"].AsArray())
+				foreach (JsonNode place in area["places"].AsArray())
+					foreach (string kind in new[] { "treasure", "reward" })
+						if (a.taken.Any(t => (string)t == Taken(kind, area, place))) place.AsObject().Remove(kind);
+			return map;
+		}
+
+		private static string Taken(string kind, JsonNode area, JsonNode place) { return kind + ":" + area["areaId"] + ":" + place["placeId"]; }
+
+		// Every quest; those not cleared are open; the quest played last and the next main quest.
+		private JsonObject Quests(Account a)
+		{
+			JsonArray all = Read("quests.json")["quests"].AsArray();
+			List<int> cleared = a.quest["cleared"].AsArray().Select(n => (int)n).ToList();
+			JsonNode[] open = all.Where(q => !cleared.Contains((int)q["quest_id"])).ToArray();
+			return new JsonObject {
+				["digests"] = all.DeepClone(),
+				["current"] = new JsonArray(open.Select(q => (JsonNode)new JsonObject { ["id"] = (int)q["quest_id"] }).ToArray()),
+				["lastPlayedQuest"] = all.FirstOrDefault(q => (int)q["quest_id"] == (int)a.quest["last_played"])?.DeepClone(),
+				["nextMainQuest"] = open.FirstOrDefault(q => (int)q["type"] == MainQuest)?.DeepClone() };
 		}
 
 		private JsonObject StartLogin(Dictionary<string, string> form)
@@ -112,7 +158,7 @@ namespace GameServer
 			string sid = Guid.NewGuid().ToString("N");
 			_sessions[sid] = account;
 			JsonObject reply = User(account);
-			reply["session"] = new JsonObject { ["sid"] = sid };
+			reply["session"] = new JsonObject { ["sid"] = sid, ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
 			return reply;
 		}
 
@@ -140,11 +186,34 @@ namespace GameServer
 			return files;
 		}
 
+		// Spends the quest's AP, the campaign's rate applied, and records it as the one played.
 		private JsonObject QuestEntry(Account a, int questId)
 		{
+			JsonNode quests = Read("quests.json");
+			JsonNode quest = quests["quests"].AsArray().FirstOrDefault(q => (int)q["quest_id"] == questId);
+			if (quest == null) return Result(NotOpenQuest);
+			JsonNode rate = quests["ap_bonus"][questId.ToString()];
+			int cost = (int)((int)quest["stamina"] * (rate != null ? (float)rate : 1f));
+			if ((int)a.player["staminaNow"] < cost) return Result(NotEnoughStamina);
+			a.player["staminaNow"] = (int)a.player["staminaNow"] - cost;
+			a.quest["last_played"] = questId;
 			JsonObject reply = User(a);
-			reply["battle"] = new JsonObject { ["hasDrama"] = true, ["drama"] = new JsonObject { ["dramaID"] = questId, ["chapter"] = 1 } };
+			reply["quest"] = Quests(a);
+			reply["battle"] = new JsonObject { ["hasDrama"] = (bool?)quest["drama"] ?? false, ["drama"] = new JsonObject { ["dramaID"] = questId, ["chapter"] = 1 } };
 			return reply;
+		}
+
+		// A place's treasure or reward, once: its item goes to the account.
+		private JsonObject Receive(Account a, string kind, Dictionary<string, string> form, Func<JsonNode, JsonNode> item, Func<JsonNode, JsonNode> num)
+		{
+			JsonNode area = Map(a)["areas"].AsArray().FirstOrDefault(r => r["areaId"].ToString() == form["area_id"]);
+			JsonNode place = area?["places"].AsArray().FirstOrDefault(p => p["placeId"].ToString() == form["place_id"]);
+			if (place?[kind] == null) return Result(NoTreasure);
+			a.taken.Add(Taken(kind, area, place));
+			JsonObject items = a.player["items"].AsObject();
+			string id = item(place).ToString();
+			items[id] = (items[id] != null ? (long)items[id] : 0) + (long)num(place);
+			return User(a);
 		}
 
 		// The device moves to the account of that transfer ID and password.

@@ -29,6 +29,15 @@ public static class NGUITools
 		return go;
 	}
 
+	// A new child object of the parent carrying a new T.
+	public static T AddChild<T>(GameObject parent) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.transform.SetParent(parent.transform, false);
+		go.layer = parent.layer;
+		return go.AddComponent<T>();
+	}
+
 	public static void Destroy(Object obj)
 	{
 		GameObject go = obj as GameObject;

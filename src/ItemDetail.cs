@@ -1,0 +1,9 @@
+/// <summary>
+/// Something earned: its kind, its id and how many.
+/// </summary>
+public class ItemDetail
+{
+	public TreasureKind type;
+	public int id;
+	public int num;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A quest open to the player.
+/// </summary>
+public class QuestCurrent
+{
+	public int id;
+}
