@@ -36,8 +36,7 @@ public class PanelRecoverSelect : MonoBehaviour
 		Use_ChallengeRecover,
 	}
 
-	[SerializeField] private GameObject _window = null;
-	[SerializeField] private GameObject _itemList = null;
+	[SerializeField] private GameObject _window = null;		// holds a row per choice
 
 	private GameObject _owner;
 	private ItemUseType _type;
@@ -51,7 +50,7 @@ public class PanelRecoverSelect : MonoBehaviour
 	{
 		_owner = owner;
 		_type = type;
-		foreach ( Transform row in _itemList.transform ) {
+		foreach ( Transform row in _window.transform ) {
 			Destroy( row.gameObject );
 		}
 		daPlayer player = DataManager.user.player;
@@ -91,7 +90,7 @@ public class PanelRecoverSelect : MonoBehaviour
 
 	private void AddRow( string choice, string text )
 	{
-		UILabel label = NGUITools.AddChild<UILabel>( _itemList );
+		UILabel label = NGUITools.AddChild<UILabel>( _window );
 		label.name = choice;
 		label.text = text;
 	}
@@ -117,7 +116,7 @@ public class PanelRecoverSelect : MonoBehaviour
 
 	private void OnSelectItem( string choice )
 	{
-		if ( !IsDispWindow() || _itemList.transform.Find( choice ) == null ) return;
+		if ( !IsDispWindow() || _window.transform.Find( choice ) == null ) return;
 		SoundManager.GetSePlayer().PlaySE( "SE_FIX" );
 		Close( true );
 		switch ( _type ) {

@@ -850,7 +850,7 @@ public partial class SeqMap : MonoBehaviour
 
                     //recruit吊う前はhelper効かないので、チュートリアルルートを途中では編成へ飛ばさない
                     TutorialManager.TutorialStep step = TutorialManager.GetCurrentTutorialStep();
-                    // Before the recruit display step, the quest runs directly with no helper.
+                    // Before the step where helpers open, the quest runs directly with no helper.
                     if (step < TutorialManager.TutorialStep.TownEvent_HelperActive)
                     {
                         has_helper = false;

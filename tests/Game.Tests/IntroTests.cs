@@ -104,6 +104,7 @@ public class IntroTests : GameTest
 		Assert.StartsWith("亞瑟", Text("Panel_Tut_TutorialDigest/_message"));
 		Tap("Panel_Tut_TutorialDigest", "OnClickOK");
 		Assert.Equal("Map", Scene);
+		Assert.True(GameObject.Find("Map/Panel_Home") != null);
 		Assert.Equal(2, PlayerPrefs.GetInt(TutorialManager._playerPrefSkipTutorial));
 	}
 

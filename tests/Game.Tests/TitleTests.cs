@@ -72,6 +72,7 @@ public class TitleTests : GameTest
 		GameObject.Find("InputPassword").GetComponent<UIInput>().value = "map333";
 		Tap("Panel_TransAccount", "OnClickOK");
 		Assert.Equal("Map", Scene);
+		Assert.True(GameObject.Find("Map/Panel_Home") != null);
 		Assert.Equal("ID:200,003", PlayerPrefs.GetString("YourID"));
 		Assert.Equal(1, PlayerPrefs.GetInt("PushRaid"));
 		Assert.Equal(0, PlayerPrefs.GetInt("PushVipPurchase"));
