@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The helpers offered for a quest; the one tapped is handed back.
+/// The helpers offered for a quest; each one tapped is handed back.
 /// </summary>
 public class PanelHelperSelect : MonoBehaviour
 {
@@ -24,10 +24,8 @@ public class PanelHelperSelect : MonoBehaviour
 
 	private void OnSelectHelper( int idx )
 	{
-		if ( _onSelect != null && idx >= 0 && idx < _helpers.Length ) {
-			Action<HelperData> onSelect = _onSelect;
-			_onSelect = null;
-			onSelect( _helpers[ idx ] );
+		if ( idx >= 0 && idx < _helpers.Length ) {
+			_onSelect( _helpers[ idx ] );
 		}
 	}
 }

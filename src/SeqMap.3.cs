@@ -77,6 +77,7 @@ public partial class SeqMap : MonoBehaviour
 	private void Start()
 	{
 		_statusCheck = gameObject.AddComponent<CommonStatusCheck>();
+		_statusCheck.OnCommonStatusCheckExec += () => SequenceManager.ChangeSequence( "UzuHome" );
 		_panelMapCommon = AddPanel<PanelMapCommon>( "Panel_MapCommon" );
 		_mapTutorial.gameObject.SetActive( SequenceManager.IsTutorial() );
 		_isArea = DataManager.gameinfo.cover.town_id <= 0;
@@ -148,6 +149,16 @@ public partial class SeqMap : MonoBehaviour
 			}
 			_panelAreaMap.ClearSelectedState();
 			_uzuTownID = ( daUzu.IsUzuOpen() && DataManager.Uzu.area == _currentAreaID ) ? DataManager.Uzu.town : -1;
+			if ( _currentMapType == MapType.Town && _currentTownID == _uzuTownID ) {
+				// The vortex takes a challenge key; the map stays on the area.
+				_currentMapType = MapType.Area;
+				_currentTownID = -1;
+				if ( _statusCheck.IsEnoughUzuChallengeKey( 1 ) ) {
+					SequenceManager.ChangeSequence( "UzuHome" );
+				} else {
+					_statusCheck.NotEnoughUzuChallengeKey( 1 );
+				}
+			}
 			if ( _currentMapType == MapType.Town ) {
 				_panelAreaMap.gameObject.SetActive( false );
 				_panelTown = AddPanel<PanelTown>( "Panel_Town" );
@@ -256,7 +267,9 @@ public partial class SeqMap : MonoBehaviour
 				throw new System.Exception( "ReturnToTitle" );
 			}
 			_panelHelperSelect = AddPanel<PanelHelperSelect>( "Panel_HelperSelect" );
+			_state = MapSeqState.InfoWait;
 			_panelHelperSelect.Initialize( DataManager.battle.helpers, ( HelperData helper ) => {
+				if ( _state != MapSeqState.InfoWait ) return;
 				SoundManager.GetSePlayer().PlaySE( "SE_FIX" );
 				PanelTown.lastMode = PanelTown.LastMode.AfterQuest;
 				DataManager.battle.selectedHelper = helper;
@@ -270,6 +283,9 @@ public partial class SeqMap : MonoBehaviour
 	/// </summary>
 	private void ExecQuest()
 	{
+		if ( _execMode == TownExecMode.Raid && !_statusCheck.CheckSoul( 1, ExecQuest ) ) {
+			return;
+		}
 		_state = MapSeqState.FadeWait;
 		if ( _execMode == TownExecMode.Raid ) {
 			DataManager.clientData.lastPlayedRaidInfo = _selectedRaidInfo;

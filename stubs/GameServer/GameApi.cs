@@ -21,14 +21,16 @@ namespace GameServer
 		public JsonObject quest = new JsonObject { ["cleared"] = new JsonArray(), ["last_played"] = 0 };
 		public JsonObject raid = new JsonObject { ["go_area"] = 0, ["bosses"] = new JsonArray() };
 		public JsonArray taken = new JsonArray();	// the treasures and rewards received, as "kind:area:place"
+		public long feverEnd;						// the end of the event's fever, 0 for none
 	}
 
 	public class GameApi
 	{
 		// Result codes of the game's protocol.
 		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508,
-			NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508;
-		public const int MainQuest = 2;
+			NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508, CardMaxLimit = 108, FullStamina = 109, FullPower = 110,
+			KeyMax = 126, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001;
+		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, FeverSeconds = 1800;
 		// The tutorial's last step; one past it is finished.
 		public const int TutorialEnd = 21;
 
@@ -58,6 +60,13 @@ namespace GameServer
 			server.Handle("updateOptionFlag", f => Reply(f, a => { a.player["option_flag"] = int.Parse(f["option_flag"]); return User(a); }));
 			server.Handle("proceedTutorial", f => Reply(f, a => Proceed(a, int.Parse(f["step"]))));
 			server.Handle("questEntry", f => Reply(f, a => QuestEntry(a, int.Parse(f["quest_id"]))));
+			server.Handle("recoverAP", f => Reply(f, a => Refill(a, f["type"], f["item"], int.Parse(f["num"]), "staminaNow", "staminaMax", FullStamina,
+				f["item"] == CutStamina.ToString() ? (int)Read("game.json")["config"]["cut_stamina_recover"] * int.Parse(f["num"]) : (int)a.player["staminaMax"])));
+			server.Handle("recoverBP", f => Reply(f, a => Refill(a, f["type"], f["item"], 1, "powerNow", "powerMax", FullPower, (int)a.player["powerMax"] - (int)a.player["powerNow"])));
+			server.Handle("recoverChallengeKey", f => Reply(f, a => Refill(a, f["type"], f["item"], 1, "challengeKeyNow", "challengeKeyMax", KeyMax,
+				(int)a.player["challengeKeyMax"] - (int)a.player["challengeKeyNow"])));
+			server.Handle("useItem", f => Reply(f, a => UseItem(a, int.Parse(f["item"]))));
+			server.Handle("extendCardBox", f => Reply(f, a => ExtendCardBox(a)));
 			server.Handle("getHelperList", f => Reply(f, a => Result(OK, new JsonObject { ["battle"] = new JsonObject { ["helpers"] = Read("game.json")["helpers"].DeepClone() } })));
 			server.Handle("openTreasure", f => Reply(f, a => Receive(a, "treasure", f, p => p["treasure"]["id"], p => p["treasure"]["num"])));
 			server.Handle("receivePlaceReward", f => Reply(f, a => Receive(a, "reward", f, p => p["reward"]["item_id"], p => p["reward"]["num"])));
@@ -110,7 +119,8 @@ namespace GameServer
 			reply["episode"] = quests["episode"].DeepClone();
 			reply["various"] = new JsonObject { ["ap_bonus"] = quests["ap_bonus"].DeepClone() };
 			JsonNode game = Read("game.json");
-			foreach (string set in new[] { "gameinfo", "cover", "item", "config" }) reply[set] = game[set].DeepClone();
+			foreach (string set in new[] { "gameinfo", "item", "config", "Uzu" }) reply[set] = game[set].DeepClone();
+			reply["cover"] = Cover(a, false);
 			reply["raid"] = new JsonObject { ["bosses"] = a.raid["bosses"].DeepClone() };
 			reply["clientData"] = new JsonObject { ["goRaidArea"] = (int)a.raid["go_area"] };
 			reply["session"] = new JsonObject { ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
@@ -203,6 +213,63 @@ namespace GameServer
 			return reply;
 		}
 
+		// A stone (type 0) or num of the item raises value by gain; refused at its maximum or when short.
+		private JsonObject Refill(Account a, string type, string item, int num, string value, string max, int full, int gain)
+		{
+			if ((int)a.player[value] >= (int)a.player[max]) return Result(full);
+			if (!Spend(a, type == "0" ? null : item, type == "0" ? 1 : num)) return Result(type == "0" ? StoneNotEnough : ItemLack);
+			a.player[value] = (int)a.player[value] + gain;
+			return User(a);
+		}
+
+		// Spends stones (item null) or items; false when there are too few.
+		private static bool Spend(Account a, string item, int num)
+		{
+			JsonObject holder = item == null ? a.player : a.player["items"].AsObject();
+			string key = item ?? "soulStone";
+			long have = Num(holder[key]);
+			if (have < num) return false;
+			holder[key] = item == null ? (JsonNode)(int)(have - num) : have - num;
+			return true;
+		}
+
+		// A count however it was stored; 0 when absent.
+		private static long Num(JsonNode n) { return n == null ? 0 : long.Parse(n.ToJsonString()); }
+
+		// The super stamina fruit refills AP and, while the event can be played, starts its fever (with
+		// its effect) or extends it.
+		private JsonObject UseItem(Account a, int item)
+		{
+			if (item != SuperStamina) return Result(ItemCannotUse);
+			JsonObject reply = Refill(a, "1", item.ToString(), 1, "staminaNow", "staminaMax", FullStamina, (int)a.player["staminaMax"]);
+			if ((int)reply["result"] != OK || !(bool)Read("game.json")["cover"]["isPlayable"]) return reply;
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			bool started = a.feverEnd <= now;
+			a.feverEnd = Math.Max(a.feverEnd, now) + FeverSeconds;
+			reply["cover"] = Cover(a, started);
+			return reply;
+		}
+
+		private JsonNode Cover(Account a, bool effect)
+		{
+			JsonNode cover = Read("game.json")["cover"].DeepClone();
+			if (a.feverEnd <= DateTimeOffset.UtcNow.ToUnixTimeSeconds()) return cover;
+			cover["feverMode"] = 1;
+			cover["fever"] = new JsonObject { ["type"] = 1, ["validtime"] = a.feverEnd };
+			cover["feverText"] = "FEVER TIME";
+			cover["feverEffect"] = effect;
+			return cover;
+		}
+
+		// A stone adds five places to the card box, up to the server's limit.
+		private JsonObject ExtendCardBox(Account a)
+		{
+			if ((int)a.player["cardMax"] + 5 > (int)Read("game.json")["config"]["card_max_limit"]) return Result(CardMaxLimit);
+			if (!Spend(a, null, 1)) return Result(StoneNotEnough);
+			a.player["cardMax"] = (int)a.player["cardMax"] + 5;
+			return User(a);
+		}
+
 		// A place's treasure or reward, once: its item goes to the account.
 		private JsonObject Receive(Account a, string kind, Dictionary<string, string> form, Func<JsonNode, JsonNode> item, Func<JsonNode, JsonNode> num)
 		{
@@ -212,7 +279,7 @@ namespace GameServer
 			a.taken.Add(Taken(kind, area, place));
 			JsonObject items = a.player["items"].AsObject();
 			string id = item(place).ToString();
-			items[id] = (items[id] != null ? (long)items[id] : 0) + (long)num(place);
+			items[id] = Num(items[id]) + Num(num(place));
 			return User(a);
 		}
 

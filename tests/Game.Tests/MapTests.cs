@@ -234,12 +234,9 @@ public class MapTests : GameTest
 		Restart();
 
 		Login("200003", "map333");
-		DataManager.Uzu.open = true;
-		DataManager.Uzu.area = 1;
-		DataManager.Uzu.town = 3;
 		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "3");
-		Assert.True(Shown("Map/Panel_Town"));
+		Tap("Panel_AreaMap", "OnSelectLandmark", "4");
+		Assert.Equal("UzuHome", Scene);
 		Assert.False(PlayerPrefs.HasKey("LastFrom1"));
 	}
 
