@@ -22,7 +22,7 @@ public class PanelFeverEffect : MonoBehaviour
 	private void Update()
 	{
 		_time += Time.deltaTime;
-		if ( _target != null && _time >= 1f ) {
+		if ( _target != null && _time >= 0.5f ) {
 			GameObject target = _target;
 			_target = null;
 			NGUITools.Destroy( gameObject );

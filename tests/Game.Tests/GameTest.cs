@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -69,6 +70,23 @@ public abstract class GameTest : IDisposable
 	protected static string Text(string path)
 	{
 		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// The title's account transfer to a prepared account of the server stand-in, terms accepted.
+	protected static void Transfer(string id, string password)
+	{
+		PlayerPrefs.SetInt("ReadAgreement", 1);
+		SequenceManager.ChangeSequence("Title");
+		Settle();
+		Tap("Title", "OnClickTransfer");
+		GameObject.Find("InputID").GetComponent<UIInput>().value = id;
+		GameObject.Find("InputPassword").GetComponent<UIInput>().value = password;
+		Tap("Panel_TransAccount", "OnClickOK");
+	}
+
+	protected GameServer.Account Account(string transferId)
+	{
+		return server.Api.Accounts.First(a => a.transferId == transferId);
 	}
 
 	// Runs frames until the condition holds.

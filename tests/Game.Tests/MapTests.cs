@@ -9,19 +9,8 @@ public class MapTests : GameTest
 	// A prepared account logged in from the title: the map opens.
 	private static void Login(string id, string password)
 	{
-		PlayerPrefs.SetInt("ReadAgreement", 1);
-		SequenceManager.ChangeSequence("Title");
-		Settle();
-		Tap("Title", "OnClickTransfer");
-		GameObject.Find("InputID").GetComponent<UIInput>().value = id;
-		GameObject.Find("InputPassword").GetComponent<UIInput>().value = password;
-		Tap("Panel_TransAccount", "OnClickOK");
+		Transfer(id, password);
 		Assert.Equal("Map", Scene);
-	}
-
-	private GameServer.Account Account(string id)
-	{
-		return server.Api.Accounts.First(a => a.transferId == id);
 	}
 
 	private void Played(string id, int lastPlayed, params int[] cleared)

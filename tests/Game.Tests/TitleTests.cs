@@ -14,16 +14,6 @@ public class TitleTests : GameTest
 		Settle();
 	}
 
-	private static void Transfer(string id, string password)
-	{
-		PlayerPrefs.SetInt("ReadAgreement", 1);
-		Boot();
-		Tap("Title", "OnClickTransfer");
-		GameObject.Find("InputID").GetComponent<UIInput>().value = id;
-		GameObject.Find("InputPassword").GetComponent<UIInput>().value = password;
-		Tap("Panel_TransAccount", "OnClickOK");
-	}
-
 	private static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
 	[Fact]
