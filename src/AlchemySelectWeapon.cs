@@ -18,6 +18,7 @@ public class AlchemySelectWeapon : MonoBehaviour
 	[SerializeField] private GameObject _list = null;
 	[SerializeField] private GameObject _sortFilter = null;
 	[SerializeField] private GameObject _selectNumWindow = null;
+	[SerializeField] private UILabel _selectedNum = null;
 
 	private GameObject _owner;
 	private PanelCommonEdge _edge;
@@ -89,6 +90,10 @@ public class AlchemySelectWeapon : MonoBehaviour
 			items[ card.ID ] = go.AddComponent<ArcanaItem>();
 			items[ card.ID ].Initialize( gameObject, card, 1 );
 		}
+		foreach ( ArcanaItem item in items.Values ) {
+			item.SetText( _showStatus );
+		}
+		_selectedNum.text = "素材 " + GetSelectedTotal() + "/" + MaterialNum;
 	}
 
 	private int GetSelectedTotal()
@@ -127,6 +132,7 @@ public class AlchemySelectWeapon : MonoBehaviour
 			_selected.Add( chosen );
 		}
 		CloseSelectNum();
+		_selectedNum.text = "素材 " + GetSelectedTotal() + "/" + MaterialNum;
 	}
 
 	private void CloseSelectNum()
@@ -143,6 +149,16 @@ public class AlchemySelectWeapon : MonoBehaviour
 	private void OnClickSortFilterClose()
 	{
 		_sortFilter.SetActive( false );
+	}
+
+	/// <summary>
+	/// The sort window's choice, kept for this list.
+	/// </summary>
+	private void OnSelectSort( PartyManager.SortType sort )
+	{
+		_partyManager.SaveCardSortType( ListType, sort );
+		_sortFilter.SetActive( false );
+		CreateList();
 	}
 
 	public bool IsSortFilterOpen()
@@ -196,5 +212,6 @@ public class AlchemySelectWeapon : MonoBehaviour
 	public void TapSwitchState()
 	{
 		_showStatus = !_showStatus;
+		CreateList();
 	}
 }

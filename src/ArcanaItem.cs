@@ -12,6 +12,8 @@ public class ArcanaItem : MonoBehaviour
 	/// </summary>
 	public int num;
 
+	[SerializeField] private UILabel _label = null;
+
 	private GameObject _target;
 
 	public void Initialize( GameObject target, CardInfo card, int count )
@@ -19,6 +21,15 @@ public class ArcanaItem : MonoBehaviour
 		_target = target;
 		cardInfo = card;
 		num = count;
+		SetText( false );
+	}
+
+	/// <summary>
+	/// Shows the card's rarity and number, or its level and attack.
+	/// </summary>
+	public void SetText( bool status )
+	{
+		_label.text = ( status ? "Lv" + cardInfo.lv + " ATK" + cardInfo.atk : "R" + cardInfo.rarity + " No." + cardInfo.ID ) + " ×" + num;
 	}
 
 	private void OnClick()

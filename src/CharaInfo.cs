@@ -17,9 +17,10 @@ public class CharaInfo : MonoBehaviour
 		Scenario,
 	}
 
+	[SerializeField] private UILabel _status = null;
+
 	private GameObject _owner;
 	private Action _onExit;
-	private CardInfo _card;
 
 	public void Initialize( Camera camera, GameObject owner, SideMenuType sideMenuType, GameObject root3D, Action onExit )
 	{
@@ -34,7 +35,8 @@ public class CharaInfo : MonoBehaviour
 
 	public void Show( CardInfo card )
 	{
-		_card = card;
+		charaParameter chara = DataManager.chara.get( card.ID );
+		_status.text = ( chara != null ? chara.name : "No." + card.ID ) + " R" + card.rarity + " Lv" + card.lv + "\nHP" + card.hp + " ATK" + card.atk + " DEF" + card.def;
 		gameObject.SetActive( true );
 	}
 
@@ -48,7 +50,6 @@ public class CharaInfo : MonoBehaviour
 	/// </summary>
 	public void Destroy()
 	{
-		_card = null;
 		Destroy( gameObject );
 	}
 

@@ -7,10 +7,8 @@ using UnityEngine;
 /// </summary>
 public class CharacterMessage : MonoBehaviour
 {
-	private string _bundle;
-	private string _dialogBundle;
-	private string _textureName;
-	private string _contents;
+	[SerializeField] private UILabel _message = null;
+
 	private Action<bool> _callback;
 
 	private void Awake()
@@ -23,9 +21,6 @@ public class CharacterMessage : MonoBehaviour
 	/// </summary>
 	public bool Initialize( string bundle, string dialogBundle, string textureName )
 	{
-		_bundle = bundle;
-		_dialogBundle = dialogBundle;
-		_textureName = textureName;
 		if ( string.IsNullOrEmpty( bundle ) || string.IsNullOrEmpty( textureName ) ) {
 			return false;
 		}
@@ -41,7 +36,7 @@ public class CharacterMessage : MonoBehaviour
 	public void BringIn( Action<bool> callback, string contents )
 	{
 		_callback = callback;
-		_contents = contents;
+		_message.text = contents;
 		gameObject.SetActive( true );
 	}
 

@@ -16,6 +16,7 @@ public class PanelAlchemyTop : MonoBehaviour
 	[SerializeField] private GameObject _result = null;
 	[SerializeField] private GameObject _webView = null;
 	[SerializeField] private GameObject _recipeDialog = null;
+	[SerializeField] private UILabel _money = null;
 
 	private GameObject _owner;
 	private PanelCommonEdge _edge;
@@ -126,6 +127,8 @@ public class PanelAlchemyTop : MonoBehaviour
 				go.AddComponent<ArcanaItem>().Initialize( gameObject, arcana.arcana, 1 );
 			}
 		}
+		daPlayer player = DataManager.user.player;
+		_money.text = "消費金幣：" + NeedMoney.ToString( "#,0" ) + "G　所持：" + player.gold.ToString( "#,0" ) + "G　卡片：" + player.card.Length + "張";
 	}
 
 	private List<PanelArcanaBox.SelectedArcana> GetSelectedArcana()

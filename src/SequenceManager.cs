@@ -90,8 +90,9 @@ public static class SequenceManager
 
 	private static void Change( string name )
 	{
+		// The sequence left, even one this source lacks.
+		_lastSequenceName = SceneManager.GetActiveScene().name;
 		if ( _sequence != null ) {
-			_lastSequenceName = _sequence.name;
 			UnityEngine.Object.Destroy( _sequence );
 			_sequence = null;
 		}

@@ -21,6 +21,7 @@ public class daPlayer
 	public int powerNow;		// soul
 	public int challengeKeyNow;
 	public int soulStone;
+	public long gold;
 	public int cardMax;
 	public Dictionary<int, long> items = new Dictionary<int, long>();	// count by ItemCode
 

@@ -29,13 +29,13 @@ namespace GameServer
 		// Result codes of the game's protocol.
 		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508,
 			NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508, CardMaxLimit = 108, FullStamina = 109, FullPower = 110,
-			KeyMax = 126, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001;
-		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, FeverSeconds = 1800;
+			KeyMax = 126, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001, NotEnoughGold = 302, MaterialLack = 2204,
+			AlchemyEventFinished = 2401, AlchemyEventStarted = 2402, AlchemyEventChanged = 2403;
+		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, FeverSeconds = 1800, Weapon = 2, AlchemyOpenLevel = 50;
 		// The tutorial's last step; one past it is finished.
 		public const int TutorialEnd = 21;
 
 		private readonly Server _server;
-		private readonly JsonObject _settings;
 		private int _nextOpenId;
 		public readonly List<Account> Accounts = new List<Account>();
 		private readonly Dictionary<string, Account> _sessions = new Dictionary<string, Account>();
@@ -43,8 +43,7 @@ namespace GameServer
 		public GameApi(Server server)
 		{
 			_server = server;
-			_settings = Read("settings.json").AsObject();
-			_nextOpenId = (int)_settings["first_open_id"];
+			_nextOpenId = (int)Read("settings.json")["first_open_id"];
 			foreach (JsonNode prepared in Read("accounts.json").AsArray())
 			{
 				Account a = NewAccount(null, (int)prepared["open_id"]);
@@ -67,6 +66,7 @@ namespace GameServer
 				(int)a.player["challengeKeyMax"] - (int)a.player["challengeKeyNow"])));
 			server.Handle("useItem", f => Reply(f, a => UseItem(a, int.Parse(f["item"]))));
 			server.Handle("extendCardBox", f => Reply(f, a => ExtendCardBox(a)));
+			server.Handle("execAlchemy", f => Reply(f, a => ExecAlchemy(a, f)));
 			server.Handle("getHelperList", f => Reply(f, a => Result(OK, new JsonObject { ["battle"] = new JsonObject { ["helpers"] = Read("game.json")["helpers"].DeepClone() } })));
 			server.Handle("openTreasure", f => Reply(f, a => Receive(a, "treasure", f, p => p["treasure"]["id"], p => p["treasure"]["num"])));
 			server.Handle("receivePlaceReward", f => Reply(f, a => Receive(a, "reward", f, p => p["reward"]["item_id"], p => p["reward"]["num"])));
@@ -121,6 +121,8 @@ namespace GameServer
 			JsonNode game = Read("game.json");
 			foreach (string set in new[] { "gameinfo", "item", "config", "Uzu" }) reply[set] = game[set].DeepClone();
 			reply["cover"] = Cover(a, false);
+			reply["alchemy"] = new JsonObject { ["is_open"] = (int)a.player["lv"] >= AlchemyOpenLevel, ["need_money"] = game["alchemy"]["need_money"].DeepClone() };
+			reply["alchemyEvent"] = new JsonObject { ["now"] = AlchemyEvent(game)?.DeepClone() };
 			reply["raid"] = new JsonObject { ["bosses"] = a.raid["bosses"].DeepClone() };
 			reply["clientData"] = new JsonObject { ["goRaidArea"] = (int)a.raid["go_area"] };
 			reply["session"] = new JsonObject { ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
@@ -155,12 +157,13 @@ namespace GameServer
 
 		private JsonObject StartLogin(Dictionary<string, string> form)
 		{
-			if (Version.Parse(form["version"]) < Version.Parse((string)_settings["required_version"]))
+			JsonNode settings = Read("settings.json");
+			if (Version.Parse(form["version"]) < Version.Parse((string)settings["required_version"]))
 			{
 				return Result(InvalidVersion, new JsonObject { ["app"] = new JsonObject {
-					["serverErrorTitle"] = (string)_settings["error_title"],
-					["serverErrorMsg"] = (string)_settings["error_message"],
-					["serverErrorWeb"] = (string)_settings["error_web"],
+					["serverErrorTitle"] = (string)settings["error_title"],
+					["serverErrorMsg"] = (string)settings["error_message"],
+					["serverErrorWeb"] = (string)settings["error_web"],
 					["serverErrorWebUrl"] = _server.BaseUrl + "news",
 					["StoreURL"] = _server.BaseUrl + "store" } });
 			}
@@ -267,6 +270,41 @@ namespace GameServer
 			if ((int)a.player["cardMax"] + 5 > (int)Read("game.json")["config"]["card_max_limit"]) return Result(CardMaxLimit);
 			if (!Spend(a, null, 1)) return Result(StoneNotEnough);
 			a.player["cardMax"] = (int)a.player["cardMax"] + 5;
+			return User(a);
+		}
+
+		// The alchemy event whose period holds the server's time; null for none.
+		private static JsonNode AlchemyEvent(JsonNode game)
+		{
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			return game["alchemy_events"].AsArray().FirstOrDefault(e => (long)e["start"] <= now && now < (long)e["end"]);
+		}
+
+		// The event sent must be the running one; the materials, that many of the account's unlocked
+		// weapon cards of each ID, as many as an alchemy takes; the gold enough. They go, and the
+		// card the data names comes.
+		private JsonObject ExecAlchemy(Account a, Dictionary<string, string> form)
+		{
+			JsonNode game = Read("game.json");
+			int current = (int?)AlchemyEvent(game)?["event_id"] ?? 0, sent = int.Parse(form["event_id"]);
+			if (sent != current) return Result(current == 0 ? AlchemyEventFinished : sent == 0 ? AlchemyEventStarted : AlchemyEventChanged);
+			JsonArray cards = a.player["card"].AsArray();
+			List<JsonNode> used = new List<JsonNode>();
+			string[] ids = form["ids"].Split(','), nums = form["nums"].Split(',');
+			for (int i = 0; i < ids.Length && ids[i].Length > 0; i++)
+			{
+				List<JsonNode> ofId = cards.Where(c => c["ID"].ToString() == ids[i] && (int)c["type"] == Weapon && !((bool?)c["isLock"] ?? false) && !used.Contains(c)).ToList();
+				if (ofId.Count < int.Parse(nums[i])) return Result(MaterialLack);
+				used.AddRange(ofId.Take(int.Parse(nums[i])));
+			}
+			JsonNode alchemy = game["alchemy"];
+			if (used.Count != (int)alchemy["material_num"]) return Result(MaterialLack);
+			if (Num(a.player["gold"]) < (int)alchemy["need_money"]) return Result(NotEnoughGold);
+			foreach (JsonNode card in used) cards.Remove(card);
+			a.player["gold"] = Num(a.player["gold"]) - (int)alchemy["need_money"];
+			JsonObject made = alchemy["result"].DeepClone().AsObject();
+			made["idx"] = cards.Select(c => Num(c["idx"])).DefaultIfEmpty(0).Max() + 1;
+			cards.Add(made);
 			return User(a);
 		}
 

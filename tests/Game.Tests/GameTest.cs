@@ -7,7 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty engine, a fresh data folder, and the server stand-in on a free port.
+// Each test starts from an empty engine, a fresh data folder, and the server stand-in on a free port
+// with its own copy of the server's data.
 public abstract class GameTest : IDisposable
 {
 	protected readonly GameServer.Server server;
@@ -17,7 +18,15 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 		ResetStatics();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		server = new GameServer.Server(GameServer.Server.FreePort());
+		string data = Application.persistentDataPath + "-server";
+		string shipped = Path.Combine(AppContext.BaseDirectory, "GameServerData");
+		foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(data, Path.GetRelativePath(shipped, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		server = new GameServer.Server(GameServer.Server.FreePort(), data);
 		server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
 	}
@@ -82,6 +91,14 @@ public abstract class GameTest : IDisposable
 		GameObject.Find("InputID").GetComponent<UIInput>().value = id;
 		GameObject.Find("InputPassword").GetComponent<UIInput>().value = password;
 		Tap("Panel_TransAccount", "OnClickOK");
+	}
+
+	// Changes a file of the server's data; the server reads it at the next request.
+	protected void EditData(string file, string from, string to)
+	{
+		string path = Path.Combine(server.DataPath, file);
+		Assert.Contains(from, File.ReadAllText(path));
+		File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
 	}
 
 	protected GameServer.Account Account(string transferId)

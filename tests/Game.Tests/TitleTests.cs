@@ -85,26 +85,16 @@ public class TitleTests : GameTest
 	[Fact]
 	public void AnOldClientIsToldToUpdateAndTheStoreOpens()
 	{
-		string data = Path.Combine(Application.persistentDataPath, "server");
-		foreach (string file in Directory.GetFiles(server.DataPath, "*.json"))
-			Directory.CreateDirectory(data);
-		foreach (string file in Directory.GetFiles(server.DataPath, "*.json"))
-			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		File.WriteAllText(Path.Combine(data, "settings.json"), File.ReadAllText(Path.Combine(data, "settings.json")).Replace("3.0.0", "9.9.9"));
-		using (GameServer.Server strict = new GameServer.Server(GameServer.Server.FreePort(), data))
-		{
-			strict.Start();
-			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", strict.BaseUrl);
-			PlayerPrefs.SetInt("ReadAgreement", 1);
-			Boot();
-			Tap("Title", "OnTouchScreen");
-			Assert.StartsWith("有新的版本。", Text("SystemWindow/Panel_Common/_message"));
-			Assert.Equal("更新", Text("SystemWindow/Panel_Common/_okLabel"));
-			Tap("Panel_Common", "OnClickOK");
-			Assert.Equal(strict.BaseUrl + "store", Application.openedURL);
-			Tap("Title", "OnTouchScreen");
-			Assert.True(GameObject.Find("SystemWindow/Panel_Common") != null);
-		}
+		EditData("settings.json", "3.0.0", "9.9.9");
+		PlayerPrefs.SetInt("ReadAgreement", 1);
+		Boot();
+		Tap("Title", "OnTouchScreen");
+		Assert.StartsWith("有新的版本。", Text("SystemWindow/Panel_Common/_message"));
+		Assert.Equal("更新", Text("SystemWindow/Panel_Common/_okLabel"));
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal(server.BaseUrl + "store", Application.openedURL);
+		Tap("Title", "OnTouchScreen");
+		Assert.True(GameObject.Find("SystemWindow/Panel_Common") != null);
 	}
 
 	[Fact]
