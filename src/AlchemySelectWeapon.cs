@@ -23,7 +23,6 @@ public class AlchemySelectWeapon : MonoBehaviour
 	private GameObject _owner;
 	private PanelCommonEdge _edge;
 	private PartyManager _partyManager;
-	private CardResourceManager _resourceManager;
 	private AlchemyEventData _eventData;
 	private List<PanelArcanaBox.SelectedArcana> _selected = new List<PanelArcanaBox.SelectedArcana>();
 	private List<PanelArcanaBox.SelectedArcana> _selectedAtBringIn = new List<PanelArcanaBox.SelectedArcana>();
@@ -41,7 +40,6 @@ public class AlchemySelectWeapon : MonoBehaviour
 		_owner = owner;
 		_edge = edge;
 		_partyManager = partyManager;
-		_resourceManager = resourceManager;
 	}
 
 	public void SetEventData( AlchemyEventData data )

@@ -20,9 +20,6 @@ public class PanelAlchemyTop : MonoBehaviour
 
 	private GameObject _owner;
 	private PanelCommonEdge _edge;
-	private PartyManager _partyManager;
-	private CardResourceManager _resourceManager;
-	private Texture2D _texBackground;
 	private AlchemySelectWeapon _selectWeapon;
 	private AlchemyEventData _eventData;
 
@@ -55,9 +52,6 @@ public class PanelAlchemyTop : MonoBehaviour
 	{
 		_owner = owner;
 		_edge = edge;
-		_partyManager = partyManager;
-		_resourceManager = resourceManager;
-		_texBackground = background;
 		_selectWeapon = owner.GetComponentInChildren<AlchemySelectWeapon>( true );
 	}
 
