@@ -207,6 +207,10 @@ public class DataAccessor
 				continue;
 			}
 			JsonConvert.PopulateObject( prop.Value.ToString(), field.GetValue( null ), _replace );
+			// The conquest parties come as decks, copied into its forms.
+			if ( prop.Name == "conquest" && DataManager.conquest.deck != null ) {
+				DataManager.conquest.deck.update( true );
+			}
 			if ( prop.Name == "user" ) {
 				DataManager.SetInitialize();
 			}

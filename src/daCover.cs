@@ -11,6 +11,8 @@ public class daCover
 	public FeverInfo fever;				// null while no fever runs
 	public string feverText = string.Empty;
 	public bool feverEffect;			// the fever's effect waits to be shown
+	public CoverEventAbilityInfo event_ability;	// the event's special cards and quests
+	public CoverCurPoint cur_point;		// the points earned on each side
 
 	public bool hasFeverEffect()
 	{

@@ -22,6 +22,7 @@ namespace GameServer
 		public JsonObject raid = new JsonObject { ["go_area"] = 0, ["bosses"] = new JsonArray() };
 		public JsonArray taken = new JsonArray();	// the treasures and rewards received, as "kind:area:place"
 		public long feverEnd;						// the end of the event's fever, 0 for none
+		public JsonObject conquest = new JsonObject();	// the conquest event taken part in
 	}
 
 	public class GameApi
@@ -53,6 +54,7 @@ namespace GameServer
 				if (prepared["rune"] != null) a.rune = prepared["rune"].DeepClone().AsObject();
 				if (prepared["quest"] != null) a.quest = prepared["quest"].DeepClone().AsObject();
 				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
+				if (prepared["conquest"] != null) a.conquest = prepared["conquest"].DeepClone().AsObject();
 			}
 			server.Handle("startLogin", StartLogin);
 			server.Handle("updateAllData", f => Reply(f, a => Full(a)));
@@ -121,6 +123,11 @@ namespace GameServer
 			JsonNode game = Read("game.json");
 			foreach (string set in new[] { "gameinfo", "item", "config", "Uzu" }) reply[set] = game[set].DeepClone();
 			reply["cover"] = Cover(a, false);
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			reply["gameinfo"]["subjugation"] = FromNow(game["subjugation"].DeepClone(), now);
+			JsonObject conquest = game["conquest"].DeepClone().AsObject();
+			foreach (KeyValuePair<string, JsonNode> part in a.conquest) conquest[part.Key] = FromNow(part.Value.DeepClone(), now);
+			reply["conquest"] = conquest;
 			reply["alchemy"] = new JsonObject { ["is_open"] = (int)a.player["lv"] >= AlchemyOpenLevel, ["need_money"] = game["alchemy"]["need_money"].DeepClone() };
 			reply["alchemyEvent"] = new JsonObject { ["now"] = AlchemyEvent(game)?.DeepClone() };
 			reply["raid"] = new JsonObject { ["bosses"] = a.raid["bosses"].DeepClone() };
@@ -271,6 +278,20 @@ namespace GameServer
 			if (!Spend(a, null, 1)) return Result(StoneNotEnough);
 			a.player["cardMax"] = (int)a.player["cardMax"] + 5;
 			return User(a);
+		}
+
+		// Times in the data are seconds from now: the reply gives them on the server's clock.
+		private static readonly string[] TimeKeys = { "event_start", "event_end", "bravely_time", "cmdRefillTime", "escape_at" };
+
+		private static JsonNode FromNow(JsonNode node, long now)
+		{
+			if (node is JsonObject o)
+				foreach (KeyValuePair<string, JsonNode> p in o.ToList())
+					if (TimeKeys.Contains(p.Key)) o[p.Key] = Num(p.Value) + now;
+					else FromNow(p.Value, now);
+			else if (node is JsonArray a)
+				foreach (JsonNode n in a) FromNow(n, now);
+			return node;
 		}
 
 		// The alchemy event whose period holds the server's time; null for none.
