@@ -89,6 +89,27 @@ public class DataAccessor
 		Post( "useItem", callback, "item", itemCode.ToString(), "fever", fever.ToString() );
 	}
 
+	/// <summary>
+	/// Courage (the conquest's) from an item: amount uses of it.
+	/// </summary>
+	public void recoverCP( Action<DP_RESULT> callback, ITEMUSE_TYPE type, int itemCode, int amount )
+	{
+		Post( "recoverCP", callback, "type", ((int)type).ToString(), "item", itemCode.ToString(), "num", amount.ToString() );
+	}
+
+	public void entryBraveryTime( Action<DP_RESULT> callback )
+	{
+		Post( "entryBraveryTime", callback );
+	}
+
+	/// <summary>
+	/// The address of one of the server's web pages.
+	/// </summary>
+	public string getWebURL( string path )
+	{
+		return provider.BaseURL + path;
+	}
+
 	public void extendCardBox( Action<DP_RESULT> callback )
 	{
 		Post( "extendCardBox", callback );

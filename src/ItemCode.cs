@@ -51,6 +51,8 @@ public enum ItemCode
 	SUPER_SPHERE = 43,
 	GACHA_JEWEL,
 	RAID_SPHERE,
+	POWERPOT_3 = 46,
+	BUFF_02_SKILL = 47,
 	SP_TICKET_01 = 1001,
 	SP_TICKET_02,
 	SP_TICKET_03,
@@ -80,6 +82,11 @@ public enum ItemCode
 	/// SP_TICKET_MAX is 1036, one past SP_TICKET_35.
 	/// </summary>
 	SP_TICKET_MAX,
+	BEGINNER_GACHA_SPECIAL_SR = 1037,
+	/// <summary>
+	/// The item list hides every id from here up.
+	/// </summary>
+	CASINO_TICKET_SR = 1900,
 	EXPANSION_ITEM_START = 2001,
 	/// <summary>
 	/// Same value as EXPANSION_ITEM_START; both names compare equal.

@@ -390,15 +390,14 @@ public class PanelItemList : MonoBehaviour {
 				} else {
 					SetItemInfo(item, itemCommaMsg);
 				}
-				SetItemInfo(item, itemCommaMsg);
 				break;
 			default:
-				// Ids from GACHA_TICKET_MIN upward are gacha tickets, and their offset from it
+				// Ids from SP_TICKET_01 upward are gacha tickets, and their offset from it
 				// selects the place name. Ids below it that match no case show no dialog.
-				if(itemCode >= ItemCode.GACHA_TICKET_MIN) {
+				if(itemCode >= ItemCode.SP_TICKET_01) {
 					//ガチャチケット各所
 					string gachaName = string.Empty;
-					int gachaIndex = (int)itemCode - (int)ItemCode.GACHA_TICKET_MIN;
+					int gachaIndex = (int)itemCode - (int)ItemCode.SP_TICKET_01;
 					// For these two offsets the place index is shifted up by one before the
 					// lookup.
 					if(gachaIndex == (int)AreaCodeGacha.Gachamoe2 || gachaIndex == (int)AreaCodeGacha.Gachamoe3) {
@@ -506,7 +505,7 @@ public class PanelItemList : MonoBehaviour {
 		string msg = effectInfo;
 		bool fever = false;
 
-		if(itemId == (int)ItemCode.USE_SUPER_STAMINA) {
+		if(itemId == (int)ItemCode.STAMINA_02) {
 			//超スタミナ特別メッセージ
 			if(DataManager.cover.feverMode == FeverType.GreatFever) {
 				msg += NGUIFontColorTag.red + "GREAT FEVER TIME 中！" + NGUIFontColorTag.end + "\n";
@@ -520,17 +519,17 @@ public class PanelItemList : MonoBehaviour {
 		}
 		msg += NGUIFontColorTag.green + DataManager.item.GetName(itemId) + NGUIFontColorTag.end + "嗎？\n";
 		//現在ステータス
-		if(itemId == (int)ItemCode.RECOVER_STAMINA_FULL || itemId == (int)ItemCode.USE_SUPER_STAMINA || itemId == (int)ItemCode.CUT_STAMINA) {
+		if(itemId == (int)ItemCode.STAMINA_01 || itemId == (int)ItemCode.STAMINA_02 || itemId == (int)ItemCode.CUT_STAMINA) {
 			int staNow = DataManager.user.player.staminaNow;
 			int staMax = DataManager.user.player.staminaMax;
 			msg += "（現在的AP " + staNow + "/" + staMax + "）\n";
 
-		} else if(itemId == (int)ItemCode.RECOVER_SOULPOWER_FULL || itemId == (int)ItemCode.RECOVER_SOULPOWER_FULL_RARE) {
+		} else if(itemId == (int)ItemCode.GUTS_01 || itemId == (int)ItemCode.GUTS_02) {
 			int pNow = DataManager.user.player.powerNow;
 			int pMax = DataManager.user.player.powerMax;
 			msg += "（現在的魂力 " + pNow + "/" + pMax + "）";
 
-		} else if(itemId == (int)ItemCode.RECOVER_CP_3 || itemId == (int)ItemCode.RECOVER_CP_FULL) {
+		} else if(itemId == (int)ItemCode.PIPE_01 || itemId == (int)ItemCode.PIPE_02) {
 			int bravery = DataManager.conquest.braveNow;
 			int cmdMax = 6;
 			if(DataManager.conquest.getCurrentCoquestEventData() != null) {
@@ -550,18 +549,18 @@ public class PanelItemList : MonoBehaviour {
 				if(sel) {
 					SoundManager.GetSePlayer().PlaySE("SE_FIX");
 					//回復アイテムを使用する
-					if(itemId == (int)ItemCode.RECOVER_STAMINA_FULL || itemId == (int)ItemCode.CUT_STAMINA) {
+					if(itemId == (int)ItemCode.STAMINA_01 || itemId == (int)ItemCode.CUT_STAMINA) {
 						//スタミナ
 						RecoverAP(itemId);
-					} else if(itemId == (int)ItemCode.RECOVER_SOULPOWER_FULL || itemId == (int)ItemCode.RECOVER_SOULPOWER_FULL_RARE) {
+					} else if(itemId == (int)ItemCode.GUTS_01 || itemId == (int)ItemCode.GUTS_02) {
 						//魂
 						RecoverSoul(itemId);
-					} else if(itemId == (int)ItemCode.USE_SUPER_STAMINA || itemId == (int)ItemCode.STAMINA_3_POT) {
+					} else if(itemId == (int)ItemCode.STAMINA_02 || itemId == (int)ItemCode.STATUE_01) {
 						//超スタミナ
 						bool isUsable = item.IsUseable();
 						bool isNowFever = false;
 						int feverParam = 0;
-						if(itemId == (int)ItemCode.USE_SUPER_STAMINA) {
+						if(itemId == (int)ItemCode.STAMINA_02) {
 							isNowFever = (DataManager.cover != null
 								&& DataManager.cover.feverMode != FeverType.None);
 							// feverParam is 1 only when a fever was running both when the message
@@ -571,7 +570,7 @@ public class PanelItemList : MonoBehaviour {
 							}
 						}
 						//使用できない場合（FEVER発生が切れて使用時に超スタを選択していた場合）、再選択させる
-						if((itemId == (int)ItemCode.STAMINA_3_POT && isUsable) || (itemId == (int)ItemCode.USE_SUPER_STAMINA && fever == isNowFever)) {
+						if((itemId == (int)ItemCode.STATUE_01 && isUsable) || (itemId == (int)ItemCode.STAMINA_02 && fever == isNowFever)) {
 							UseItem(itemId, feverParam);
 						} else {
 							// The confirm dialog is closed before the error window opens, and the
@@ -579,7 +578,7 @@ public class PanelItemList : MonoBehaviour {
 							_commonDialog.Dismiss(true);
 							_commonDialog = null;
 							msg = "無法使用道具。\n請再次選擇。";
-							if(itemId == (int)ItemCode.USE_SUPER_STAMINA && !isNowFever) {
+							if(itemId == (int)ItemCode.STAMINA_02 && !isNowFever) {
 								msg = "FEVER TIMEが終了したため、\n超スタミナの実は使用しませんでした。";
 							}
 
@@ -592,9 +591,9 @@ public class PanelItemList : MonoBehaviour {
 							}, msg, "OK", null);
 						}
 
-					} else if(itemId == (int)ItemCode.RECOVER_CP_3) {
+					} else if(itemId == (int)ItemCode.PIPE_01) {
 						UseConquestItem(itemId);
-					} else if(itemId == (int)ItemCode.RECOVER_CP_FULL) {
+					} else if(itemId == (int)ItemCode.PIPE_02) {
 						EntryBraveryTime();
 					}
 				} else {
@@ -656,7 +655,7 @@ public class PanelItemList : MonoBehaviour {
 				// result arrives.
 				_commonDialog.Dismiss(true);
 				_commonDialog = null;
-				if(res == DP_RESULT.SUCCESS) {
+				if(res == DP_RESULT.OK) {
 					//成功したら、アイテム一覧修正
 					InitItemList();
 				} else {
@@ -690,7 +689,7 @@ public class PanelItemList : MonoBehaviour {
 				if(this == null) { return; }
 				_commonDialog.Dismiss(true);
 				_commonDialog = null;
-				if(res == DP_RESULT.SUCCESS) {
+				if(res == DP_RESULT.OK) {
 					//成功したら、アイテム一覧修正
 					InitItemList();
 				} else {
@@ -720,9 +719,9 @@ public class PanelItemList : MonoBehaviour {
 			_commonDialog.Dismiss(true);
 			_commonDialog = null;
 
-			if(res == DP_RESULT.SUCCESS) {
+			if(res == DP_RESULT.OK) {
 				//超スタミナ実を使用した際はFEVERTIME判定
-				if(itemCode == (int)ItemCode.USE_SUPER_STAMINA && DataManager.cover != null) {
+				if(itemCode == (int)ItemCode.STAMINA_02 && DataManager.cover != null) {
 					if(DataManager.cover.hasFeverEffect()) {
 						ShowCoverFeverEffect();
 					} else if(DataManager.cover.fever != null) {
@@ -792,7 +791,7 @@ public class PanelItemList : MonoBehaviour {
 				if(this == null) { return; }
 				_commonDialog.Dismiss(true);
 				_commonDialog = null;
-				if(res == DP_RESULT.SUCCESS) {
+				if(res == DP_RESULT.OK) {
 					//成功したら、アイテム一覧修正
 					InitItemList();
 				} else if(res == DP_RESULT.ERR_SUBJUGATION_FULL_CP) {
@@ -835,7 +834,7 @@ public class PanelItemList : MonoBehaviour {
 				if(this == null) { return; }
 				_commonDialog.Dismiss(true);
 				_commonDialog = null;
-				if(res == DP_RESULT.SUCCESS) {
+				if(res == DP_RESULT.OK) {
 					int bTime = DataManager.conquest.braveryTime;
 
 					// braveryTime is split into hour and minutes by dividing by 60. A value of 95

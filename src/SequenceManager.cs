@@ -168,6 +168,11 @@ public static class SequenceManager
 		SetErrorWindow( callback, message, "OK", null, false );
 	}
 
+	public static void SetErrorWindow( Action<bool> callback, string message, string ok, string cancel )
+	{
+		SetErrorWindow( callback, message, ok, cancel, false );
+	}
+
 	public static void SetErrorWindow( Action<bool> callback, string message, string ok, string cancel, bool isTop )
 	{
 		SystemWindow.SetErrorWindow( callback, message, ok, cancel, isTop );

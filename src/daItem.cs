@@ -5,6 +5,9 @@ using System.Collections.Generic;
 /// </summary>
 public class daItem
 {
+	public static readonly int CostUpSilverNum = 25;	// the party cost a silver scroll gives
+	public static readonly int CostUpGoldNum = 30;
+
 	public Dictionary<int, string> names = new Dictionary<int, string>();
 
 	public string GetName( int code )

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// The player's state, as the server sends it.
 /// </summary>
@@ -23,17 +21,23 @@ public class daPlayer
 	public int soulStone;
 	public long gold;
 	public int cardMax;
-	public Dictionary<int, long> items = new Dictionary<int, long>();	// count by ItemCode
+	public int powerMax;
+	public PlayerItemData[] item = new PlayerItemData[0];	// the items held, in the server's order
 
 	public void SetOptionFlag( OPTION_FLAGS flag, bool on )
 	{
 		option_flag = on ? ( option_flag | (int)flag ) : ( option_flag & ~(int)flag );
 	}
 
+	public PlayerItemData GetItemData( int index )
+	{
+		return item[ index ];
+	}
+
 	public long GetItemNum( ItemCode code )
 	{
-		long num;
-		return items.TryGetValue( (int)code, out num ) ? num : 0;
+		PlayerItemData data = System.Array.Find( item, i => i.item_id == (int)code );
+		return data != null ? data.cnt : 0;
 	}
 
 	public bool CheckOptionFlag( OPTION_FLAGS flag )

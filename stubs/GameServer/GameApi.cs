@@ -29,10 +29,10 @@ namespace GameServer
 	{
 		// Result codes of the game's protocol.
 		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508,
-			NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508, CardMaxLimit = 108, FullStamina = 109, FullPower = 110,
+			FullCourage = 1915, ConquestNotJoined = 1907, NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508, CardMaxLimit = 108, FullStamina = 109, FullPower = 110,
 			KeyMax = 126, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001, NotEnoughGold = 302, MaterialLack = 2204,
 			AlchemyEventFinished = 2401, AlchemyEventStarted = 2402, AlchemyEventChanged = 2403;
-		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, FeverSeconds = 1800, Weapon = 2, AlchemyOpenLevel = 50;
+		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, ExpStatue = 14, BravePipe = 19, BraveSeconds = 3600, FeverSeconds = 1800, Weapon = 2, AlchemyOpenLevel = 50;
 		// The tutorial's last step; one past it is finished.
 		public const int TutorialEnd = 21;
 
@@ -67,6 +67,8 @@ namespace GameServer
 			server.Handle("recoverChallengeKey", f => Reply(f, a => Refill(a, f["type"], f["item"], 1, "challengeKeyNow", "challengeKeyMax", KeyMax,
 				(int)a.player["challengeKeyMax"] - (int)a.player["challengeKeyNow"])));
 			server.Handle("useItem", f => Reply(f, a => UseItem(a, int.Parse(f["item"]))));
+			server.Handle("recoverCP", f => Reply(f, a => RecoverCourage(a, f["item"], int.Parse(f["num"]))));
+			server.Handle("entryBraveryTime", f => Reply(f, a => BraveryTime(a)));
 			server.Handle("extendCardBox", f => Reply(f, a => ExtendCardBox(a)));
 			server.Handle("execAlchemy", f => Reply(f, a => ExecAlchemy(a, f)));
 			server.Handle("getHelperList", f => Reply(f, a => Result(OK, new JsonObject { ["battle"] = new JsonObject { ["helpers"] = Read("game.json")["helpers"].DeepClone() } })));
@@ -235,12 +237,24 @@ namespace GameServer
 		// Spends stones (item null) or items; false when there are too few.
 		private static bool Spend(Account a, string item, int num)
 		{
-			JsonObject holder = item == null ? a.player : a.player["items"].AsObject();
-			string key = item ?? "soulStone";
-			long have = Num(holder[key]);
+			long have = item == null ? Num(a.player["soulStone"]) : Held(a, item);
 			if (have < num) return false;
-			holder[key] = item == null ? (JsonNode)(int)(have - num) : have - num;
+			if (item == null) a.player["soulStone"] = (int)(have - num);
+			else Hold(a, item, have - num);
 			return true;
+		}
+
+		// The account's count of an item, and setting it: the player's "item" list of item_id and cnt.
+		private static long Held(Account a, string item)
+		{
+			return Num(a.player["item"].AsArray().FirstOrDefault(i => i["item_id"].ToString() == item)?["cnt"]);
+		}
+
+		private static void Hold(Account a, string item, long cnt)
+		{
+			JsonNode held = a.player["item"].AsArray().FirstOrDefault(i => i["item_id"].ToString() == item);
+			if (held != null) held["cnt"] = cnt;
+			else a.player["item"].AsArray().Add(new JsonObject { ["item_id"] = int.Parse(item), ["cnt"] = cnt });
 		}
 
 		// A count however it was stored; 0 when absent.
@@ -250,6 +264,7 @@ namespace GameServer
 		// its effect) or extends it.
 		private JsonObject UseItem(Account a, int item)
 		{
+			if (item == ExpStatue) return Spend(a, item.ToString(), 1) ? User(a) : Result(ItemLack);
 			if (item != SuperStamina) return Result(ItemCannotUse);
 			JsonObject reply = Refill(a, "1", item.ToString(), 1, "staminaNow", "staminaMax", FullStamina, (int)a.player["staminaMax"]);
 			if ((int)reply["result"] != OK || !(bool)Read("game.json")["cover"]["isPlayable"]) return reply;
@@ -269,6 +284,36 @@ namespace GameServer
 			cover["feverText"] = "FEVER TIME";
 			cover["feverEffect"] = effect;
 			return cover;
+		}
+
+		// The courage pipe brings three points nearer the refill; refused when courage is full.
+		private JsonObject RecoverCourage(Account a, string item, int num)
+		{
+			JsonNode data = a.conquest["data"];
+			if (data == null) return Result(ConquestNotJoined);
+			JsonNode running = Read("game.json")["subjugation"].AsArray().First(e => (int)e["subjugation_id"] == (int)data["subjugation_id"]);
+			if (Num(data["cmdRefillTime"]) <= 0) return Result(FullCourage);
+			if (!Spend(a, item, num)) return Result(ItemLack);
+			data["cmdRefillTime"] = Math.Max(0, Num(data["cmdRefillTime"]) - 3 * num * (int)running["recovery_time"]);
+			return Conquest(a);
+		}
+
+		// The bravery pipe starts BRAVELY TIME, an hour long.
+		private JsonObject BraveryTime(Account a)
+		{
+			JsonNode data = a.conquest["data"];
+			if (data == null) return Result(ConquestNotJoined);
+			if (!Spend(a, BravePipe.ToString(), 1)) return Result(ItemLack);
+			data["bravely_time"] = BraveSeconds;
+			return Conquest(a);
+		}
+
+		private JsonObject Conquest(Account a)
+		{
+			JsonObject reply = User(a);
+			reply["conquest"] = new JsonObject { ["data"] = FromNow(a.conquest["data"].DeepClone(), DateTimeOffset.UtcNow.ToUnixTimeSeconds()) };
+			reply["session"] = new JsonObject { ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+			return reply;
 		}
 
 		// A stone adds five places to the card box, up to the server's limit.
@@ -336,9 +381,8 @@ namespace GameServer
 			JsonNode place = area?["places"].AsArray().FirstOrDefault(p => p["placeId"].ToString() == form["place_id"]);
 			if (place?[kind] == null) return Result(NoTreasure);
 			a.taken.Add(Taken(kind, area, place));
-			JsonObject items = a.player["items"].AsObject();
 			string id = item(place).ToString();
-			items[id] = Num(items[id]) + Num(num(place));
+			Hold(a, id, Held(a, id) + Num(num(place)));
 			return User(a);
 		}
 

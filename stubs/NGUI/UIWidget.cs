@@ -1,4 +1,5 @@
 // Stand-in for the NGUI interface kit: widgets, with the members the game calls.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -14,6 +15,23 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	public string spriteName = string.Empty;
+	public UIAtlas atlas;
+}
+
+// The sprites of an atlas, by name; the art itself is not here.
+public class UIAtlas : MonoBehaviour
+{
+	public List<UISpriteData> spriteList = new List<UISpriteData>();
+
+	public UISpriteData GetSprite(string name)
+	{
+		return spriteList.Find(s => s.name == name);
+	}
+}
+
+public class UISpriteData
+{
+	public string name;
 }
 
 public class UIInput : MonoBehaviour
@@ -34,6 +52,23 @@ public class UIWidgetContainer : MonoBehaviour
 	public GameObject cachedGameObject { get { return gameObject; } }
 }
 
+// Lays its children out; with nothing drawn, their order is all there is.
 public class UIGrid : UIWidgetContainer
 {
+	public void Reposition()
+	{
+	}
+}
+
+// A scrolled area: a reset puts it back at its start.
+public class UIScrollView : MonoBehaviour
+{
+	public void DisableSpring()
+	{
+	}
+
+	public void ResetPosition()
+	{
+		transform.localPosition = Vector3.zero;
+	}
 }

@@ -30,6 +30,8 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
+		// The world position, scales left aside.
+		public Vector3 position { get { return _parent == null ? localPosition : _parent.position + localPosition; } }
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }

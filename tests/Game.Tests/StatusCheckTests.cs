@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,9 +13,7 @@ public class StatusCheckTests : GameTest
 
 	private void Holds(string id, params (int code, long num)[] items)
 	{
-		JsonObject held = new JsonObject();
-		foreach ((int code, long num) in items) held[code.ToString()] = num;
-		Account(id).player["items"] = held;
+		Account(id).player["item"] = new JsonArray(items.Select(i => (JsonNode)new JsonObject { ["item_id"] = i.code, ["cnt"] = i.num }).ToArray());
 	}
 
 	// The route quest of area 1 needs 8 AP.
@@ -92,7 +91,7 @@ public class StatusCheckTests : GameTest
 		Account("200013").player["staminaNow"] = 30;
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_Stamina_01");
 		Assert.StartsWith("所有AP已回復", Text("SystemWindow/Panel_Common/_message"));
-		Assert.Equal(2, (long)Account("200013").player["items"]["1"]);
+		Assert.Equal(2, (long)Account("200013").player["item"][0]["cnt"]);
 		Restart();
 
 		Account("200003").player["staminaNow"] = 0;
