@@ -515,8 +515,32 @@ public class PanelScenarioStoryList : MonoBehaviour
         return true;
     }
 
+    // The category's panel: made the first time, then shown alone, from its chapters.
     private void SetScenarioPanel()
     {
+        if( _scenarioPanels[(int)_type] == null )
+        {
+            GameObject go = NGUITools.AddChild( _nullScenariosPanels, Resources.Load( "2D/Prefab/Scenario/" + _prefabName[(int)_type] ) as GameObject );
+            _scenarioPanels[(int)_type] = go.GetComponent<PanelScenarioBase>();
+            _scenarioPanels[(int)_type].Initialize( this, _type );
+        }
+        for( int i = 0; i < _scenarioPanels.Length; ++i )
+        {
+            if( _scenarioPanels[i] != null )
+            {
+                _scenarioPanels[i].gameObject.SetActive( i == (int)_type );
+            }
+        }
+        _scenarioPanels[(int)_type].ResetPanel();
+        _lastType = _type;
+    }
+
+    // The category panel's current-quest effect has ended: the clear logo plays.
+    private void OnEndCurrentEffect()
+    {
+        _clearEffect.SetActive(true);
+        _clearEffectAnim.Play();
+        _effectState = EffectState.Effect_Clear;
     }
     
     private void SetCompleteEffect()

@@ -7,20 +7,37 @@ using UnityEngine;
 public class SeqOption : MonoBehaviour
 {
 	private static int _selectedTab;		// the tab shown when the screen opens again
+	private static PanelScenario.ScenarioType _scenarioType;	// the story book's category chosen last
 
+	[SerializeField] private Camera _uiCamera = null;
+	[SerializeField] private GameObject _root3D = null;
 	[SerializeField] private PanelItemList _panelItemList = null;
+	[SerializeField] private PanelScenarioStoryList _panelScenarioStoryList = null;
+	[SerializeField] private PanelBook _panelBook = null;
 	[SerializeField] private UIButton _backButton = null;
 	[SerializeField] private GameObject _sideCover = null;
 
 	public static void ClearStaticValues()
 	{
 		_selectedTab = 0;
+		_scenarioType = PanelScenario.ScenarioType.MainStory;
 	}
 
 	private void Start()
 	{
 		_sideCover.SetActive( false );
-		ShowTab( _selectedTab );
+		StoryInfo clear = DataManager.story.clear;
+		if ( clear == null ) {
+			ShowTab( _selectedTab );
+			return;
+		}
+		// After a story quest is cleared, the book opens on it with the clear effect.
+		DataManager.story.clear = null;
+		_selectedTab = 1;
+		_scenarioType = clear.type;
+		_panelItemList.gameObject.SetActive( false );
+		_panelScenarioStoryList.SetQuestClearEffect( clear.type, this, _panelBook );
+		_panelScenarioStoryList.StartClearEffect();
 	}
 
 	private void Update()
@@ -33,7 +50,7 @@ public class SeqOption : MonoBehaviour
 	// The panels by tab.
 	private GameObject[] Panels
 	{
-		get { return new GameObject[] { _panelItemList.gameObject }; }
+		get { return new GameObject[] { _panelItemList.gameObject, _panelScenarioStoryList.gameObject }; }
 	}
 
 	private void OnClickTab( int tab )
@@ -52,6 +69,19 @@ public class SeqOption : MonoBehaviour
 		}
 		if ( tab == 0 ) {
 			_panelItemList.InitItemList();
+		} else if ( tab == 1 ) {
+			_panelScenarioStoryList.InitScenario( _uiCamera, this, _panelBook, _scenarioType, _root3D );
+			_panelScenarioStoryList.SetCategory( _scenarioType );
+		}
+	}
+
+	// A category of the story book.
+	private void OnClickCategory( PanelScenario.ScenarioType type )
+	{
+		if ( _selectedTab == 1 && !_panelScenarioStoryList.IsEffectPlaying() ) {
+			_scenarioType = type;
+			_panelScenarioStoryList.ChangeScenario( type );
+			_panelScenarioStoryList.SetCategory( type );
 		}
 	}
 
@@ -59,7 +89,12 @@ public class SeqOption : MonoBehaviour
 	{
 		if ( _backButton.isEnabled && _backButton.gameObject.activeSelf ) {
 			SoundManager.GetSePlayer().PlaySE( "SE_CANCEL" );
-			SequenceManager.ChangeSequence( "Map" );
+			// In the book, a chapter's stories go back to the chapters first.
+			if ( _selectedTab == 1 && _panelScenarioStoryList.GetMenuType() == PanelScenarioBase.MenuType.SelectQuest ) {
+				_panelScenarioStoryList.Back();
+			} else {
+				SequenceManager.ChangeSequence( "Map" );
+			}
 		}
 	}
 

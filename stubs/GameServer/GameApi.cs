@@ -23,6 +23,7 @@ namespace GameServer
 		public JsonArray taken = new JsonArray();	// the treasures and rewards received, as "kind:area:place"
 		public long feverEnd;						// the end of the event's fever, 0 for none
 		public JsonObject conquest = new JsonObject();	// the conquest event taken part in
+		public JsonNode storyClear;						// the story quest just cleared
 	}
 
 	public class GameApi
@@ -55,6 +56,7 @@ namespace GameServer
 				if (prepared["quest"] != null) a.quest = prepared["quest"].DeepClone().AsObject();
 				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
 				if (prepared["conquest"] != null) a.conquest = prepared["conquest"].DeepClone().AsObject();
+				a.storyClear = prepared["story_clear"]?.DeepClone();
 			}
 			server.Handle("startLogin", StartLogin);
 			server.Handle("updateAllData", f => Reply(f, a => Full(a)));
@@ -130,6 +132,7 @@ namespace GameServer
 			JsonObject conquest = game["conquest"].DeepClone().AsObject();
 			foreach (KeyValuePair<string, JsonNode> part in a.conquest) conquest[part.Key] = FromNow(part.Value.DeepClone(), now);
 			reply["conquest"] = conquest;
+			reply["story"] = new JsonObject { ["book"] = game["story_book"].DeepClone(), ["clear"] = a.storyClear?.DeepClone() };
 			reply["alchemy"] = new JsonObject { ["is_open"] = (int)a.player["lv"] >= AlchemyOpenLevel, ["need_money"] = game["alchemy"]["need_money"].DeepClone() };
 			reply["alchemyEvent"] = new JsonObject { ["now"] = AlchemyEvent(game)?.DeepClone() };
 			reply["raid"] = new JsonObject { ["bosses"] = a.raid["bosses"].DeepClone() };
