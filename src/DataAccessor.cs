@@ -110,6 +110,19 @@ public class DataAccessor
 		return provider.BaseURL + path;
 	}
 
+	/// <summary>
+	/// The link ID of this account into DataManager.user.dmmmobile.
+	/// </summary>
+	public void getDmmMobileAccount( Action<DP_RESULT> callback )
+	{
+		Post( "getDmmMobileAccount", callback );
+	}
+
+	public void setDmmMobilePassword( Action<DP_RESULT> callback, string password )
+	{
+		Post( "setDmmMobilePassword", callback, "password", password );
+	}
+
 	public void extendCardBox( Action<DP_RESULT> callback )
 	{
 		Post( "extendCardBox", callback );

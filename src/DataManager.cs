@@ -50,6 +50,19 @@ public static class DataManager
 		return (int)session.GetServerTime();
 	}
 
+	public static long getServerTimeMsec()
+	{
+		return session.GetServerTime() * 1000;
+	}
+
+	/// <summary>
+	/// A server time as the player reads it, to the minute or to the second.
+	/// </summary>
+	public static string getTimeString( int time, bool seconds )
+	{
+		return System.DateTimeOffset.FromUnixTimeSeconds( time ).ToLocalTime().ToString( seconds ? "yyyy/MM/dd HH:mm:ss" : "yyyy/MM/dd HH:mm" );
+	}
+
 	public static void SetInitialize()
 	{
 		_initialize = true;

@@ -52,7 +52,7 @@ public class PanelDmmMobileID : MonoBehaviour {
 			SequenceManager.ShowProgressIcon(true);
 			DataManager.accessor.getDmmMobileAccount(res=>{
 	            SequenceManager.ShowProgressIcon(false);
-				if( res == DP_RESULT.SUCCESS ){
+				if( res == DP_RESULT.OK ){
 					/* 取得できていたらこのまま */
 					setInfo();
 					this._onLoad = false;
@@ -308,7 +308,7 @@ public class PanelDmmMobileID : MonoBehaviour {
             // arrive after this panel is gone.
             if( this == null ) { return; }
 
-            if( res == DP_RESULT.SUCCESS )
+            if( res == DP_RESULT.OK )
             {
                 this.ShowIssueOK();
             }
@@ -336,6 +336,7 @@ public class PanelDmmMobileID : MonoBehaviour {
         // フラグリセット
 		this.CancelIssue();
 		string s2 = "[c][000000]" + DataManager.getTimeString( DataManager.user.dmmmobile.pass_validtime, false ) + NGUIFontColorTag.end;
+		this._passValidTime.text = s2;
 
 		// メッセージを組み立てて
 		string sMsg =	"資料連動ID/密碼\n已發行完畢\n";
@@ -390,7 +391,7 @@ public class PanelDmmMobileID : MonoBehaviour {
         // 設定
         string timeMsec	= "?v=" + DataManager.getServerTimeMsec().ToString();
 		string pageName		= "help/DMM_mobile.html" + timeMsec;
-		string url			= DataManager.accessor.getWebURL2( pageName );
+		string url			= DataManager.accessor.getWebURL( pageName );
 
         webDialog.SetWebViewDialog(
             delegate ( bool sel )               // コールバック

@@ -14,6 +14,7 @@ public class SeqOption : MonoBehaviour
 	[SerializeField] private PanelItemList _panelItemList = null;
 	[SerializeField] private PanelScenarioStoryList _panelScenarioStoryList = null;
 	[SerializeField] private PanelBook _panelBook = null;
+	[SerializeField] private PanelDmmMobileID _panelDmmMobileID = null;
 	[SerializeField] private UIButton _backButton = null;
 	[SerializeField] private GameObject _sideCover = null;
 
@@ -21,6 +22,13 @@ public class SeqOption : MonoBehaviour
 	{
 		_selectedTab = 0;
 		_scenarioType = PanelScenario.ScenarioType.MainStory;
+	}
+
+	private void Awake()
+	{
+		foreach ( GameObject panel in Panels ) {
+			panel.SetActive( false );
+		}
 	}
 
 	private void Start()
@@ -50,7 +58,7 @@ public class SeqOption : MonoBehaviour
 	// The panels by tab.
 	private GameObject[] Panels
 	{
-		get { return new GameObject[] { _panelItemList.gameObject, _panelScenarioStoryList.gameObject }; }
+		get { return new GameObject[] { _panelItemList.gameObject, _panelScenarioStoryList.gameObject, _panelDmmMobileID.gameObject }; }
 	}
 
 	private void OnClickTab( int tab )
@@ -63,6 +71,10 @@ public class SeqOption : MonoBehaviour
 
 	private void ShowTab( int tab )
 	{
+		// A password left half set is dropped with its tab.
+		if ( _panelDmmMobileID.IsInProgress() ) {
+			_panelDmmMobileID.CancelIssue();
+		}
 		_selectedTab = tab;
 		for ( int i = 0; i < Panels.Length; ++i ) {
 			Panels[ i ].SetActive( i == tab );
@@ -72,6 +84,8 @@ public class SeqOption : MonoBehaviour
 		} else if ( tab == 1 ) {
 			_panelScenarioStoryList.InitScenario( _uiCamera, this, _panelBook, _scenarioType, _root3D );
 			_panelScenarioStoryList.SetCategory( _scenarioType );
+		} else if ( tab == 2 ) {
+			_panelDmmMobileID.Initialize();
 		}
 	}
 

@@ -24,6 +24,8 @@ namespace GameServer
 		public long feverEnd;						// the end of the event's fever, 0 for none
 		public JsonObject conquest = new JsonObject();	// the conquest event taken part in
 		public JsonNode storyClear;						// the story quest just cleared
+		public string linkId, linkPassword;				// the link ID, issued once, and its password
+		public long linkValid;
 	}
 
 	public class GameApi
@@ -31,7 +33,7 @@ namespace GameServer
 		// Result codes of the game's protocol.
 		public const int OK = 0, InvalidSession = 1, InvalidVersion = 6, InvalidName = 106, NoTransferAccount = 1508,
 			FullCourage = 1915, ConquestNotJoined = 1907, NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508, CardMaxLimit = 108, FullStamina = 109, FullPower = 110,
-			KeyMax = 126, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001, NotEnoughGold = 302, MaterialLack = 2204,
+			KeyMax = 126, InvalidPassword = 112, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001, NotEnoughGold = 302, MaterialLack = 2204,
 			AlchemyEventFinished = 2401, AlchemyEventStarted = 2402, AlchemyEventChanged = 2403;
 		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, ExpStatue = 14, BravePipe = 19, BraveSeconds = 3600, FeverSeconds = 1800, Weapon = 2, AlchemyOpenLevel = 50;
 		// The tutorial's last step; one past it is finished.
@@ -71,6 +73,8 @@ namespace GameServer
 			server.Handle("useItem", f => Reply(f, a => UseItem(a, int.Parse(f["item"]))));
 			server.Handle("recoverCP", f => Reply(f, a => RecoverCourage(a, f["item"], int.Parse(f["num"]))));
 			server.Handle("entryBraveryTime", f => Reply(f, a => BraveryTime(a)));
+			server.Handle("getDmmMobileAccount", f => Reply(f, a => LinkId(a)));
+			server.Handle("setDmmMobilePassword", f => Reply(f, a => SetLinkPassword(a, f["password"])));
 			server.Handle("extendCardBox", f => Reply(f, a => ExtendCardBox(a)));
 			server.Handle("execAlchemy", f => Reply(f, a => ExecAlchemy(a, f)));
 			server.Handle("getHelperList", f => Reply(f, a => Result(OK, new JsonObject { ["battle"] = new JsonObject { ["helpers"] = Read("game.json")["helpers"].DeepClone() } })));
@@ -317,6 +321,23 @@ namespace GameServer
 			reply["conquest"] = new JsonObject { ["data"] = FromNow(a.conquest["data"].DeepClone(), DateTimeOffset.UtcNow.ToUnixTimeSeconds()) };
 			reply["session"] = new JsonObject { ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
 			return reply;
+		}
+
+		// The account's link ID, issued at the first asking.
+		private JsonObject LinkId(Account a)
+		{
+			a.linkId = a.linkId ?? Guid.NewGuid().ToString("N").Substring(0, 10).ToUpperInvariant();
+			return Result(OK, new JsonObject { ["user"] = new JsonObject { ["dmmmobile"] = new JsonObject {
+				["account"] = a.linkId, ["pass_validtime"] = a.linkValid } } });
+		}
+
+		// A password of 6 to 12 letters or digits, valid for thirty days.
+		private JsonObject SetLinkPassword(Account a, string password)
+		{
+			if (!System.Text.RegularExpressions.Regex.IsMatch(password, "^[a-zA-Z0-9]{6,12}$")) return Result(InvalidPassword);
+			a.linkPassword = password;
+			a.linkValid = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 30 * 86400;
+			return LinkId(a);
 		}
 
 		// A stone adds five places to the card box, up to the server's limit.

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
+	public Color color = new Color(1f, 1f, 1f, 1f);
 	public GameObject cachedGameObject { get { return gameObject; } }
 }
 
@@ -16,6 +17,10 @@ public class UISprite : UIWidget
 {
 	public string spriteName = string.Empty;
 	public UIAtlas atlas;
+}
+
+public class UISlicedSprite : UISprite
+{
 }
 
 // The sprites of an atlas, by name; the art itself is not here.

@@ -18,6 +18,12 @@ namespace UnityEngine
 		public bool isPlaying { get { return _playFrame == Time.frameCount; } }
 	}
 
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+	}
+
 	public struct Vector2
 	{
 		public float x, y;

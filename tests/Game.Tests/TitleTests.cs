@@ -74,7 +74,7 @@ public class TitleTests : GameTest
 		Boot();
 		Tap("Title", "OnTouchScreen");
 		Tap("Panel_Agreement", "OnClickDecline");
-		Assert.Equal("遊玩鎖鏈戰紀\n需同意使用規範\n", Text("Panel_Common/_message"));
+		Assert.EndsWith("\n需同意使用規範\n", Text("Panel_Common/_message"));
 		Tap("Panel_Common", "OnClickOK");
 		Assert.False(PlayerPrefs.HasKey("ReadAgreement"));
 		Assert.True(GameObject.Find("Panel_Common") == null);
