@@ -18,6 +18,7 @@ public class CharaInfo : MonoBehaviour
 	}
 
 	[SerializeField] private UILabel _status = null;
+	[SerializeField] private CharaDetailExtra _extra = null;
 
 	private GameObject _owner;
 	private Action _onExit;
@@ -37,6 +38,7 @@ public class CharaInfo : MonoBehaviour
 	{
 		charaParameter chara = DataManager.chara.get( card.ID );
 		_status.text = ( chara != null ? chara.name : "No." + card.ID ) + " R" + card.rarity + " Lv" + card.lv + "\nHP" + card.hp + " ATK" + card.atk + " DEF" + card.def;
+		_extra.SetCard( card );
 		gameObject.SetActive( true );
 	}
 

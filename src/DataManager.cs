@@ -21,6 +21,8 @@ public static class DataManager
 	public static daItem item = new daItem();
 	public static daCover cover = new daCover();
 	public static daConquest conquest = new daConquest();
+	public static daCharaFavorLv charaFavorLv = new daCharaFavorLv();
+	public static daVignette vignette = new daVignette();
 	public static daBattle battle = new daBattle();
 	public static daRune rune = new daRune();
 	public static daConfig config = new daConfig();
@@ -87,6 +89,8 @@ public static class DataManager
 		item = new daItem();
 		cover = new daCover();
 		conquest = new daConquest();
+		charaFavorLv = new daCharaFavorLv();
+		vignette = new daVignette();
 		battle = new daBattle();
 		rune = new daRune();
 		config = new daConfig();

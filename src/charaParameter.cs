@@ -13,6 +13,14 @@ public class charaParameter
 	public string illustrator = string.Empty;
 	public skillParameter.eSkillFilterType kizuna;	// kind of the bond skill
 	public ABILITY_TYPE ability;
+	public string FirstVoice = string.Empty;		// the voices of its lines
+	public string SkillVoice = string.Empty;
+	public string DenjuVoice = string.Empty;
+	public string Beloved1Voice = string.Empty;
+	public string Beloved2Voice = string.Empty;
+	public int v_voice;								// 1 when it has vignette lines
+	public int vmotionid;
+	public int[] extra_skill = new int[0];			// the numbers of its other skills' voices
 
 	/// <summary>
 	/// Fields whose keys are absent keep their previous values.
@@ -26,5 +34,13 @@ public class charaParameter
 		if(dic.ContainsKey("illustrator")){illustrator = Json.ToConvertString(dic["illustrator"]);}
 		if(dic.ContainsKey("kizuna")){kizuna = Json.ToConvertEnum<skillParameter.eSkillFilterType>(dic["kizuna"]);}
 		if(dic.ContainsKey("ability")){ability = Json.ToConvertEnum<ABILITY_TYPE>(dic["ability"]);}
+		if(dic.ContainsKey("FirstVoice")){FirstVoice = Json.ToConvertString(dic["FirstVoice"]);}
+		if(dic.ContainsKey("SkillVoice")){SkillVoice = Json.ToConvertString(dic["SkillVoice"]);}
+		if(dic.ContainsKey("DenjuVoice")){DenjuVoice = Json.ToConvertString(dic["DenjuVoice"]);}
+		if(dic.ContainsKey("Beloved1Voice")){Beloved1Voice = Json.ToConvertString(dic["Beloved1Voice"]);}
+		if(dic.ContainsKey("Beloved2Voice")){Beloved2Voice = Json.ToConvertString(dic["Beloved2Voice"]);}
+		if(dic.ContainsKey("v_voice")){v_voice = Json.ToConvertInt32(dic["v_voice"]);}
+		if(dic.ContainsKey("vmotionid")){vmotionid = Json.ToConvertInt32(dic["vmotionid"]);}
+		if(dic.ContainsKey("extra_skill")){extra_skill = Json.ToObjectArray2<int>(dic["extra_skill"]);}
 	}
 }

@@ -26,6 +26,7 @@ namespace GameServer
 		public JsonNode storyClear;						// the story quest just cleared
 		public string linkId, linkPassword;				// the link ID, issued once, and its password
 		public long linkValid;
+		public JsonObject favor = new JsonObject();		// the favour level with each character
 	}
 
 	public class GameApi
@@ -59,6 +60,7 @@ namespace GameServer
 				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
 				if (prepared["conquest"] != null) a.conquest = prepared["conquest"].DeepClone().AsObject();
 				a.storyClear = prepared["story_clear"]?.DeepClone();
+				if (prepared["favor"] != null) a.favor = prepared["favor"].DeepClone().AsObject();
 			}
 			server.Handle("startLogin", StartLogin);
 			server.Handle("updateAllData", f => Reply(f, a => Full(a)));
@@ -136,6 +138,8 @@ namespace GameServer
 			JsonObject conquest = game["conquest"].DeepClone().AsObject();
 			foreach (KeyValuePair<string, JsonNode> part in a.conquest) conquest[part.Key] = FromNow(part.Value.DeepClone(), now);
 			reply["conquest"] = conquest;
+			reply["vignette"] = game["vignette"].DeepClone();
+			reply["charaFavorLv"] = new JsonObject { ["favor"] = a.favor.DeepClone() };
 			reply["story"] = new JsonObject { ["book"] = game["story_book"].DeepClone(), ["clear"] = a.storyClear?.DeepClone() };
 			reply["alchemy"] = new JsonObject { ["is_open"] = (int)a.player["lv"] >= AlchemyOpenLevel, ["need_money"] = game["alchemy"]["need_money"].DeepClone() };
 			reply["alchemyEvent"] = new JsonObject { ["now"] = AlchemyEvent(game)?.DeepClone() };

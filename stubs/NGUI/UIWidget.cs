@@ -5,6 +5,8 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public Color color = new Color(1f, 1f, 1f, 1f);
+	public int width = 100;
+	public int height = 100;
 	public GameObject cachedGameObject { get { return gameObject; } }
 }
 
@@ -62,6 +64,37 @@ public class UIGrid : UIWidgetContainer
 {
 	public void Reposition()
 	{
+	}
+}
+
+// Lays its children out in rows, sorted by name.
+public class UITable : UIWidgetContainer
+{
+	public Transform cachedTransform { get { return transform; } }
+
+	public void Reposition()
+	{
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in transform) children.Add(child);
+		children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		for (int i = 0; i < children.Count; i++) children[i].SetSiblingIndex(i);
+	}
+}
+
+public static class NGUIMath
+{
+	// The widgets under t stacked in rows: the tallest widget of each shown child, added up.
+	public static Bounds CalculateRelativeWidgetBounds(Transform t)
+	{
+		float height = 0f;
+		foreach (Transform child in t)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			float row = 0f;
+			foreach (UIWidget w in child.GetComponentsInChildren<UIWidget>()) row = System.Math.Max(row, w.height);
+			height += row;
+		}
+		return new Bounds(Vector3.zero, new Vector3(0f, height, 0f));
 	}
 }
 

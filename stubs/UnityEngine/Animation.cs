@@ -18,6 +18,12 @@ namespace UnityEngine
 		public bool isPlaying { get { return _playFrame == Time.frameCount; } }
 	}
 
+	public struct Bounds
+	{
+		public Vector3 center, size;
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+	}
+
 	public struct Color
 	{
 		public float r, g, b, a;

@@ -37,6 +37,11 @@ namespace UnityEngine
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
+		public void SetSiblingIndex(int index)
+		{
+			_parent.children.Remove(this);
+			_parent.children.Insert(System.Math.Min(index, _parent.children.Count), this);
+		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

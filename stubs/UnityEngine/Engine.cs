@@ -182,8 +182,8 @@ namespace UnityEngine
 		}
 
 		// The scene's part: each serialized field that is a GameObject or a component and still null
-		// gets a blank child named after the field; such an array gets five (the intro's textures
-		// need five).
+		// gets the object of the field's name below it (a prefab's nested part), else a blank child
+		// named after the field; such an array gets five (the intro's textures need five).
 		private static void FillFields(Component c)
 		{
 			if (_fillDepth > 3) return;
@@ -213,11 +213,24 @@ namespace UnityEngine
 
 		private static object Blank(GameObject owner, string name, Type type)
 		{
-			Transform t = owner.transform.Find(name);
+			Transform t = Descendant(owner.transform, name);
 			GameObject child = t != null ? t.gameObject : new GameObject(name);
 			if (t == null) child.transform.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return child;
 			return child.GetComponent(type) ?? (type == typeof(Transform) ? child.transform : child.AddComponent(type));
+		}
+
+		// The nearest object of that name below t, breadth first.
+		private static Transform Descendant(Transform t, string name)
+		{
+			Queue<Transform> queue = new Queue<Transform>(t.children);
+			while (queue.Count > 0)
+			{
+				Transform c = queue.Dequeue();
+				if (c.name == name) return c;
+				foreach (Transform g in c.children) queue.Enqueue(g);
+			}
+			return null;
 		}
 
 		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
