@@ -10,13 +10,20 @@ public static class Program
 {
 	public static void Main()
 	{
+		Start(() => SequenceManager.ChangeSequence("Title"));
+	}
+
+	// Starts the server stand-in and the player's files, runs begin, then the commands until quit,
+	// the end of input or Application.Quit.
+	public static void Start(Action begin)
+	{
 		Uri server = new Uri(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:18080/");
 		using (GameServer.Server stub = new GameServer.Server(server.Port))
 		{
 			stub.Start();
 			Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH")
 				?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameClient");
-			SequenceManager.ChangeSequence("Title");
+			begin();
 			Settle();
 
 			string line;
@@ -42,6 +49,11 @@ public static class Program
 				for (int i = int.Parse(arg); i > 0; i--) Engine.RunFrame();
 				break;
 			case "tap":
+				if (arg == null)
+				{
+					FingerGestures.Tap(0, new Vector2(0f, 0f));
+					break;
+				}
 				string[] call = (rest ?? string.Empty).Split(' ', 2);
 				Target(arg)?.SendMessage(call[0], call.Length > 1 ? call[1] : null);
 				break;
@@ -56,13 +68,13 @@ public static class Program
 				SequenceManager.ChangeSequence(arg);
 				break;
 			case "screen":
-				foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 					Console.WriteLine(PathOf(label.transform) + ": " + label.text);
 				foreach (UIInput field in UnityEngine.Object.FindObjectsOfType<UIInput>())
 					Console.WriteLine(PathOf(field.transform) + " [input]: " + field.value);
 				break;
 			default:
-				Console.WriteLine("Commands: frames N, tap OBJECT METHOD [ARG], input OBJECT TEXT, back, goto SEQUENCE, screen, quit");
+				Console.WriteLine("Commands: frames N, tap [OBJECT METHOD [ARG]], input OBJECT TEXT, back, goto SEQUENCE, screen, quit");
 				break;
 		}
 	}

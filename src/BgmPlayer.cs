@@ -29,6 +29,11 @@ public class BgmPlayer
 		nowPlaying = string.Empty;
 	}
 
+	public void SetVolume( float value )
+	{
+		volume = value;
+	}
+
 	public void FadeIn( float seconds )
 	{
 		nowPlaying = _fadedOut;

@@ -6,4 +6,5 @@ public class ItemDetail
 	public TreasureKind type;
 	public int id;
 	public int num;
+	public TreasureType treasure;	// the chest it comes in
 }

@@ -55,9 +55,27 @@ public class SePlayer
 	public float voiceVolume = 1f;
 	private List<SEPoolCtrl> _voices = new List<SEPoolCtrl>();
 
+	public List<string> looping = new List<string>();
+
 	public void PlaySE( string name )
 	{
 		played.Add( name );
+	}
+
+	/// <summary>
+	/// A looping sound goes on until Stop.
+	/// </summary>
+	public void PlaySE( string name, float volume, bool loop )
+	{
+		played.Add( name );
+		if ( loop ) {
+			looping.Add( name );
+		}
+	}
+
+	public void Stop( string name )
+	{
+		looping.Remove( name );
 	}
 
 	/// <summary>

@@ -142,6 +142,22 @@ public static class SequenceManager
 		_progressIcon = show;
 	}
 
+	/// <summary>
+	/// The prompt to touch the screen, shown or hidden.
+	/// </summary>
+	public static void ShowTouchPlease( bool show )
+	{
+		Run();
+		Transform prompt = _runner.transform.Find( "TouchPlease" );
+		if ( prompt == null ) {
+			UILabel label = NGUITools.AddChild<UILabel>( _runner.gameObject );
+			label.name = "TouchPlease";
+			label.text = "請觸碰畫面";
+			prompt = label.transform;
+		}
+		prompt.gameObject.SetActive( show );
+	}
+
 	public static bool IsTutorial()
 	{
 		return TutorialManager.IsTutorial();

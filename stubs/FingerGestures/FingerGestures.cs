@@ -10,4 +10,10 @@ public class FingerGestures : MonoBehaviour
 	public static event FingerTapEventHandler OnFingerTap;
 
 	private void Awake() { Instance = this; }
+
+	// A tap on the screen, as the device reports it.
+	public static void Tap(int fingerIndex, Vector2 fingerPos)
+	{
+		if (OnFingerTap != null) OnFingerTap(fingerIndex, fingerPos);
+	}
 }

@@ -5,4 +5,9 @@ public class UIButton : UIWidgetContainer
 {
 	public bool isEnabled { get; set; } = true;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	private void OnClick()
+	{
+		if (isEnabled) EventDelegate.Execute(onClick);
+	}
 }

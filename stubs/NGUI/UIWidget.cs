@@ -98,6 +98,12 @@ public static class NGUIMath
 	}
 }
 
+// Draws its widgets in order of depth.
+public class UIPanel : MonoBehaviour
+{
+	public int depth;
+}
+
 // A scrolled area: a reset puts it back at its start.
 public class UIScrollView : MonoBehaviour
 {

@@ -183,7 +183,8 @@ namespace UnityEngine
 
 		// The scene's part: each serialized field that is a GameObject or a component and still null
 		// gets the object of the field's name below it (a prefab's nested part), else a blank child
-		// named after the field; such an array gets five (the intro's textures need five).
+		// named after the field; such an array gets five (the intro's textures need five); a curve
+		// gets a straight one from 0 to 1.
 		private static void FillFields(Component c)
 		{
 			if (_fillDepth > 3) return;
@@ -201,6 +202,7 @@ namespace UnityEngine
 						f.SetValue(c, array);
 					}
 					else if (IsSceneType(ft)) f.SetValue(c, Blank(c.gameObject, f.Name, ft));
+					else if (ft == typeof(AnimationCurve)) f.SetValue(c, AnimationCurve.Linear(0f, 0f, 1f, 1f));
 				}
 			}
 			finally { _fillDepth--; }
