@@ -18,11 +18,12 @@ public static class Program
 	public static void Start(Action begin)
 	{
 		Uri server = new Uri(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:18080/");
-		using (GameServer.Server stub = new GameServer.Server(server.Port))
+		Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_PATH")
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameClient"));
+		// The server stand-in keeps its accounts beside the player's files.
+		using (GameServer.Server stub = new GameServer.Server(server.Port, null, Application.persistentDataPath.TrimEnd(Path.DirectorySeparatorChar) + "-server"))
 		{
 			stub.Start();
-			Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH")
-				?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameClient");
 			begin();
 			Settle();
 
@@ -36,6 +37,7 @@ public static class Program
 				Settle();
 				if (Application.isQuitting) break;
 			}
+			if (!Application.isQuitting) Engine.Quit();
 		}
 	}
 

@@ -20,7 +20,7 @@ public class PanelTutorialDialog : MonoBehaviour
 	private bool _waiting;
 	private bool _started;
 	private bool _loaded;
-	private string _playerName = string.Empty;
+	private string _line = string.Empty;
 
 	public void LoadDramaData( string text, string section )
 	{
@@ -60,9 +60,12 @@ public class PanelTutorialDialog : MonoBehaviour
 		_panel.SetActive( false );
 	}
 
+	/// <summary>
+	/// The line shown takes the name just given.
+	/// </summary>
 	public void SetPlayerName()
 	{
-		_playerName = DataManager.user.player.heroName;
+		_text.text = _line.Replace( "{name}", DataManager.user.player.heroName );
 	}
 
 	public void ResumeTutorialEvent()
@@ -93,7 +96,8 @@ public class PanelTutorialDialog : MonoBehaviour
 			string line = _lines[ _next++ ];
 			if ( !line.StartsWith( "#" ) ) {
 				_panel.SetActive( true );
-				_text.text = line.Replace( "{name}", _playerName );
+				_line = line;
+				SetPlayerName();
 				return;
 			}
 			string command = line.Substring( 1 ).Trim();

@@ -1,11 +1,12 @@
-// Stand-in for the game's server: the request handlers under api/ and the accounts they keep for
-// the run. Accounts begin from data/new_account.json; data/accounts.json holds prepared accounts
+// Stand-in for the game's server: the request handlers under api/ and the accounts they keep, in
+// a state folder when one is given (read at start, written after each request) or for the run. Accounts begin from data/new_account.json; data/accounts.json holds prepared accounts
 // that a device reaches by account transfer; data/settings.json holds the version the server asks;
 // data/map.json, quests.json and game.json hold the world every account shares.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -41,27 +42,30 @@ namespace GameServer
 		public const int TutorialEnd = 21;
 
 		private readonly Server _server;
+		private readonly string _stateFile;
 		private int _nextOpenId;
 		public readonly List<Account> Accounts = new List<Account>();
 		private readonly Dictionary<string, Account> _sessions = new Dictionary<string, Account>();
 
-		public GameApi(Server server)
+		private static readonly JsonSerializerOptions _stateOptions = new JsonSerializerOptions { IncludeFields = true };
+
+		private class State
+		{
+			public int nextOpenId;
+			public List<Account> accounts;
+		}
+
+		public GameApi(Server server, string stateFolder = null)
 		{
 			_server = server;
-			_nextOpenId = (int)Read("settings.json")["first_open_id"];
-			foreach (JsonNode prepared in Read("accounts.json").AsArray())
+			_stateFile = stateFolder == null ? null : Path.Combine(stateFolder, "accounts.json");
+			if (_stateFile != null && File.Exists(_stateFile))
 			{
-				Account a = NewAccount(null, (int)prepared["open_id"]);
-				a.transferId = (string)prepared["transfer_id"];
-				a.password = (string)prepared["password"];
-				foreach (KeyValuePair<string, JsonNode> p in prepared["player"].AsObject()) a.player[p.Key] = p.Value.DeepClone();
-				if (prepared["rune"] != null) a.rune = prepared["rune"].DeepClone().AsObject();
-				if (prepared["quest"] != null) a.quest = prepared["quest"].DeepClone().AsObject();
-				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
-				if (prepared["conquest"] != null) a.conquest = prepared["conquest"].DeepClone().AsObject();
-				a.storyClear = prepared["story_clear"]?.DeepClone();
-				if (prepared["favor"] != null) a.favor = prepared["favor"].DeepClone().AsObject();
+				State state = JsonSerializer.Deserialize<State>(File.ReadAllText(_stateFile), _stateOptions);
+				_nextOpenId = state.nextOpenId;
+				Accounts.AddRange(state.accounts);
 			}
+			else LoadPrepared();
 			server.Handle("startLogin", StartLogin);
 			server.Handle("updateAllData", f => Reply(f, a => Full(a)));
 			server.Handle("updateOptionFlag", f => Reply(f, a => { a.player["option_flag"] = int.Parse(f["option_flag"]); return User(a); }));
@@ -87,6 +91,33 @@ namespace GameServer
 			server.Handle("getTutorialBundleFiles", f => Reply(f, a => Result(OK, new JsonObject { ["files"] = TutorialFiles() })));
 			server.Handle("transferAccount", TransferAccount);
 			server.Handle("restoreSetRune", f => Reply(f, a => { a.rune["compose"]["need_rune_set"] = false; return Full(a); }));
+		}
+
+		// The accounts as they are now, for the next start.
+		public void Save()
+		{
+			if (_stateFile == null) return;
+			Directory.CreateDirectory(Path.GetDirectoryName(_stateFile));
+			File.WriteAllText(_stateFile, JsonSerializer.Serialize(new State { nextOpenId = _nextOpenId, accounts = Accounts }, _stateOptions));
+		}
+
+		// A new server: the first open id, and the prepared accounts a device reaches by transfer.
+		private void LoadPrepared()
+		{
+			_nextOpenId = (int)Read("settings.json")["first_open_id"];
+			foreach (JsonNode prepared in Read("accounts.json").AsArray())
+			{
+				Account a = NewAccount(null, (int)prepared["open_id"]);
+				a.transferId = (string)prepared["transfer_id"];
+				a.password = (string)prepared["password"];
+				foreach (KeyValuePair<string, JsonNode> p in prepared["player"].AsObject()) a.player[p.Key] = p.Value.DeepClone();
+				if (prepared["rune"] != null) a.rune = prepared["rune"].DeepClone().AsObject();
+				if (prepared["quest"] != null) a.quest = prepared["quest"].DeepClone().AsObject();
+				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
+				if (prepared["conquest"] != null) a.conquest = prepared["conquest"].DeepClone().AsObject();
+				a.storyClear = prepared["story_clear"]?.DeepClone();
+				if (prepared["favor"] != null) a.favor = prepared["favor"].DeepClone().AsObject();
+			}
 		}
 
 		private JsonNode Read(string file) { return JsonNode.Parse(File.ReadAllText(Path.Combine(_server.DataPath, file))); }

@@ -22,12 +22,13 @@ namespace GameServer
 		public string DataPath { get; }
 		public GameApi Api { get; }
 
-		public Server(int port, string dataPath = null)
+		// stateFolder keeps the accounts across runs; without it they last for the run.
+		public Server(int port, string dataPath = null, string stateFolder = null)
 		{
 			BaseUrl = "http://127.0.0.1:" + port + "/";
 			DataPath = Path.GetFullPath(dataPath ?? Path.Combine(AppContext.BaseDirectory, "GameServerData"));
 			_listener.Prefixes.Add(BaseUrl);
-			Api = new GameApi(this);
+			Api = new GameApi(this, stateFolder);
 		}
 
 		// A port that is free now, for tests.
@@ -74,7 +75,11 @@ namespace GameServer
 				{
 					string form = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
 					object reply;
-					lock (_handlers) reply = handler(ParseForm(form));
+					lock (_handlers)
+					{
+						reply = handler(ParseForm(form));
+						Api.Save();
+					}
 					body = JsonSerializer.SerializeToUtf8Bytes(reply);
 					response.ContentType = "application/json";
 				}

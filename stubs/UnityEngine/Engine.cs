@@ -1,5 +1,5 @@
-// The stand-in's own host interface, not Unity's: RunFrame runs one frame of the scene and Reset
-// clears everything, for the player and the tests. The rest of this file is the engine's inner work.
+// The stand-in's own host interface, not Unity's: RunFrame runs one frame of the scene, Reset
+// clears everything, for the player and the tests, and Quit ends the application. The rest of this file is the engine's inner work.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +56,9 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
+
+		// The application ends: as Unity does then, the prefs are saved.
+		public static void Quit() { PlayerPrefs.Save(); }
 
 		// Requests sent through WWW that have not finished.
 		public static int PendingRequests { get { return WWW.pending; } }

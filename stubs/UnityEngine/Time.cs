@@ -75,7 +75,7 @@ namespace UnityEngine
 		// Stand-in's own: set once Quit was asked for, the last address opened.
 		public static bool isQuitting { get; private set; }
 		public static string openedURL { get; private set; }
-		public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
+		public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); Engine.Quit(); }
 		public static void OpenURL(string url) { openedURL = url; Debug.Log("Application.OpenURL " + url); }
 		internal static void Reset() { isQuitting = false; openedURL = null; logMessageReceived = null; }
 

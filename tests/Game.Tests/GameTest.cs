@@ -11,7 +11,7 @@ using Xunit;
 // with its own copy of the server's data.
 public abstract class GameTest : IDisposable
 {
-	protected readonly GameServer.Server server;
+	protected GameServer.Server server;
 
 	protected GameTest()
 	{
@@ -26,7 +26,7 @@ public abstract class GameTest : IDisposable
 			Directory.CreateDirectory(Path.GetDirectoryName(copy));
 			File.Copy(file, copy);
 		}
-		server = new GameServer.Server(GameServer.Server.FreePort(), data);
+		server = new GameServer.Server(GameServer.Server.FreePort(), data, Application.persistentDataPath + "-state");
 		server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
 	}
@@ -42,6 +42,15 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Reset();
 		ResetStatics();
+	}
+
+	// The server stand-in started again on its files.
+	protected void RestartServer()
+	{
+		server.Dispose();
+		server = new GameServer.Server(GameServer.Server.FreePort(), server.DataPath, Application.persistentDataPath + "-state");
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
 	}
 
 	// Puts the game's statics back as they are at start, running each static constructor again.

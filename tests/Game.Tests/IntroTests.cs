@@ -160,14 +160,8 @@ public class IntroTests : GameTest
 	[Fact]
 	public void NextTutorialSequenceProceedsOnTheServer()
 	{
-		PlayerPrefs.SetInt("ReadAgreement", 1);
 		server.Api.Accounts.First(a => a.transferId == "200003").player["tutorial"] = 8;
-		SequenceManager.ChangeSequence("Title");
-		Settle();
-		Tap("Title", "OnClickTransfer");
-		GameObject.Find("InputID").GetComponent<UIInput>().value = "200003";
-		GameObject.Find("InputPassword").GetComponent<UIInput>().value = "map333";
-		Tap("Panel_TransAccount", "OnClickOK");
+		Transfer("200003", "map333");
 		Assert.Equal(TutorialManager.TutorialStep.MainQuest_1_1, TutorialManager.GetCurrentTutorialStep());
 
 		Assert.Equal("Map", TutorialManager.NextTutorialSequence(true));
@@ -175,5 +169,42 @@ public class IntroTests : GameTest
 		Assert.Equal(TutorialManager.TutorialStep.TownEvent_ChapterInfo, TutorialManager.GetCurrentTutorialStep());
 		Assert.Equal(4, TutorialManager.GetCurrentChapterNo());
 		Assert.Equal(9, (int)server.Api.Accounts.First(a => a.transferId == "200003").player["tutorial"]);
+	}
+
+	// Quit, then started again as a device is: its files kept, the server's too.
+	private void QuitAndStartAgain(bool server)
+	{
+		Application.Quit();
+		Restart();
+		if (server) RestartServer();
+		SequenceManager.ChangeSequence("Title");
+		Settle();
+	}
+
+	[Fact]
+	public void AResumedDramaShowsTheStoredName()
+	{
+		NewAccountToIntro();
+		ToNameEntry();
+		Name("亞瑟");
+		Tap("Panel_Common", "OnClickOK");
+		QuitAndStartAgain(false);
+		Tap("Title", "OnTouchScreen");
+		Assert.Equal("「亞瑟，你醒了嗎？」", Text("Intro/_tutorialDialog/_text"));
+	}
+
+	[Fact]
+	public void TheServerKeepsItsAccountsAcrossARestart()
+	{
+		NewAccountToIntro();
+		ToNameEntry();
+		Name("亞瑟");
+		Tap("Panel_Common", "OnClickOK");
+		Next(2);
+		PlayerPrefs.SetInt(TutorialManager._playerPrefSkipTutorial, 1);	// skip chosen, quit before the server's answer
+		QuitAndStartAgain(true);
+		Assert.Equal("ID:100,001", Text("Title/_txtYourID"));
+		Tap("Title", "OnTouchScreen");
+		Assert.StartsWith("亞瑟", Text("Panel_Tut_TutorialDigest/_message"));
 	}
 }

@@ -179,4 +179,14 @@ public class TitleTests : GameTest
 		title.SendMessage("OnClickUseBuildPipelineAssetBundle");
 		Assert.Equal("只於iOS實機上有用...", labels[3].text);
 	}
+
+	[Fact]
+	public void PrefsSetSinceTheLastSaveAreKeptAtQuit()
+	{
+		Transfer("200003", "map333");
+		Application.Quit();
+		Restart();
+		Boot();
+		Assert.Equal("ID:200,003", Text("Title/_txtYourID"));
+	}
 }
