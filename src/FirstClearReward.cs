@@ -4,5 +4,4 @@
 public class FirstClearReward
 {
 	public int num;		// the expedition count
-	public ItemDetail item;
 }

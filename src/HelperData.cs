@@ -5,5 +5,4 @@ public class HelperData
 {
 	public string name = string.Empty;
 	public int lv;
-	public HelperType type;
 }

@@ -140,31 +140,34 @@ public class PanelAreaMap : MonoBehaviour
 
 	private void OnSelectTreasure( int placeId )
 	{
-		daPlaceInfo place = _area.getPlace( placeId );
-		if ( _state != AreaMapState.Update || place == null || place.treasure == null ) return;
-		SequenceManager.ShowProgressIcon( true );
-		DataManager.accessor.openTreasure( ( DP_RESULT result ) => {
-			SequenceManager.ShowProgressIcon( false );
-			if ( this.IsDestroyedWithAssert() || result != DP_RESULT.OK ) return;
-			_earnedItem = place.treasure;
-			place.treasure = null;
-			Destroy( _map.transform.Find( "Treasure" + placeId ).gameObject );
-			_state = AreaMapState.TreasureGet;
-		}, _area.areaId, placeId );
+		Receive( placeId, "Treasure", p => p.treasure != null, DataManager.accessor.openTreasure, p => {
+			_earnedItem = p.treasure;
+			p.treasure = null;
+			return AreaMapState.TreasureGet;
+		} );
 	}
 
 	private void OnSelectReward( int placeId )
 	{
+		Receive( placeId, "Reward", p => p.reward != null, DataManager.accessor.receivePlaceReward, p => {
+			_placeReward = p.reward;
+			p.reward = null;
+			return AreaMapState.RouteRewardGet;
+		} );
+	}
+
+	// A place's treasure or reward, received on the server: its marker goes and the state tells it.
+	private void Receive( int placeId, string marker, System.Func<daPlaceInfo, bool> has,
+						  System.Action<System.Action<DP_RESULT>, int, int> request, System.Func<daPlaceInfo, AreaMapState> take )
+	{
 		daPlaceInfo place = _area.getPlace( placeId );
-		if ( _state != AreaMapState.Update || place == null || place.reward == null ) return;
+		if ( _state != AreaMapState.Update || place == null || !has( place ) ) return;
 		SequenceManager.ShowProgressIcon( true );
-		DataManager.accessor.receivePlaceReward( ( DP_RESULT result ) => {
+		request( ( DP_RESULT result ) => {
 			SequenceManager.ShowProgressIcon( false );
 			if ( this.IsDestroyedWithAssert() || result != DP_RESULT.OK ) return;
-			_placeReward = place.reward;
-			place.reward = null;
-			Destroy( _map.transform.Find( "Reward" + placeId ).gameObject );
-			_state = AreaMapState.RouteRewardGet;
+			Destroy( _map.transform.Find( marker + placeId ).gameObject );
+			_state = take( place );
 		}, _area.areaId, placeId );
 	}
 }

@@ -3,7 +3,6 @@
 /// </summary>
 public class SortieCharaInfo
 {
-	public int cid;
 	public string name = string.Empty;
 	public int damage;
 }

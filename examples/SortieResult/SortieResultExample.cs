@@ -21,8 +21,8 @@ public static class SortieResultExample
 		SortieTemporary temporary = SortieTemporary.Instance;
 		temporary.SetMasterData(new SortieInfo(), new SortieInfo.ThemeSetting { name = "試煉之戰" });
 		temporary.SetValues(new[] {
-				new SortieCharaInfo { cid = 1001, name = "艾莉亞", damage = damage - damage / 3 },
-				new SortieCharaInfo { cid = 1002, name = "布蘭", damage = damage / 3 } },
+				new SortieCharaInfo { name = "艾莉亞", damage = damage - damage / 3 },
+				new SortieCharaInfo { name = "布蘭", damage = damage / 3 } },
 			new[] { 0, 1 }, 0, damage, int.Parse(args[1]), int.Parse(args[2]));
 		bool record = args.Contains("record");
 		temporary.result = new ResponseSortieEntry {

@@ -15,8 +15,7 @@ public class AlchemyTests : GameTest
 	{
 		Transfer(id, password);
 		if (visited) PlayerPrefs.SetInt(SeqAlchemy.FirstEnterRegistryName, 1);
-		SequenceManager.ChangeSequence("Alchemy");
-		Settle();
+		Goto("Alchemy");
 	}
 
 	// The first visit's explanation and the event's comment, to the top.
@@ -51,8 +50,7 @@ public class AlchemyTests : GameTest
 		Tap("CharacterMessage", "OnClickClose");
 		Assert.Equal("消費金幣：1,000G　所持：5,000G　卡片：8張", Text("Alchemy/_panelAlchemyTop/_money"));
 
-		SequenceManager.ChangeSequence("Alchemy");
-		Settle();
+		Goto("Alchemy");
 		Assert.False(Shown("Alchemy/_nullCommonDialog/Panel_Common"));
 		Assert.False(Shown("Alchemy/_nullEventCharacter/CharacterMessage"));
 	}
@@ -62,8 +60,7 @@ public class AlchemyTests : GameTest
 	{
 		Open("200014", "alch14", true);
 		Tap("CharacterMessage", "OnClickClose");
-		SequenceManager.ChangeSequence("Alchemy");
-		Settle();
+		Goto("Alchemy");
 		Assert.False(Shown("Alchemy/_nullEventCharacter/CharacterMessage"));
 		Restart();
 
@@ -128,13 +125,11 @@ public class AlchemyTests : GameTest
 		Assert.Equal(new[] { 1001, 2003, 2001, 2901 }, account.player["card"].AsArray().Select(c => (int)c["ID"]).ToArray());
 		Assert.Equal("2001,2001,2001,2002,2002", PlayerPrefs.GetString("AlchemyPreSelect"));
 
-		SequenceManager.ChangeSequence("Alchemy");
-		Settle();
+		Goto("Alchemy");
 		Assert.Equal("消費金幣：1,000G　所持：4,000G　卡片：4張", Text("Alchemy/_panelAlchemyTop/_money"));
 		Assert.Equal("2001,2001,2001,2002,2002", PlayerPrefs.GetString("AlchemyPreSelect"));
 		Tap("Panel_CommonEdge", "OnClickClose");
-		SequenceManager.ChangeSequence("Alchemy");
-		Settle();
+		Goto("Alchemy");
 		Assert.False(PlayerPrefs.HasKey("AlchemyPreSelect"));
 	}
 

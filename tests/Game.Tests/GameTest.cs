@@ -94,8 +94,7 @@ public abstract class GameTest : IDisposable
 	protected static void Transfer(string id, string password)
 	{
 		PlayerPrefs.SetInt("ReadAgreement", 1);
-		SequenceManager.ChangeSequence("Title");
-		Settle();
+		Goto("Title");
 		Tap("Title", "OnClickTransfer");
 		GameObject.Find("InputID").GetComponent<UIInput>().value = id;
 		GameObject.Find("InputPassword").GetComponent<UIInput>().value = password;
@@ -108,6 +107,21 @@ public abstract class GameTest : IDisposable
 		string path = Path.Combine(server.DataPath, file);
 		Assert.Contains(from, File.ReadAllText(path));
 		File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
+	}
+
+	// A prepared account on the map, at a landmark of an area.
+	protected static void ToLandmark(string id, string password, int area, int place)
+	{
+		Transfer(id, password);
+		Tap("Panel_Home", "OnSelectArea", area.ToString());
+		Tap("Panel_AreaMap", "OnSelectLandmark", place.ToString());
+	}
+
+	// What the game's menus would do: change to that sequence.
+	protected static void Goto(string sequence)
+	{
+		SequenceManager.ChangeSequence(sequence);
+		Settle();
 	}
 
 	protected GameServer.Account Account(string transferId)

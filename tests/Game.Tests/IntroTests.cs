@@ -13,8 +13,7 @@ public class IntroTests : GameTest
 	private static void NewAccountToIntro()
 	{
 		PlayerPrefs.SetInt("ReadAgreement", 1);
-		SequenceManager.ChangeSequence("Title");
-		Settle();
+		Goto("Title");
 		Tap("Title", "OnTouchScreen");
 	}
 
@@ -119,8 +118,7 @@ public class IntroTests : GameTest
 		PlayerPrefs.Save();
 
 		Restart();
-		SequenceManager.ChangeSequence("Title");
-		Settle();
+		Goto("Title");
 		Tap("Title", "OnTouchScreen");
 		Assert.Equal("Intro", Scene);
 		Assert.Equal(GameServer.GameApi.TutorialEnd, (int)Account.player["tutorial"]);
@@ -177,8 +175,7 @@ public class IntroTests : GameTest
 		Application.Quit();
 		Restart();
 		if (server) RestartServer();
-		SequenceManager.ChangeSequence("Title");
-		Settle();
+		Goto("Title");
 	}
 
 	[Fact]

@@ -14,8 +14,7 @@ public class ItemListTests : GameTest
 	private static void Open(string id = "200016", string password = "item16")
 	{
 		Transfer(id, password);
-		SequenceManager.ChangeSequence("Option");
-		Settle();
+		Goto("Option");
 	}
 
 	private static bool Active(string part) { return GameObject.Find("Option/_panelItemList").transform.Find(part).gameObject.activeSelf; }

@@ -9,8 +9,7 @@ public class LinkIdTests : GameTest
 	private static void Open()
 	{
 		Transfer("200003", "map333");
-		SequenceManager.ChangeSequence("Option");
-		Settle();
+		Goto("Option");
 		Tap("Option", "OnClickTab", "2");
 	}
 
@@ -28,8 +27,7 @@ public class LinkIdTests : GameTest
 		Assert.Equal(10, id.Length);
 		Assert.Equal(id, Account("200003").linkId);
 
-		SequenceManager.ChangeSequence("Option");
-		Settle();
+		Goto("Option");
 		Assert.Equal(id, Text("_panelDmmMobileID/_txtID"));
 	}
 

@@ -136,9 +136,7 @@ public class MapTests : GameTest
 	[Fact]
 	public void ALandmarkOpensItsTownAndAQuestEntersWithAHelper()
 	{
-		Login("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "2");
+		ToLandmark("200003", "map333", 1, 2);
 		Assert.Equal("河畔小鎮", Text("Map/Panel_Town/_townName"));
 		Assert.Equal(2, PlayerPrefs.GetInt("LastFrom1"));
 		Engine.PressKey(KeyCode.Escape);
@@ -158,9 +156,7 @@ public class MapTests : GameTest
 	[Fact]
 	public void AFullCardBoxWarnsAndShortAPAsksForAnItem()
 	{
-		Login("200013", "full13");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "1");
+		ToLandmark("200013", "full13", 1, 1);
 		Assert.Contains("角色持有數已達上限", Text("Map/_nullCommonDialog/Panel_CardNumOver/_message"));
 		Assert.False(Shown("Map/Panel_Town"));
 		Tap("Panel_CardNumOver", "OnClickCancel");
@@ -174,17 +170,13 @@ public class MapTests : GameTest
 	public void TheAPCheckTakesTheCampaignRateCutDown()
 	{
 		Account("200003").player["staminaNow"] = 7;
-		Login("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "2");
+		ToLandmark("200003", "map333", 1, 2);
 		Tap("Panel_Town", "OnSelectQuest", "210002");
 		Assert.True(Shown("Map/Panel_HelperSelect"));
 		Restart();
 
 		Account("200003").player["staminaNow"] = 6;
-		Login("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "2");
+		ToLandmark("200003", "map333", 1, 2);
 		Tap("Panel_Town", "OnSelectQuest", "210002");
 		Assert.False(Shown("Map/Panel_HelperSelect"));
 		Assert.StartsWith(NGUIFontColorTag.red + "ＡＰ", Text("Map/_nullCommonDialog/Panel_Common/_message"));
@@ -215,16 +207,12 @@ public class MapTests : GameTest
 	[Fact]
 	public void LastFromIsNotSavedForARaidOrVortexTown()
 	{
-		Login("200012", "raid12");
-		Tap("Panel_Home", "OnSelectArea", "2");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "1");
+		ToLandmark("200012", "raid12", 2, 1);
 		Assert.True(Shown("Map/Panel_Town"));
 		Assert.False(PlayerPrefs.HasKey("LastFrom2"));
 		Restart();
 
-		Login("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "4");
+		ToLandmark("200003", "map333", 1, 4);
 		Assert.Equal("UzuHome", Scene);
 		Assert.False(PlayerPrefs.HasKey("LastFrom1"));
 	}

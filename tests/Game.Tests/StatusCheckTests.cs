@@ -95,9 +95,7 @@ public class StatusCheckTests : GameTest
 		Restart();
 
 		Account("200003").player["staminaNow"] = 0;
-		Transfer("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "1");
+		ToLandmark("200003", "map333", 1, 1);
 		Tap("Panel_Town", "OnSelectQuest", "210001");
 		Assert.True(Shown("Map/Panel_HelperSelect"));
 	}
@@ -122,18 +120,14 @@ public class StatusCheckTests : GameTest
 	public void TheVortexWithNoKeysRecoversOneThenOpens()
 	{
 		Account("200003").player["challengeKeyNow"] = 0;
-		Transfer("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "4");
+		ToLandmark("200003", "map333", 1, 4);
 		Assert.Equal("挑戰之鑰不足。", Dialog);
 		Tap("Panel_Common", "OnClickOK");
 		Restart();
 
 		Account("200003").player["challengeKeyNow"] = 0;
 		Holds("200003", (35, 1));
-		Transfer("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "4");
+		ToLandmark("200003", "map333", 1, 4);
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_ChallengeRecover");
 		Assert.Equal(3, (int)Account("200003").player["challengeKeyNow"]);
 		Assert.Equal("UzuHome", Scene);
@@ -144,9 +138,7 @@ public class StatusCheckTests : GameTest
 	{
 		Account("200003").player["challengeKeyNow"] = 0;
 		Holds("200003", (35, 1));
-		Transfer("200003", "map333");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "4");
+		ToLandmark("200003", "map333", 1, 4);
 		Account("200003").player["challengeKeyNow"] = 3;
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_ChallengeRecover");
 		Assert.StartsWith("已經挑戰之鑰全部回復", Text("SystemWindow/Panel_Common/_message"));
@@ -157,18 +149,14 @@ public class StatusCheckTests : GameTest
 	[Fact]
 	public void AFullCardBoxIsSoldOrExpandedWithAStone()
 	{
-		Transfer("200013", "full13");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "1");
+		ToLandmark("200013", "full13", 1, 1);
 		Tap("Panel_CardNumOver", "OnClickSell");
 		Assert.Equal("Sell", Scene);
 		Assert.True(PanelSell.isBeginCharaSell);
 		Restart();
 
 		Account("200013").player["soulStone"] = 2;
-		Transfer("200013", "full13");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "1");
+		ToLandmark("200013", "full13", 1, 1);
 		Tap("Panel_CardNumOver", "OnClickExpand");
 		Assert.Equal("擴大", Text("Map/_nullCommonDialog/Panel_Common/_okLabel"));
 		Tap("Panel_Common", "OnClickOK");
@@ -180,9 +168,7 @@ public class StatusCheckTests : GameTest
 	[Fact]
 	public void ExpansionWithoutStonesOffersTheShop()
 	{
-		Transfer("200013", "full13");
-		Tap("Panel_Home", "OnSelectArea", "1");
-		Tap("Panel_AreaMap", "OnSelectLandmark", "1");
+		ToLandmark("200013", "full13", 1, 1);
 		Tap("Panel_CardNumOver", "OnClickExpand");
 		Assert.Equal("精靈石不夠。\n要購買精靈石嗎？", Dialog);
 		Tap("Panel_Common", "OnClickOK");

@@ -14,8 +14,7 @@ public class StoryBookTests : GameTest
 	private static void OpenBook(string id = "200003", string password = "map333")
 	{
 		Transfer(id, password);
-		SequenceManager.ChangeSequence("Option");
-		Settle();
+		Goto("Option");
 		Tap("Option", "OnClickTab", "1");
 	}
 
@@ -30,8 +29,7 @@ public class StoryBookTests : GameTest
 		Assert.Equal("外傳 少女的祈願 其一", Text(Book + "PanelSideStory/_rightPages/Story0"));
 
 		// The category is kept for the next visit.
-		SequenceManager.ChangeSequence("Option");
-		Settle();
+		Goto("Option");
 		Assert.True(Shown(Book + "PanelSideStory"));
 	}
 

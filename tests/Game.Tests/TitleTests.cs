@@ -10,8 +10,7 @@ public class TitleTests : GameTest
 
 	private static void Boot()
 	{
-		SequenceManager.ChangeSequence("Title");
-		Settle();
+		Goto("Title");
 	}
 
 	private static string Scene { get { return SceneManager.GetActiveScene().name; } }

@@ -16,8 +16,7 @@ public class VoiceTests : GameTest
 		Transfer("200014", "alch14");
 		PlayerPrefs.SetInt(SeqAlchemy.FirstEnterRegistryName, 1);
 		PlayerPrefs.SetInt(SeqAlchemy.EventFirstEnterRegistryName, 1);
-		SequenceManager.ChangeSequence("Alchemy");
-		Settle();
+		Goto("Alchemy");
 		Tap("_panelAlchemyTop", "OnClickMaterial");
 		Tap("Arcana2001", "OnLongPress");
 		Tap("_extra", "OnClickVoice");
@@ -72,8 +71,7 @@ public class VoiceTests : GameTest
 	public void WithNoFavourOnlyTheFirstLinesOpenAndTheSameCharacterKeepsItsList()
 	{
 		Transfer("200003", "map333");
-		SequenceManager.ChangeSequence("Option");
-		Settle();
+		Goto("Option");
 		Tap("Option", "OnClickTab", "1");
 		Tap("Option", "OnClickCategory", "Character");
 		Tap("PanelCharacter", "OnSelectChapter", "1");
