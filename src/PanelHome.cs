@@ -25,7 +25,7 @@ public class PanelHome : MonoBehaviour
 	public void Initialize()
 	{
 		foreach ( daAreaInfo area in DataManager.map.getAreas() ) {
-			if ( area.enable ) {
+			if ( IsOpen( area ) ) {
 				UILabel label = NGUITools.AddChild<UILabel>( _areaList );
 				label.name = "Area" + area.areaId;
 				label.text = area.name;
@@ -56,10 +56,16 @@ public class PanelHome : MonoBehaviour
 	private void OnSelectArea( int areaId )
 	{
 		daAreaInfo area = DataManager.map.getAreaInfo( areaId );
-		if ( _state == HomeState.Update && area != null && area.enable ) {
+		if ( _state == HomeState.Update && area != null && IsOpen( area ) ) {
 			_selectedArea = areaId;
 			_state = HomeState.SelectArea;
 		}
+	}
+
+	// An area opens once its chapter is released and the player has its level, as the map's notices say.
+	private static bool IsOpen( daAreaInfo area )
+	{
+		return area.enable && area.open >= 0 && area.open <= DataManager.getServerTime() && area.rank <= DataManager.user.player.lv;
 	}
 
 	// The banner leads to the event's area, or to its town.

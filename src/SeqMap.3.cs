@@ -82,13 +82,14 @@ public partial class SeqMap : MonoBehaviour
 		_mapTutorial.gameObject.SetActive( SequenceManager.IsTutorial() );
 		_isArea = DataManager.gameinfo.cover.town_id <= 0;
 
-		// Back from a quest with no map chosen, the map opens in the quest's town.
+		// Back from a quest with no map chosen, the map opens in the quest's town; back from a route
+		// quest, in the route's end town.
 		QuestDigest played = DataManager.quest.lastPlayedQuest;
 		if ( played != null ) {
-			if ( _currentAreaID < 0 ) {
+			if ( _currentAreaID < 0 || played.isRouteQuest ) {
 				_currentAreaID = played.area_id;
-				_currentTownID = played.isRouteQuest ? -1 : played.place_id;
-				_currentMapType = played.isRouteQuest ? MapType.Area : MapType.Town;
+				_currentTownID = played.isRouteQuest ? played.to : played.place_id;
+				_currentMapType = MapType.Town;
 			}
 			_showNextMainInfo = true;
 			_showNextSideInfo = true;

@@ -62,6 +62,32 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
+	public void BackFromARouteQuestTheNoticeLeavesTheEndTownForTheAreaMap()
+	{
+		Login("200003", "map333");
+		Tap("Panel_Home", "OnSelectArea", "1");
+		Tap("Panel_AreaMap", "OnSelectQuest", "210003");
+		Tap("Panel_HelperSelect", "OnSelectHelper", "0");
+		Goto("Map");
+		Assert.Equal("山丘要塞", Text("Map/Panel_Town/_townName"));
+		Tap("Panel_Common", "OnClickOK");
+		Assert.False(Shown("Map/Panel_Town"));
+		Assert.Equal("起始之村", Text("Map/Panel_AreaMap/_focus"));	// the next main quest, 210001
+	}
+
+	[Fact]
+	public void AnAreaAboveThePlayersLevelOrNotYetOpenIsNotEntered()
+	{
+		Login("200003", "map333");
+		Assert.False(Shown("Map/Panel_Home/_areaList/Area3"));
+		Tap("Panel_Home", "OnSelectArea", "3");
+		Tap("Panel_Home", "OnSelectArea", "5");
+		Assert.False(Shown("Map/Panel_AreaMap"));
+		Tap("Panel_Home", "OnSelectArea", "2");
+		Assert.True(Shown("Map/Panel_AreaMap"));
+	}
+
+	[Fact]
 	public void SideNoticeNamesTheNextAreaAndPlace()
 	{
 		Login("200009", "side99");
