@@ -37,7 +37,7 @@ namespace GameServer
 			FullCourage = 1915, ConquestNotJoined = 1907, NotEnoughStamina = 103, NoTreasure = 502, NotOpenQuest = 508, CardMaxLimit = 108, FullStamina = 109, FullPower = 110,
 			KeyMax = 126, InvalidPassword = 112, ItemCannotUse = 702, ItemLack = 703, StoneNotEnough = 1001, NotEnoughGold = 302, MaterialLack = 2204,
 			AlchemyEventFinished = 2401, AlchemyEventStarted = 2402, AlchemyEventChanged = 2403;
-		public const int MainQuest = 2, CutStamina = 16, SuperStamina = 4, ExpStatue = 14, BravePipe = 19, BraveSeconds = 3600, FeverSeconds = 1800, Weapon = 2, AlchemyOpenLevel = 50;
+		public const int MainQuest = 2, SoulFruit = 2, CutStamina = 16, SuperStamina = 4, ExpStatue = 14, BravePipe = 19, BraveSeconds = 3600, FeverSeconds = 1800, Weapon = 2, AlchemyOpenLevel = 50;
 		// The tutorial's last step; one past it is finished.
 		public const int TutorialEnd = 21;
 
@@ -73,7 +73,8 @@ namespace GameServer
 			server.Handle("questEntry", f => Reply(f, a => QuestEntry(a, int.Parse(f["quest_id"]))));
 			server.Handle("recoverAP", f => Reply(f, a => Refill(a, f["type"], f["item"], int.Parse(f["num"]), "staminaNow", "staminaMax", FullStamina,
 				f["item"] == CutStamina.ToString() ? (int)Read("game.json")["config"]["cut_stamina_recover"] * int.Parse(f["num"]) : (int)a.player["staminaMax"])));
-			server.Handle("recoverBP", f => Reply(f, a => Refill(a, f["type"], f["item"], 1, "powerNow", "powerMax", FullPower, (int)a.player["powerMax"] - (int)a.player["powerNow"])));
+			server.Handle("recoverBP", f => Reply(f, a => Refill(a, f["type"], f["item"], 1, "powerNow", "powerMax", FullPower,
+				Math.Min(f["type"] != "0" && f["item"] == SoulFruit.ToString() ? 3 : int.MaxValue, (int)a.player["powerMax"] - (int)a.player["powerNow"]))));
 			server.Handle("recoverChallengeKey", f => Reply(f, a => Refill(a, f["type"], f["item"], 1, "challengeKeyNow", "challengeKeyMax", KeyMax,
 				(int)a.player["challengeKeyMax"] - (int)a.player["challengeKeyNow"])));
 			server.Handle("useItem", f => Reply(f, a => UseItem(a, int.Parse(f["item"]))));
@@ -302,14 +303,19 @@ namespace GameServer
 		// A count however it was stored; 0 when absent.
 		private static long Num(JsonNode n) { return n == null ? 0 : long.Parse(n.ToJsonString()); }
 
-		// The super stamina fruit refills AP and, while the event can be played, starts its fever (with
-		// its effect) or extends it.
+		// The super stamina fruit is always usable: it refills AP and, while the event can be played,
+		// raises AP no higher than its maximum and starts its fever (with its effect) or extends it.
 		private JsonObject UseItem(Account a, int item)
 		{
 			if (item == ExpStatue) return Spend(a, item.ToString(), 1) ? User(a) : Result(ItemLack);
 			if (item != SuperStamina) return Result(ItemCannotUse);
-			JsonObject reply = Refill(a, "1", item.ToString(), 1, "staminaNow", "staminaMax", FullStamina, (int)a.player["staminaMax"]);
-			if ((int)reply["result"] != OK || !(bool)Read("game.json")["cover"]["isPlayable"]) return reply;
+			if (!Spend(a, item.ToString(), 1)) return Result(ItemLack);
+			JsonNode cover = Read("game.json")["cover"];
+			bool playable = (bool)cover["isPlayable"] && !(bool)cover["isMopUp"];
+			int ap = (int)a.player["staminaNow"], max = (int)a.player["staminaMax"];
+			a.player["staminaNow"] = playable ? Math.Max(ap, max) : ap + max;
+			JsonObject reply = User(a);
+			if (!playable) return reply;
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			bool started = a.feverEnd <= now;
 			a.feverEnd = Math.Max(a.feverEnd, now) + FeverSeconds;

@@ -4,8 +4,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// 200016/item16: 5 soul stones, AP 10/30; AP fruits ×2, a premium ticket, a power potion (hidden),
-// an EXP statue, courage pipes ×2, a bravery pipe, a gacha ticket; in conquest event 1.
+// 200016/item16: 5 soul stones, AP 10/30, soul 1/5; AP fruits ×2, a premium ticket, a power potion
+// (hidden), an EXP statue, courage pipes ×2, a bravery pipe, a gacha ticket, a soul fruit, super AP
+// fruits ×2, a super soul fruit; in conquest event 1.
 public class ItemListTests : GameTest
 {
 	private static string Row(int i, string part) { return Text("Option/_panelItemList/_listRoot/ItemListItem_" + i.ToString("D3") + "/" + part); }
@@ -27,9 +28,9 @@ public class ItemListTests : GameTest
 		Open();
 		Assert.Equal("精靈石", Row(0, "_itemName"));
 		Assert.Equal("×5", Row(0, "_itemNum"));
-		Assert.Equal(new[] { "體力果實", "高級轉蛋券", "經驗雕像", "勇氣之笛", "英勇之笛", "起始之村轉蛋券" },
-			Enumerable.Range(1, 6).Select(i => Row(i, "_itemName")).ToArray());
-		Assert.Equal(7, Rows);
+		Assert.Equal(new[] { "體力果實", "高級轉蛋券", "經驗雕像", "勇氣之笛", "英勇之笛", "起始之村轉蛋券", "魂力果實", "超體力果實", "超魂力果實" },
+			Enumerable.Range(1, 9).Select(i => Row(i, "_itemName")).ToArray());
+		Assert.Equal(10, Rows);
 		Assert.False(Active("_msgItemNone"));
 		Tap("Option", "OnClickBack");
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
@@ -67,7 +68,7 @@ public class ItemListTests : GameTest
 		GameObject.Find("Option/_panelItemList").GetComponent<PanelItemList>().InitItemList();
 		Tap("ItemListItem_001", "OnTapItem");
 		Tap("Panel_Common", "OnClickOK");
-		Assert.Equal(6, Rows);
+		Assert.Equal(9, Rows);
 		Assert.Equal("高級轉蛋券", Row(1, "_itemName"));
 	}
 
@@ -105,7 +106,7 @@ public class ItemListTests : GameTest
 		Assert.Equal("BRAVELY TIME開始！", Text("Option/Panel_Common/_title"));
 		Assert.True(DataManager.conquest.isbraveryTime);
 		Tap("Panel_Common", "OnClickOK");
-		Assert.Equal(6, Rows);
+		Assert.Equal(9, Rows);
 	}
 
 	[Fact]
@@ -121,15 +122,37 @@ public class ItemListTests : GameTest
 	}
 
 	[Fact]
-	public void TheSuperFruitPlaysTheFeverEffect()
+	public void TheSoulFruitGivesThreeAndTheSuperSoulFruitFillsSoul()
 	{
-		Account("200016").player["item"] = new JsonArray(new JsonObject { ["item_id"] = 4, ["cnt"] = 1 });
 		Open();
-		Tap("ItemListItem_001", "OnTapItem");
+		Tap("ItemListItem_007", "OnTapItem");
+		Assert.StartsWith("使用後，恢復３魂力", Dialog);
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal(4, (int)Account("200016").player["powerNow"]);
+		Assert.Equal("超魂力果實", Row(8, "_itemName"));
+		Tap("ItemListItem_008", "OnTapItem");
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal(5, DataManager.user.player.powerNow);
+	}
+
+	[Fact]
+	public void TheSuperFruitAtFullAPStartsTheFeverThenExtendsIt()
+	{
+		Account("200016").player["staminaNow"] = 30;
+		Open();
+		Tap("ItemListItem_008", "OnTapItem");
 		Tap("Panel_Common", "OnClickOK");
 		Assert.Equal(FeverType.Fever, DataManager.cover.feverMode);
 		Assert.False(DataManager.cover.hasFeverEffect());
 		Assert.False(GameObject.Find("Option/_panelItemList").GetComponent<PanelItemList>().IsShowFeverTime());
-		Assert.Equal(1, Rows);
+		Assert.Equal(30, (int)Account("200016").player["staminaNow"]);	// the event runs: no AP past the maximum
+
+		Tap("ItemListItem_008", "OnTapItem");
+		Assert.Contains("FEVER TIME 中！", Dialog);
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal("FEVER TIME 延長了", Dialog);
+		Assert.True(Account("200016").feverEnd > System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + GameServer.GameApi.FeverSeconds);
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal(9, Rows);
 	}
 }

@@ -145,6 +145,7 @@ public class MapTests : GameTest
 	[Fact]
 	public void APendingRaidBossIsChosenThenAHelperAndTheRaidStarts()
 	{
+		Account("200012").player["powerNow"] = 5;
 		Login("200012", "raid12");
 		Tap("Panel_Home", "OnSelectArea", "1");
 		Assert.Equal("暗黑巨龍 Lv40", Text("Map/Panel_Raid/_bossList/Boss9001"));

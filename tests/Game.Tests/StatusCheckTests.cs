@@ -103,15 +103,13 @@ public class StatusCheckTests : GameTest
 	[Fact]
 	public void ARaidWithTooLittleSoulRecoversItThenStarts()
 	{
-		Account("200012").player["powerNow"] = 0;
-		Holds("200012", (2, 1));
 		Transfer("200012", "raid12");
 		Tap("Panel_Home", "OnSelectArea", "2");
 		Tap("Panel_Raid", "OnSelectBoss", "9001");
 		Tap("Panel_HelperSelect", "OnSelectHelper", "0");
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_Guts_01");
 		Assert.Equal("魂力果實已被使用。", Dialog);
-		Assert.Equal(5, (int)Account("200012").player["powerNow"]);
+		Assert.Equal(3, (int)Account("200012").player["powerNow"]);
 		Tap("Panel_Common", "OnClickOK");
 		Assert.Equal("Battle", Scene);
 	}
@@ -125,11 +123,9 @@ public class StatusCheckTests : GameTest
 		Tap("Panel_Common", "OnClickOK");
 		Restart();
 
-		Account("200003").player["challengeKeyNow"] = 0;
-		Holds("200003", (35, 1));
-		ToLandmark("200003", "map333", 1, 4);
+		ToLandmark("200012", "raid12", 1, 4);
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_ChallengeRecover");
-		Assert.Equal(3, (int)Account("200003").player["challengeKeyNow"]);
+		Assert.Equal(3, (int)Account("200012").player["challengeKeyNow"]);
 		Assert.Equal("UzuHome", Scene);
 	}
 
