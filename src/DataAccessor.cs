@@ -241,8 +241,8 @@ public class DataAccessor
 				continue;
 			}
 			JsonConvert.PopulateObject( prop.Value.ToString(), field.GetValue( null ), _replace );
-			// The conquest parties come as decks, copied into its forms.
-			if ( prop.Name == "conquest" && DataManager.conquest.deck != null ) {
+			// The conquest parties come as decks, copied into its forms when a reply brings them.
+			if ( prop.Name == "conquest" && prop.Value[ "deck" ] != null ) {
 				DataManager.conquest.deck.update( true );
 			}
 			if ( prop.Name == "user" ) {

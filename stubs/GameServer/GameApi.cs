@@ -115,7 +115,7 @@ namespace GameServer
 				if (prepared["rune"] != null) a.rune = prepared["rune"].DeepClone().AsObject();
 				if (prepared["quest"] != null) a.quest = prepared["quest"].DeepClone().AsObject();
 				if (prepared["raid"] != null) a.raid = prepared["raid"].DeepClone().AsObject();
-				if (prepared["conquest"] != null) a.conquest = prepared["conquest"].DeepClone().AsObject();
+				if (prepared["conquest"] != null) a.conquest = FromNow(prepared["conquest"].DeepClone(), DateTimeOffset.UtcNow.ToUnixTimeSeconds()).AsObject();
 				a.storyClear = prepared["story_clear"]?.DeepClone();
 				if (prepared["favor"] != null) a.favor = prepared["favor"].DeepClone().AsObject();
 			}
@@ -168,7 +168,8 @@ namespace GameServer
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			reply["gameinfo"]["subjugation"] = FromNow(game["subjugation"].DeepClone(), now);
 			JsonObject conquest = game["conquest"].DeepClone().AsObject();
-			foreach (KeyValuePair<string, JsonNode> part in a.conquest) conquest[part.Key] = FromNow(part.Value.DeepClone(), now);
+			foreach (KeyValuePair<string, JsonNode> part in a.conquest) conquest[part.Key] = part.Value.DeepClone();
+			conquest["data"] ??= new JsonObject { ["subjugation_id"] = 0 };
 			reply["conquest"] = conquest;
 			reply["vignette"] = game["vignette"].DeepClone();
 			reply["charaFavorLv"] = new JsonObject { ["favor"] = a.favor.DeepClone() };
@@ -340,9 +341,10 @@ namespace GameServer
 			JsonNode data = a.conquest["data"];
 			if (data == null) return Result(ConquestNotJoined);
 			JsonNode running = Read("game.json")["subjugation"].AsArray().First(e => (int)e["subjugation_id"] == (int)data["subjugation_id"]);
-			if (Num(data["cmdRefillTime"]) <= 0) return Result(FullCourage);
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			if (Num(data["cmdRefillTime"]) <= now) return Result(FullCourage);
 			if (!Spend(a, item, num)) return Result(ItemLack);
-			data["cmdRefillTime"] = Math.Max(0, Num(data["cmdRefillTime"]) - 3 * num * (int)running["recovery_time"]);
+			data["cmdRefillTime"] = Math.Max(now, Num(data["cmdRefillTime"]) - 3 * num * (int)running["recovery_time"]);
 			return Conquest(a);
 		}
 
@@ -352,14 +354,14 @@ namespace GameServer
 			JsonNode data = a.conquest["data"];
 			if (data == null) return Result(ConquestNotJoined);
 			if (!Spend(a, BravePipe.ToString(), 1)) return Result(ItemLack);
-			data["bravely_time"] = BraveSeconds;
+			data["bravely_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + BraveSeconds;
 			return Conquest(a);
 		}
 
 		private JsonObject Conquest(Account a)
 		{
 			JsonObject reply = User(a);
-			reply["conquest"] = new JsonObject { ["data"] = FromNow(a.conquest["data"].DeepClone(), DateTimeOffset.UtcNow.ToUnixTimeSeconds()) };
+			reply["conquest"] = new JsonObject { ["data"] = a.conquest["data"].DeepClone() };
 			reply["session"] = new JsonObject { ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
 			return reply;
 		}
@@ -390,14 +392,15 @@ namespace GameServer
 			return User(a);
 		}
 
-		// Times in the data are seconds from now: the reply gives them on the server's clock.
+		// Times in the data are seconds from now (0 for none): the event's at each reply, an account's
+		// when the server first loads it; they become times on the server's clock.
 		private static readonly string[] TimeKeys = { "event_start", "event_end", "bravely_time", "cmdRefillTime", "escape_at" };
 
 		private static JsonNode FromNow(JsonNode node, long now)
 		{
 			if (node is JsonObject o)
 				foreach (KeyValuePair<string, JsonNode> p in o.ToList())
-					if (TimeKeys.Contains(p.Key)) o[p.Key] = Num(p.Value) + now;
+					if (TimeKeys.Contains(p.Key)) o[p.Key] = Num(p.Value) == 0 ? 0 : Num(p.Value) + now;
 					else FromNow(p.Value, now);
 			else if (node is JsonArray a)
 				foreach (JsonNode n in a) FromNow(n, now);
@@ -418,7 +421,8 @@ namespace GameServer
 		{
 			JsonNode game = Read("game.json");
 			int current = (int?)AlchemyEvent(game)?["event_id"] ?? 0, sent = int.Parse(form["event_id"]);
-			if (sent != current) return Result(current == 0 ? AlchemyEventFinished : sent == 0 ? AlchemyEventStarted : AlchemyEventChanged);
+			if (sent != current) return Result(current == 0 ? AlchemyEventFinished : sent == 0 ? AlchemyEventStarted : AlchemyEventChanged,
+				new JsonObject { ["alchemyEvent"] = new JsonObject { ["now"] = AlchemyEvent(game)?.DeepClone() } });
 			JsonArray cards = a.player["card"].AsArray();
 			List<JsonNode> used = new List<JsonNode>();
 			string[] ids = form["ids"].Split(','), nums = form["nums"].Split(',');

@@ -148,6 +148,12 @@ public class AlchemyTests : GameTest
 		Tap("Panel_Common", "OnClickCancel");
 		Assert.Equal("Alchemy", Scene);
 		Assert.True(Shown("Alchemy/_panelAlchemyTop"));
+
+		// The refusal brought the current event: the next fusion sends it.
+		ChooseFive();
+		Tap("_panelAlchemyTop", "OnClickExec");
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal("Reward", Scene);
 	}
 
 	[Fact]

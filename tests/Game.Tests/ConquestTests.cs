@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 // 200015/conq15 takes part in conquest event 1 (running; event 2 has ended): expedition 12 of blocks
@@ -129,6 +132,7 @@ public class ConquestTests : GameTest
 	[Fact]
 	public void ThePartiesComeFromTheDecksWithTheirMembersChecked()
 	{
+		Account("200015").player["item"] = new JsonArray(new JsonObject { ["item_id"] = 18, ["cnt"] = 1 });
 		Login();
 		Assert.Equal(new long[] { 3 }, Conquest.GetParty(1));
 		Assert.Equal(new[] { 1003 }, Conquest.GetPartyCharaID(1));
@@ -141,6 +145,38 @@ public class ConquestTests : GameTest
 
 		Conquest.deck.remove(3);
 		Assert.Empty(Conquest.GetParty(3));
+
+		// A reply without decks, a courage pipe's, leaves the parties as they are.
+		Goto("Option");
+		Tap("ItemListItem_000", "OnTapItem");
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal(0, (long)Account("200015").player["item"][0]["cnt"]);
+		Assert.Empty(Conquest.GetParty(3));
+	}
+
+	[Fact]
+	public void TheCourageRefillKeepsItsTimeOnTheServersClock()
+	{
+		Login();
+		int refill = Conquest.data.cmdRefillTime;
+		Restart();
+		System.Threading.Thread.Sleep(1100);
+		Login();
+		Assert.Equal(refill, Conquest.data.cmdRefillTime);
+	}
+
+	[Fact]
+	public void APlayerOutsideTheEventReadsACouragePipeWithoutAnError()
+	{
+		Account("200003").player["item"] = new JsonArray(new JsonObject { ["item_id"] = 18, ["cnt"] = 1 });
+		var errors = new List<string>();
+		Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
+		Transfer("200003", "map333");
+		Assert.False(Conquest.isValid());
+		Goto("Option");
+		Tap("ItemListItem_000", "OnTapItem");	// no soul stones: the pipe comes first; the running event's maximum
+		Assert.Contains("（現在的勇氣值 5/5）", Text("Option/Panel_Common/_message"));
+		Assert.Empty(errors);
 	}
 
 	[Fact]
