@@ -57,6 +57,7 @@ public class CharaInfo : MonoBehaviour
 
 	private void OnClickExit()
 	{
+		Hide( false );
 		if ( _onExit != null ) {
 			_onExit();
 		}

@@ -39,13 +39,14 @@ public class SeqOption : MonoBehaviour
 			ShowTab( _selectedTab );
 			return;
 		}
-		// After a story quest is cleared, the book opens on it with the clear effect.
-		DataManager.story.clear = null;
+		// After a story quest is cleared, the book opens on it with the clear effect; the tabs wait.
 		_selectedTab = 1;
 		_scenarioType = clear.type;
 		_panelItemList.gameObject.SetActive( false );
+		EnableBackButton( false );
 		_panelScenarioStoryList.SetQuestClearEffect( clear.type, this, _panelBook );
 		_panelScenarioStoryList.StartClearEffect();
+		DataManager.story.clear = null;
 	}
 
 	private void Update()

@@ -173,7 +173,8 @@ namespace GameServer
 			reply["conquest"] = conquest;
 			reply["vignette"] = game["vignette"].DeepClone();
 			reply["charaFavorLv"] = new JsonObject { ["favor"] = a.favor.DeepClone() };
-			reply["story"] = new JsonObject { ["book"] = game["story_book"].DeepClone(), ["clear"] = a.storyClear?.DeepClone() };
+			reply["story"] = new JsonObject { ["book"] = game["story_book"].DeepClone(), ["clear"] = a.storyClear };
+			a.storyClear = null;	// the clear of the quest just cleared is told once
 			reply["alchemy"] = new JsonObject { ["is_open"] = (int)a.player["lv"] >= AlchemyOpenLevel, ["need_money"] = game["alchemy"]["need_money"].DeepClone() };
 			reply["alchemyEvent"] = new JsonObject { ["now"] = AlchemyEvent(game)?.DeepClone() };
 			reply["raid"] = new JsonObject { ["bosses"] = a.raid["bosses"].DeepClone() };

@@ -56,11 +56,28 @@ public class StoryBookTests : GameTest
 		SequenceManager.ChangeSequence("Option");
 		FramesUntil(() => Shown(Book + "PanelMainStory/_currentEffect"));
 		Assert.Equal("第1話 河畔的異變", Text(Book + "PanelMainStory/_rightPages/Story1"));
+		GameObject.Find("Option").SendMessage("OnClickTab", 0);		// the tabs wait for the effect
+		Assert.False(Shown("Option/_panelItemList"));
 		FramesUntil(() => Shown("_nullClearEffect/Clear_Logo"));
 		FramesUntil(() => Shown("_nullClearEffect/Scenario_Comp"));
 		Assert.Equal("White", Text("Option/_panelBook/_pageColour"));
 		FramesUntil(() => Scene == "Map");
 		Assert.Null(DataManager.story.clear);
+
+		// The clear is told once.
+		Restart();
+		Transfer("200017", "book17");
+		Assert.Null(DataManager.story.clear);
+	}
+
+	[Fact]
+	public void AClearedStoryOpensItsChapter()
+	{
+		Account("200017").storyClear = System.Text.Json.Nodes.JsonNode.Parse("{\"type\": 0, \"chapter\": 2, \"title\": \"第3話 峽谷的風\", \"quest_id\": 210101}");
+		Transfer("200017", "book17");
+		SequenceManager.ChangeSequence("Option");
+		FramesUntil(() => Shown(Book + "PanelMainStory/_currentEffect"));
+		Assert.Equal("第3話 峽谷的風", Text(Book + "PanelMainStory/_rightPages/Story0"));
 	}
 
 	[Fact]
@@ -92,6 +109,7 @@ public class StoryBookTests : GameTest
 		Assert.StartsWith("布蘭 ", Text("Panel_CharaInfo/_status"));
 		Assert.False(Shown(Book));
 		Tap("Panel_CharaInfo/Panel_CharaInfo", "OnClickExit");
+		Assert.False(Shown("Panel_CharaInfo/Panel_CharaInfo"));
 		Assert.True(Shown(Book + "PanelCharacter"));
 		Assert.True(BackButton.isEnabled && BackButton.gameObject.activeSelf);
 	}
