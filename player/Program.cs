@@ -74,6 +74,8 @@ public static class Program
 					Console.WriteLine(PathOf(label.transform) + ": " + label.text);
 				foreach (UIInput field in UnityEngine.Object.FindObjectsOfType<UIInput>())
 					Console.WriteLine(PathOf(field.transform) + " [input]: " + field.value);
+				foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.enabled && !string.IsNullOrEmpty(s.spriteName)))
+					Console.WriteLine(PathOf(sprite.transform) + " [sprite]: " + sprite.spriteName);
 				break;
 			default:
 				Console.WriteLine("Commands: frames N, tap [OBJECT METHOD [ARG]], input OBJECT TEXT, back, goto SEQUENCE, screen, quit");

@@ -27,5 +27,6 @@ public static class NativePlugin
 	public static void SetClipBoard( string text )
 	{
 		clipBoard = text;
+		UnityEngine.Debug.Log( "Clipboard: " + text );
 	}
 }
