@@ -60,6 +60,7 @@ public partial class SeqMap : MonoBehaviour
 	private int _selectedQuestId = -1;
 	private TownExecMode _execMode = TownExecMode.Quest;
 	private int _uzuTownID = -1;
+	private static QuestDigest _placedQuest;
 
 	/// <summary>
 	/// The towns of a pending raid area are raid towns.
@@ -82,10 +83,11 @@ public partial class SeqMap : MonoBehaviour
 		_mapTutorial.gameObject.SetActive( SequenceManager.IsTutorial() );
 		_isArea = DataManager.gameinfo.cover.town_id <= 0;
 
-		// Back from a quest with no map chosen, the map opens in the quest's town; back from a route
-		// quest, in the route's end town.
+		// Once for the quest a reply reports: back from it with no map chosen, the map opens in the
+		// quest's town; back from a route quest, in the route's end town.
 		QuestDigest played = DataManager.quest.lastPlayedQuest;
-		if ( played != null ) {
+		if ( played != null && played != _placedQuest ) {
+			_placedQuest = played;
 			if ( _currentAreaID < 0 || played.isRouteQuest ) {
 				_currentAreaID = played.area_id;
 				_currentTownID = played.isRouteQuest ? played.to : played.place_id;

@@ -76,6 +76,20 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
+	public void ALaterReturnToTheMapOpensWhereItWasLeftWithNoNotice()
+	{
+		Login("200005", "main55");
+		Tap("Panel_Common", "OnClickOK");
+		Tap("Map", "OnClickExit");
+		Tap("Map", "OnClickExit");
+		Tap("Panel_Home", "OnSelectArea", "2");
+		Goto("Option");
+		Goto("Map");
+		Assert.False(Shown("Map/Panel_Common"));
+		Assert.Equal("灰岩峽谷", Text("Map/Panel_AreaMap/_areaName"));
+	}
+
+	[Fact]
 	public void AnAreaAboveThePlayersLevelOrNotYetOpenIsNotEntered()
 	{
 		Login("200003", "map333");
