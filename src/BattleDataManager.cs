@@ -234,8 +234,8 @@ public class BattleDataManager : ScriptableObject
 	};
 
 	/// <summary>
-	/// _rareEnemy stays null when there is no mop-up target or the looked-up character is missing.
-	/// SetRareEnemyList reads its fields without a check.
+	/// _rareEnemy stays null when there is no mop-up target or the looked-up character is missing;
+	/// SetRareEnemyList then leaves that slot out.
 	/// </summary>
 	public class RareEnemy
 	{
@@ -371,11 +371,13 @@ public class BattleDataManager : ScriptableObject
 
 		for (int i = 0; i < enemy_count.Length; i++)
 		{
-			// The loop only exits once this wave holds at most _rareEnemyWaveMax enemies and, if
-			// it is a boss wave, none. Each pass hands one enemy to every non-boss wave still
-			// under the cap.
-			while (enemy_count[i] > _rareEnemyWaveMax || (_enesetList[i].boss == true && enemy_count[i] > 0))
+			// The loop exits once this wave holds at most _rareEnemyWaveMax enemies and, if it is
+			// a boss wave, none, or once no non-boss wave under the cap is left to take them. Each
+			// pass hands one enemy to every non-boss wave still under the cap.
+			bool moved = true;
+			while (moved && (enemy_count[i] > _rareEnemyWaveMax || (_enesetList[i].boss == true && enemy_count[i] > 0)))
 			{
+				moved = false;
 				for (int j = 0; j < enemy_count.Length; j++)
 				{
 					if ((enemy_count[j] < _rareEnemyWaveMax &&
@@ -383,6 +385,7 @@ public class BattleDataManager : ScriptableObject
 					{
 						enemy_count[j]++;
 						enemy_count[i]--;
+						moved = true;
 					}
 				}
 			}
@@ -390,8 +393,10 @@ public class BattleDataManager : ScriptableObject
 		for (int i = 0; i < enemy_count.Length; i++)
 		{
 			// Same spreading as for normal enemies, applied to the rare counts.
-			while (rare_enemy_count[i] > _rareEnemyWaveMax || (_enesetList[i].boss == true && rare_enemy_count[i] > 0))
+			bool moved = true;
+			while (moved && (rare_enemy_count[i] > _rareEnemyWaveMax || (_enesetList[i].boss == true && rare_enemy_count[i] > 0)))
 			{
+				moved = false;
 				for (int j = 0; j < rare_enemy_count.Length; j++)
 				{
 					if ((rare_enemy_count[j] < _rareEnemyWaveMax &&
@@ -399,6 +404,7 @@ public class BattleDataManager : ScriptableObject
 					{
 						rare_enemy_count[j]++;
 						rare_enemy_count[i]--;
+						moved = true;
 					}
 				}
 			}
@@ -439,6 +445,10 @@ public class BattleDataManager : ScriptableObject
 				{
 					rare = new RareEnemy(i + 10 * count_i + 10000, false);
 				}
+				if (rare._rareEnemy == null)
+				{
+					continue;
+				}
 
 				array[count_i].enemy[i] = new EnemyInfo();
 				array[count_i].enemy[i].advent = 1;
@@ -464,6 +474,7 @@ public class BattleDataManager : ScriptableObject
 				int rand = UnityEngine.Random.Range(0, (int)wait_rate + 2);
 				array[count_i].enemy[i].wait = rand;
 			}
+			array[count_i].enemy = Array.FindAll(array[count_i].enemy, e => e != null);
 		}
 
 		for (int k = 0; k < array.Length; k++)
@@ -479,10 +490,11 @@ public class BattleDataManager : ScriptableObject
 				List<int> same_waits = new List<int>();
 
 				// same_waits gathers the indices of a run of equal waits. When the next wait
-				// differs, the run is checked for shared positions and then cleared.
-				for (int i = 1; i < array[k].enemy.Length; ++i)
+				// differs, or the array ends, the run is checked for shared positions and then
+				// cleared.
+				for (int i = 1; i <= array[k].enemy.Length; ++i)
 				{
-					if (array[k].enemy[i - 1].wait == array[k].enemy[i].wait)
+					if (i < array[k].enemy.Length && array[k].enemy[i - 1].wait == array[k].enemy[i].wait)
 					{
 						if (!same_waits.Contains( i - 1 ))
 						{

@@ -471,7 +471,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								float num26 = 1f;
 								bool flag14 = num24 == 0 || (num24 != 0 && BattleParam.IsTargetHome(num24, attacker));
 								bool flag15 = num25 == 0 || (attacker != null && (num25 & 1 << (int)attacker._param.jobType) != 0);
-								if (flag14 && flag15)
+								if (flag14 && flag15 && attacker != null)
 								{
 									// The attacker's last skill mana cost, from 0 to 4, picks
 									// param1 to param5 as the multiplier. Any other cost leaves it

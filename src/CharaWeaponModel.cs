@@ -281,7 +281,7 @@ public class CharaWeaponModel
 				if( null == motionUtil ){
 					motionUtil = _parentNode.gameObject.AddComponent<MotionUtil>();
 				}
-				motionUtil.Initialize( MotionUtil.eUtilMode.ResetScale, 0.5f );
+				motionUtil.Initialize( MotionUtil.eUtilMode.ResetScale, time );
 			}
 		}
 	}
@@ -291,6 +291,9 @@ public class CharaWeaponModel
 	/// </summary>
 	public void ShowDenjuWeapon( bool isShow )
 	{
+		if( null == _weapons[(int)DISP_TYOE.Denju].gameObject ){
+			return;
+		}
 		_weapons[(int)DISP_TYOE.Denju].isActive = isShow;
 		SwapDispWeapon();
 	}

@@ -171,6 +171,7 @@ public class ItemListItem : MonoBehaviour {
 			}
 
 			_itemIcon.spriteName = iconName;
+			_itemIcon.enabled = true;
 
 			// アイテムごとに設定を使い分ける
 			_isUsable = false;

@@ -52,6 +52,7 @@ public class PanelDmmMobileID : MonoBehaviour {
 			SequenceManager.ShowProgressIcon(true);
 			DataManager.accessor.getDmmMobileAccount(res=>{
 	            SequenceManager.ShowProgressIcon(false);
+				if( this == null ) { return; }
 				if( res == DP_RESULT.OK ){
 					/* 取得できていたらこのまま */
 					setInfo();

@@ -887,6 +887,14 @@ public class PanelItemList : MonoBehaviour {
 						true,false
 					);
 					_commonDialog.SetOKButtonTxt("OK");
+				} else {
+					SequenceManager.SetErrorWindow(
+						(bool isOK) => {
+							DebugUtils.Assert(this != null, "Lambda中にオブジェクトが無効になった模様");
+							if(this == null) { return; }
+							//エラー後DataManagerから取得し直し。
+							InitItemList();
+						},  "發生錯誤。\n請再次選擇。", "OK", null);
 				}
 			}
 		);

@@ -62,6 +62,7 @@ public partial class PartyManager
 
         _voiceActorList = null;
         _graphicDesignerList = null;
+        _charaHomeList = null;
 
         _curfilterList = null;
 
@@ -134,6 +135,7 @@ public partial class PartyManager
             {
                 if (form.mainForm[j] < 0) continue;
 
+                cardInfo = null;
                 if (0 != form.mainForm[j])
                 {
                     cardInfo = DataManager.user.player.GetCardInfoByIndex(form.mainForm[j]);
@@ -1139,16 +1141,18 @@ public partial class PartyManager
             }
         }
 
-        // NO_BADGE is added to the caller's filterList for this call only and removed afterwards.
-        // It also makes the normal filter branch run even when the caller passed no filters.
-        if (!filterList.Contains((int)FilterType.NO_BADGE))
+        // NO_BADGE is added to the caller's filterList for this call only, when it lacks it, and
+        // removed afterwards. It also makes the normal filter branch run even when the caller passed
+        // no filters.
+        bool addNoBadge = !filterList.Contains((int)FilterType.NO_BADGE);
+        if (addNoBadge)
         {
             filterList.Add((int)FilterType.NO_BADGE);
         }
 
         tmpList = GetFilterList(ref tmpList, category, filterList, filterHomeList, filterAbilityList, listType);
 
-        if (filterList.Contains((int)FilterType.NO_BADGE))
+        if (addNoBadge)
         {
             filterList.Remove((int)FilterType.NO_BADGE);
         }

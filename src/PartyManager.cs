@@ -268,9 +268,9 @@ public partial class PartyManager{
 						}
 						
 						Dictionary<int, string> indexNameList;
-						// Only BattleUzuHelperList reads its homeland names from the whirlpool
-						// table; every other list uses the general homeland table.
-						if (tIdx == (int)PartyManager.ListType.BattleUzuHelperList)
+						// The whirlpool's lists read their homeland names from the whirlpool
+						// table, as they are saved; every other list uses the general homeland table.
+						if (tIdx == (int)PartyManager.ListType.BattleUzuHelperList || tIdx == (int)PartyManager.ListType.UzuEnemyList)
 						{
 							indexNameList = DataManager.Uzu.GetFilterIndexNameList();
 						}
@@ -688,7 +688,7 @@ public partial class PartyManager{
 				// 絆フィルタ
 				indexNameList = skillParameter.GetKizunaFilterIndexNameList();
 			}
-			else if (panelType == ListType.UzuEnemyList)
+			else if (panelType == ListType.UzuEnemyList || panelType == ListType.BattleUzuHelperList)
 			{
 				// 渦の巻であれば、渦ホームを利用する
 				indexNameList =DataManager.Uzu.GetFilterIndexNameList();

@@ -925,7 +925,7 @@ public class PlayerManager : MonoBehaviour
                             for ( int j = 0; j < AllCharaList.Count; j++ )
                             {
                                 CharaBehavior targetChara = AllCharaList[ j ];
-                                charaParameter targetCharaParam = targetChara._param.getCharaParameter();
+                                charaParameter targetCharaParam = targetChara != null ? targetChara._param.getCharaParameter() : null;
                                 if ( targetChara == null || !targetChara.IsAlive() || (
                                 targetCharaParam == null ) || targetCharaParam.denju_from <= 0 )
                                 {

@@ -564,6 +564,11 @@ public class SeqIntro : MonoBehaviour {
 				_tutorialDialog.SetPlayerName();
 				_tutorialDialog.ResumeTutorialEvent();
 			}
+			else{
+				// The name entry lets the player choose another name.
+				_nullTxtInput.SetActive(true);
+				SetNameErrorDialog();
+			}
 			
 		}, 1, input, input);
 	}
@@ -708,7 +713,7 @@ public class SeqIntro : MonoBehaviour {
 	{
 		DataManager.accessor.skipTutorial((res) => {
 			// Only a successful skip enables the digest OK button. On error the state stays
-			// SkippingTutorial and only the error window is shown.
+			// SkippingTutorial and the error window's OK sends the skip again.
 			if(res == DP_RESULT.OK){
 				SequenceManager.ShowProgressIcon(false);
 				if (_skipDigest != null) {
@@ -721,6 +726,7 @@ public class SeqIntro : MonoBehaviour {
 				string text = "因為發生錯誤，無法跳過新手教學た。\n(Err:"+((int)res)+")";
 				SequenceManager.SetErrorWindow( (_) => {
 					if(this.IsDestroyedWithAssert()){ return; }
+					SkipTutorial();
 				}, text, "OK", null, false );
 			}
 		});

@@ -92,7 +92,8 @@ public partial class SeqMap : MonoBehaviour
                     _state = MapSeqState.SelectQuest;
                 }
             }
-            else
+            // An area whose info is missing can't be named, so it gets no notice.
+            else if (area_info != null)
             {
                 daAreaInfo nextArea = DataManager.map.getAreaInfo(nextMain.area_id);
                 daPlaceInfo nextPlace = nextArea.getPlace(nextMain.place_id);

@@ -468,6 +468,11 @@ public static class TutorialManager
 				{
 					SequenceManager.ShowProgressIcon( false );
 
+					if ( ret != DP_RESULT.OK )
+					{
+						throw new System.Exception( "ReturnToTitle" );
+					}
+
 					_tutorialStep = (TutorialStep)DataManager.user.player.tutorial;
 
 					// When the server step leaves the 0..20 range, only the end notice is flagged,

@@ -167,6 +167,14 @@ public class IntroTests : GameTest
 		Assert.Equal(TutorialManager.TutorialStep.TownEvent_ChapterInfo, TutorialManager.GetCurrentTutorialStep());
 		Assert.Equal(4, TutorialManager.GetCurrentChapterNo());
 		Assert.Equal(9, (int)server.Api.Accounts.First(a => a.transferId == "200003").player["tutorial"]);
+
+		// A request that fails goes back to the title, not on to the next step's scene.
+		DataManager.user.player.tutorial = (int)TutorialManager.TutorialStep.TownEvent_DirectToBar;
+		TutorialManager.UpdateTutorialStep();
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl + "down/");
+		TutorialManager.NextTutorialSequence(true);
+		Settle();
+		Assert.Equal("Title", Scene);
 	}
 
 	// Quit, then started again as a device is: its files kept, the server's too.

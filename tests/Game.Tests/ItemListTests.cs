@@ -110,6 +110,19 @@ public class ItemListTests : GameTest
 	}
 
 	[Fact]
+	public void AFailedBravelyTimeEntryShowsTheErrorAndFreesTheRow()
+	{
+		Open();
+		Account("200016").player["item"][5]["cnt"] = 0;	// spent on another device: the server lacks it
+		Tap("ItemListItem_005", "OnTapItem");
+		Tap("Panel_Common", "OnClickOK");
+		Assert.Equal("發生錯誤。\n請再次選擇。", Text("SystemWindow/Panel_Common/_message"));
+		Tap("SystemWindow/Panel_Common", "OnClickOK");
+		Tap("ItemListItem_005", "OnTapItem");
+		Assert.Equal("使用", Text("Option/Panel_Common/_okLabel"));
+	}
+
+	[Fact]
 	public void TheStatueKeepsItsUseConfirmation()
 	{
 		Open();

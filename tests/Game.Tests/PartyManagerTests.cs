@@ -58,6 +58,9 @@ public class PartyManagerTests : GameTest
 		Assert.Equal(new long[] { 3, 2 }, Idx(normal.GetPartyMember(1)));
 		Assert.Equal(5, normal.GetTotalCardNum());
 		Assert.Equal(PM.CharacterType.SP, normal.GetMainMemberDataFromIndex(4)._type);
+		// A slot holding 0 places no card, not the slot before it again.
+		DataManager.user.player.forms[1].mainForm = new long[] { 3, 0, -1, -1 };
+		Assert.Equal(new long[] { 3 }, Idx(new PM(false).GetPartyMember(1)));
 
 		PM tower = new PM(PM.PartyType.Tower);
 		Assert.Equal(2, tower.TowerPartyIdx);

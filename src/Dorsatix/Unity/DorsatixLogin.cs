@@ -41,9 +41,9 @@ namespace Dorsatix.Unity
 			gamecd = mGamecd;
 			accttype = mAccttype;
 			game_key = mGame_key;
-			// This lookup runs before createObj, so it finds the scene object that already exists,
-			// not the hidden quad that createObj names the same way.
-			DorsatixLogin dorsatix = GameObject.Find(obj_name).GetComponent<DorsatixLogin>();
+			// Found by its component, not by name: the hidden quad that createObj makes has the same
+			// name.
+			DorsatixLogin dorsatix = FindObjectOfType<DorsatixLogin>();
 			createObj();
 			// Each Login replaces the callback, so only the latest caller receives the reply.
 			mlc.LoginCallback = callback;
@@ -179,7 +179,7 @@ namespace Dorsatix.Unity
 				}
 				mlc.LoginCallback(www.text);
 			} else {
-				mlc.LoginCallback(www.text);
+				mlc.LoginCallback(www.error);
 			}
 		}
 
