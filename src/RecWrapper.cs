@@ -101,8 +101,7 @@ public class RecWrapper
 	/// </summary>
 	private string createMetaData(string[] memberName, QuestDigest quest, int continueCnt, bool isUseItem, bool isGiveUp)
 	{
-		string metaData = string.Empty;
-		return metaData;
+		return string.Empty;
 	}
 	
 	/// <summary>

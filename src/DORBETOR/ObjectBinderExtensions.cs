@@ -16,9 +16,9 @@ namespace DORBETOR
 
         public static void SetUIText(this ObjectBinder self, string name, string text)
         {
-            UILabel t = self.FindObject<UILabel>(name);
+            UILabel label = self.FindObject<UILabel>(name);
             
-            if (t != null) t.text = text;
+            if (label != null) label.text = text;
         }
     }
 }
