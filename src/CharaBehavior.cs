@@ -10,8 +10,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 	{
 		// Keeps the damage type as it came in. damageType itself may later become Guard or
 		// Counter, and the death handler near the end is given this original value.
-		eDamageType eDamageType = damageType;
-		bool flag = false;
+		eDamageType originalDamageType = damageType;
+		bool inHitDamageSkill = false;
 		// A character that cannot be damaged while jumping ignores every hit except skill damage.
 		if (damageType != eDamageType.Skill)
 		{
@@ -60,7 +60,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				if (!this.isSkillAccumulate)
 				{
 					// A player using a skill (not charging it) is immune to everything but Force
-					// damage, unless the skill type allows hits. When it does, flag records this
+					// damage, unless the skill type allows hits. When it does, inHitDamageSkill records this
 					// so the hit does not cause a stagger later.
 					if (this._type == eCharaType.PLAYER)
 					{
@@ -77,7 +77,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 							}
 							if (Constants.isSkillHitDamage(sKILL_TYPE))
 							{
-								flag = true;
+								inHitDamageSkill = true;
 							}
 							else
 							{
@@ -112,36 +112,36 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		{
 			return 0;
 		}
-		bool flag2 = false;
+		bool attackerInForceSkill = false;
 		if (attacker != null)
 		{
 			if (attacker.isForceSkillProcess)
 			{
-				flag2 = true;
+				attackerInForceSkill = true;
 			}
 		}
 		// Height of this character above the attacker, or its own jump height when there is no
 		// attacker. More than 0.5 means the hit misses unless the attacker is in a forced skill.
-		float num = (!(attacker != null)) ? this.JumpHeight : (this.JumpHeight - attacker.JumpHeight);
-		if (!flag2)
+		float heightAboveAttacker = (!(attacker != null)) ? this.JumpHeight : (this.JumpHeight - attacker.JumpHeight);
+		if (!attackerInForceSkill)
 		{
-			if (num > 0.5f)
+			if (heightAboveAttacker > 0.5f)
 			{
 				return 0;
 			}
 		}
-		long num2 = this.CalcPowupFlag();
-		bool flag3 = false;
+		long powupFlags = this.CalcPowupFlag();
+		bool guarded = false;
 		bool flag4 = false;
 		// A guard is only possible while waiting, moving or already guarding. A character whose
 		// shield has been lost cannot guard.
-		bool flag5 = this._state == eCharaState.Wait || this._state == eCharaState.Move || this._state == eCharaState.Guard;
-		bool flag6 = false;
+		bool guardableState = this._state == eCharaState.Wait || this._state == eCharaState.Move || this._state == eCharaState.Guard;
+		bool shieldLost = false;
 		if (this._param.UseShield && !this._param.HaveShield)
 		{
-			flag6 = true;
+			shieldLost = true;
 		}
-		if (flag5 && !this._isCounterReq && !this._isCounterAttack && !flag6)
+		if (guardableState && !this._isCounterReq && !this._isCounterAttack && !shieldLost)
 		{
 			if (damageType != eDamageType.Skill || (damageType == eDamageType.Skill && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.GUARDABLE)))
 			{
@@ -155,15 +155,15 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 							{
 								if (UnityEngine.Random.Range(0f, 1f) <= this._param.guardRate)
 								{
-									flag3 = true;
+									guarded = true;
 								}
 								// Shield-job characters and those with GUARD_BULLET always guard
 								// bullets. MULTIHITGURD also stops a multi-hit bullet.
-								if (this._param.jobType == JOB_TYPE.SHIELD || Constants.HasPowupFlag(num2, POWERUP_FLAG.GUARD_BULLET))
+								if (this._param.jobType == JOB_TYPE.SHIELD || Constants.HasPowupFlag(powupFlags, POWERUP_FLAG.GUARD_BULLET))
 								{
 									if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
 									{
-										flag3 = true;
+										guarded = true;
 										if (bullet != null)
 										{
 											if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.MULTIHITGURD))
@@ -257,7 +257,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								skillParameter.flag = num4;
 								this._listSkillParameterListBuf.Clear();
 								bool flag8 = false;
-								if (flag3 && !this._isCounterReq)
+								if (guarded && !this._isCounterReq)
 								{
 									flag8 = true;
 								}
@@ -530,12 +530,12 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		}
 		if (!this.isParachuting())
 		{
-			if (!flag2)
+			if (!attackerInForceSkill)
 			{
 				// A hit on a character more than 0.1 above the attacker (but not more than 0.5,
 				// which was ruled out earlier) deals 1.5 times damage and makes it stagger. This
 				// does not happen if the attacker is in a forced skill.
-				if (num > 0.1f)
+				if (heightAboveAttacker > 0.1f)
 				{
 					damage = (int)((float)damage * 1.5f);
 					this.reqState(eCharaState.DamageS);
@@ -550,7 +550,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		bool flag16 = false;
 		// May change the damage, the attack flags, both rate multipliers, the push power and the
 		// stagger-cancel flag. The defence mask and difference are also passed in and may change.
-		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref flag16, ref num18, ref num19, damageType, attacker, this, flag3);
+		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref flag16, ref num18, ref num19, damageType, attacker, this, guarded);
 		int num30 = damage;
 		damage = Mathf.FloorToInt((float)damage * num28 * num29);
 		// The minimum of 1 applies only to hits that were already positive, so zero-damage hits
@@ -571,7 +571,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				this._damagedTarget = attacker;
 			}
 		}
-		if (flag3 && !this._isCounterReq)
+		if (guarded && !this._isCounterReq)
 		{
 			// A guarded hit keeps 40% of the damage. Each HighGuard entry adds its param0 minus
 			// 0.4. Example: two entries of 0.3 give 0.4 - 0.1 - 0.1 = 0.2, so 100 damage becomes
@@ -842,7 +842,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		{
 			damage = 0;
 		}
-		else if (damage > 0 && this._param.IsResistFlagDamageHeal(attackFlag, damageType, flag3))
+		else if (damage > 0 && this._param.IsResistFlagDamageHeal(attackFlag, damageType, guarded))
 		{
 			damage = 1;
 			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, num18, num19, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
@@ -870,7 +870,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			}
 			// NO_DEAD leaves the character at 1 health instead of dying. This also stops a later
 			// guard-break reflection.
-			if (Constants.HasPowupFlag(num2, POWERUP_FLAG.NO_DEAD))
+			if (Constants.HasPowupFlag(powupFlags, POWERUP_FLAG.NO_DEAD))
 			{
 				if (this._param.hp <= 0)
 				{
@@ -909,7 +909,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			{
 				if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.NOT_FALTER))
 				{
-					if (!flag)
+					if (!inHitDamageSkill)
 					{
 						if (!flag26 || this._state == eCharaState.Move || this._state == eCharaState.Wait)
 						{
@@ -1064,7 +1064,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 					this._param.OnDeadAbilitySuperSkill(this);
 				}
 			}
-			this._charaStatus.CalcAttackedPost(damage, pushPower, attackFlag, num27, flag, attacker, damageType);
+			this._charaStatus.CalcAttackedPost(damage, pushPower, attackFlag, num27, inHitDamageSkill, attacker, damageType);
 			this._charaStatus.CalcAttackedPost_Curse(attacker, attackFlag, num27, damageType);
 			this.break_shield(attackFlag, attacker, damageType);
 			if (bullet != null)
@@ -1075,7 +1075,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 			}
 			this._charaStatus.execReactiveHeal(attackFlag, attacker, damageType);
-			this._param.OnDamageAbilityDamageHeal(damageType, flag3, attackFlag);
+			this._param.OnDamageAbilityDamageHeal(damageType, guarded, attackFlag);
 			// Checked after revival, so a character saved by guts has hp2 above zero and gives the
 			// attacker no kill rewards.
 			if (hp > 0 && hp2 <= 0)
@@ -1332,7 +1332,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 					}
 					this.divideEnemy(damageType, attacker);
 				}
-				this._param.OnDeadAbilityCommon(attacker, eDamageType);
+				this._param.OnDeadAbilityCommon(attacker, originalDamageType);
 			}
 			if (this._type == eCharaType.PLAYER && !flag23)
 			{
