@@ -179,8 +179,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 			}
 		}
-		Bullet bullet2 = null;
-		int num3 = damage;
+		Bullet reflectedBullet = null;
+		int afterReflection = damage;
 		// Reflection only works when the cooldown has run out. A successful reflection restarts it
 		// with the merged param5.
 		if (this._fReflectionBulletTime <= 0f)
@@ -191,9 +191,9 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				{
 					if (Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
 					{
-						bool attackFlag2 = Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISREFLECTION_BULLET);
-						bool flag7 = this._charaStatus.isDown() || this._charaStatus.isStop() || this._charaStatus.isBone() || this._charaStatus.isSteelGuard();
-						if (!attackFlag2 && !flag7)
+						bool isReflectedBullet = Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISREFLECTION_BULLET);
+						bool cannotReflect = this._charaStatus.isDown() || this._charaStatus.isStop() || this._charaStatus.isBone() || this._charaStatus.isSteelGuard();
+						if (!isReflectedBullet && !cannotReflect)
 						{
 							this._listSkillParameterListBuf.Clear();
 							this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.ReflectionBullet);
@@ -201,13 +201,13 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 							if (listSkillParameterListBuf.Count > 0)
 							{
 								skillParameter skillParameter = new skillParameter();
-								long num4 = 0L;
-								float num5 = 0f;
-								float num6 = 0f;
-								float num7 = 0f;
-								float num8 = 0f;
-								float num9 = 0f;
-								float num10 = -1f;
+								long mergedFlags = 0L;
+								float maxParam0 = 0f;
+								float maxParam1 = 0f;
+								float maxParam2 = 0f;
+								float maxParam3 = 0f;
+								float maxParam4 = 0f;
+								float minParam5 = -1f;
 								// The reflection mode comes from the first matching ability only.
 								// The other values are merged from all of them: param0 to param4
 								// take the largest, param5 (the cooldown) takes the smallest, and
@@ -215,53 +215,53 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								float param = listSkillParameterListBuf[0].param6;
 								for (int i = 0; i < listSkillParameterListBuf.Count; i++)
 								{
-									skillParameter skillParameter2 = listSkillParameterListBuf[i];
-									if (skillParameter2.param0 > num5)
+									skillParameter entry = listSkillParameterListBuf[i];
+									if (entry.param0 > maxParam0)
 									{
-										num5 = skillParameter2.param0;
+										maxParam0 = entry.param0;
 									}
-									if (skillParameter2.param1 > num6)
+									if (entry.param1 > maxParam1)
 									{
-										num6 = skillParameter2.param1;
+										maxParam1 = entry.param1;
 									}
-									if (skillParameter2.param2 > num7)
+									if (entry.param2 > maxParam2)
 									{
-										num7 = skillParameter2.param2;
+										maxParam2 = entry.param2;
 									}
-									if (skillParameter2.param3 > num8)
+									if (entry.param3 > maxParam3)
 									{
-										num8 = skillParameter2.param3;
+										maxParam3 = entry.param3;
 									}
-									if (skillParameter2.param4 > num9)
+									if (entry.param4 > maxParam4)
 									{
-										num9 = skillParameter2.param4;
+										maxParam4 = entry.param4;
 									}
-									if (num10 < 0f || skillParameter2.param5 < num10)
+									if (minParam5 < 0f || entry.param5 < minParam5)
 									{
-										num10 = skillParameter2.param5;
+										minParam5 = entry.param5;
 									}
-									num4 |= skillParameter2.flag;
+									mergedFlags |= entry.flag;
 								}
 								skillParameter.skillid = listSkillParameterListBuf[0].skillid;
 								skillParameter.name = listSkillParameterListBuf[0].name;
 								skillParameter.text = string.Empty;
 								skillParameter.ability = ABILITY_TYPE.ReflectionBullet;
-								skillParameter.param0 = num5;
-								skillParameter.param1 = num6;
-								skillParameter.param2 = num7;
-								skillParameter.param3 = num8;
-								skillParameter.param4 = num9;
-								skillParameter.param5 = num10;
+								skillParameter.param0 = maxParam0;
+								skillParameter.param1 = maxParam1;
+								skillParameter.param2 = maxParam2;
+								skillParameter.param3 = maxParam3;
+								skillParameter.param4 = maxParam4;
+								skillParameter.param5 = minParam5;
 								skillParameter.param6 = param;
 								skillParameter.iParam0 = 0;
-								skillParameter.flag = num4;
+								skillParameter.flag = mergedFlags;
 								this._listSkillParameterListBuf.Clear();
-								bool flag8 = false;
+								bool guardedNoCounter = false;
 								if (guarded && !this._isCounterReq)
 								{
-									flag8 = true;
+									guardedNoCounter = true;
 								}
-								bool flag9 = false;
+								bool reflects = false;
 								// Mode 0 always reflects. Mode 1 reflects only when this hit was
 								// guarded and no counter is pending. Any other value never
 								// reflects.
@@ -270,38 +270,38 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								{
 									if (reflectionMode == 1)
 									{
-										if (flag8)
+										if (guardedNoCounter)
 										{
-											flag9 = true;
+											reflects = true;
 										}
 									}
 								}
 								else
 								{
-									flag9 = true;
+									reflects = true;
 								}
-								bool attackFlag3 = Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISMAGIC);
+								bool isMagic = Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISMAGIC);
 								// Magic bullets use param2 and param3 for the damage ratio and the
 								// speed; other bullets use param0 and param1.
-								float num11 = (!attackFlag3) ? skillParameter.param0 : skillParameter.param2;
-								float num12 = (!attackFlag3) ? skillParameter.param1 : skillParameter.param3;
-								if (flag9 && num11 > 0f)
+								float reflectDamageRate = (!isMagic) ? skillParameter.param0 : skillParameter.param2;
+								float reflectSpeed = (!isMagic) ? skillParameter.param1 : skillParameter.param3;
+								if (reflects && reflectDamageRate > 0f)
 								{
-									if (num12 > 0f)
+									if (reflectSpeed > 0f)
 									{
 										SoundManager.GetSePlayer().PlaySE("SE_BATTLE_ALERT", 1f, false, 4f);
 										this._fReflectionBulletTime = skillParameter.param5;
 										// Example: a 200-damage bullet with ratio 0.5 comes back
 										// with 100 damage.
-										int num13 = (int)((float)bullet.Damage * num11);
+										int reflectedDamage = (int)((float)bullet.Damage * reflectDamageRate);
 										// The reflected bullet flies opposite to the incoming
 										// horizontal velocity, at the speed chosen from the
 										// ability.
-										float num14 = (bullet.Velocity.x >= 0f) ? (-num12) : num12;
-										GameObject gameObject = new GameObject("bullet");
-										gameObject.transform.parent = this._battleManager.Group_Bullet;
-										long flag10 = skillParameter.flag;
-										long flags = attackFlag | flag10;
+										float reflectedVelocityX = (bullet.Velocity.x >= 0f) ? (-reflectSpeed) : reflectSpeed;
+										GameObject bulletObject = new GameObject("bullet");
+										bulletObject.transform.parent = this._battleManager.Group_Bullet;
+										long abilityFlag = skillParameter.flag;
+										long flags = attackFlag | abilityFlag;
 										// The reflected bullet carries ISREFLECTION_BULLET, and
 										// the check above skips any bullet with that flag, so a
 										// reflected bullet cannot be reflected a second time.
@@ -310,18 +310,18 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 										// The rotation is applied to the incoming bullet's effect
 										// before it is copied, so the copy faces the new
 										// direction.
-										if (num14 < 0f)
+										if (reflectedVelocityX < 0f)
 										{
 											effect.transform.Rotate(new Vector3(0f, 180f, 0f));
 										}
-										GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(effect);
-										ParticleSystem[] componentsInChildren = gameObject2.GetComponentsInChildren<ParticleSystem>();
+										GameObject effectCopy = UnityEngine.Object.Instantiate<GameObject>(effect);
+										ParticleSystem[] componentsInChildren = effectCopy.GetComponentsInChildren<ParticleSystem>();
 										if (componentsInChildren != null && componentsInChildren.Length > 0)
 										{
-											ParticleSystem[] array = componentsInChildren;
-											for (int j = 0; j < array.Length; j++)
+											ParticleSystem[] particleSystems = componentsInChildren;
+											for (int j = 0; j < particleSystems.Length; j++)
 											{
-												ParticleSystem particleSystem = array[j];
+												ParticleSystem particleSystem = particleSystems[j];
 												// Each particle system is advanced by one second so
 												// the copy appears already in flight, not just
 												// starting.
@@ -329,26 +329,26 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 												particleSystem.Play(true);
 											}
 										}
-										Bullet bullet3 = gameObject.AddComponent<Bullet>();
-										bullet3.Initialize(gameObject2, this, this._type, new Vector2(num14, 0f), num13, flags, bullet.PushPower, damageType, false, 0.1f);
+										Bullet newBullet = bulletObject.AddComponent<Bullet>();
+										newBullet.Initialize(effectCopy, this, this._type, new Vector2(reflectedVelocityX, 0f), reflectedDamage, flags, bullet.PushPower, damageType, false, 0.1f);
 										// Only one reflection effect is kept on the character; any
 										// earlier one is destroyed first.
-										Transform transform = this.cachedTransform.Find("REFLECTION_EFF");
-										if (transform != null)
+										Transform oldEffect = this.cachedTransform.Find("REFLECTION_EFF");
+										if (oldEffect != null)
 										{
-											UnityEngine.Object.Destroy(transform.gameObject);
+											UnityEngine.Object.Destroy(oldEffect.gameObject);
 										}
 										Vector3 position = this.cachedTransform.position + GroundManager.GetOffsetEffect();
-										string name = (!attackFlag3) ? "Prefab/BtEffect_SP_BarrierShield3" : "Prefab/BtEffect_SP_BarrierShield4";
-										bool flag11 = (num14 <= 0f) ? false : true;
-										Transform transform2 = BattleEffectManager.Get().SetParticleSystem(false, name, position, this._bodyLocalScale, 1f, true, true);
-										if (transform2 != null)
+										string name = (!isMagic) ? "Prefab/BtEffect_SP_BarrierShield3" : "Prefab/BtEffect_SP_BarrierShield4";
+										bool flyingRight = (reflectedVelocityX <= 0f) ? false : true;
+										Transform reflectionEffect = BattleEffectManager.Get().SetParticleSystem(false, name, position, this._bodyLocalScale, 1f, true, true);
+										if (reflectionEffect != null)
 										{
-											transform2.name = "REFLECTION_EFF";
-											transform2.parent = this.cachedTransform;
-											if (!flag11)
+											reflectionEffect.name = "REFLECTION_EFF";
+											reflectionEffect.parent = this.cachedTransform;
+											if (!flyingRight)
 											{
-												transform2.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
+												reflectionEffect.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 											}
 										}
 										bullet.StopMultihit();
@@ -361,14 +361,14 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 										}
 										// The part that is not cut still applies and is at least
 										// 1. Example: damage 100 with param4 0.3 gives 70.
-										num3 = (int)((float)damage * (1f - skillParameter.param4));
-										if (num3 <= 0)
+										afterReflection = (int)((float)damage * (1f - skillParameter.param4));
+										if (afterReflection <= 0)
 										{
-											num3 = 1;
+											afterReflection = 1;
 										}
 										// Kept so it can be destroyed at the end if this hit kills
 										// the character.
-										bullet2 = bullet3;
+										reflectedBullet = newBullet;
 									}
 								}
 							}
@@ -392,7 +392,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		// Each reduction is applied as a ratio of the incoming damage, so they stack. Example:
 		// damage 100, reflection leaves 70, reflection guard leaves 50, reflection damage leaves
 		// 100; the result is 100*70/100 = 70, then 70*50/100 = 35, then 35*100/100 = 35.
-		num17 = (int)((float)num17 * (float)num3 / (float)damage);
+		num17 = (int)((float)num17 * (float)afterReflection / (float)damage);
 		num17 = (int)((float)num17 * (float)num15 / (float)damage);
 		num17 = (int)((float)num17 * (float)num16 / (float)damage);
 		damage = num17;
@@ -1350,11 +1350,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			this._param.OnAttackedAbilityHyperMode(damage);
 		}
 		// The reflected bullet is removed if the reflecting character died from this same hit.
-		if (bullet2 != null)
+		if (reflectedBullet != null)
 		{
 			if (!this.IsAlive())
 			{
-				UnityEngine.Object.Destroy(bullet2.cachedGameObject);
+				UnityEngine.Object.Destroy(reflectedBullet.cachedGameObject);
 			}
 		}
 		if (damage > 0)
