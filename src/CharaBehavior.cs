@@ -377,80 +377,80 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 			}
 		}
-		int num15 = damage;
+		int afterReflectionGuard = damage;
 		bool guardBreak = false;
 		if (!this.isGutsInvincibility)
 		{
-			guardBreak = this._charaStatus.execReflectionGuardPre(damageType, attacker, ref num15, pushPower, attackFlag, bullet, bNoSkillShock, effDmgFlag, atkEffCtrl);
+			guardBreak = this._charaStatus.execReflectionGuardPre(damageType, attacker, ref afterReflectionGuard, pushPower, attackFlag, bullet, bNoSkillShock, effDmgFlag, atkEffCtrl);
 		}
-		int num16 = damage;
+		int afterReflectionDamage = damage;
 		if (this._param.IsReflectionDamage(damage, attacker, attackFlag, damageType))
 		{
-			num16 = this._param.ExecReflectionDamage(damage, attacker, attackFlag, damageType);
+			afterReflectionDamage = this._param.ExecReflectionDamage(damage, attacker, attackFlag, damageType);
 		}
-		int num17 = damage;
+		int reducedDamage = damage;
 		// Each reduction is applied as a ratio of the incoming damage, so they stack. Example:
 		// damage 100, reflection leaves 70, reflection guard leaves 50, reflection damage leaves
 		// 100; the result is 100*70/100 = 70, then 70*50/100 = 35, then 35*100/100 = 35.
-		num17 = (int)((float)num17 * (float)afterReflection / (float)damage);
-		num17 = (int)((float)num17 * (float)num15 / (float)damage);
-		num17 = (int)((float)num17 * (float)num16 / (float)damage);
-		damage = num17;
-		long num18 = 0L;
-		int num19 = 0;
-		bool flag12 = false;
-		bool flag13 = false;
+		reducedDamage = (int)((float)reducedDamage * (float)afterReflection / (float)damage);
+		reducedDamage = (int)((float)reducedDamage * (float)afterReflectionGuard / (float)damage);
+		reducedDamage = (int)((float)reducedDamage * (float)afterReflectionDamage / (float)damage);
+		damage = reducedDamage;
+		long defendedFlags = 0L;
+		int flagDefenceDiff = 0;
+		bool homeMatched = false;
+		bool jobMatched = false;
 		if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISCRACKUP))
 		{
 			if (!Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.GUARD_BREAK))
 			{
 				float abilityDefence = this._param.GetAbilityDefence(this._type, attacker, false, damageType);
-				float num20 = 1f;
+				float defenceRate = 1f;
 				this._listSkillParameterListBuf.Clear();
 				this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.FlagDefense);
-				List<skillParameter> listSkillParameterListBuf2 = this._listSkillParameterListBuf;
-				if (listSkillParameterListBuf2 != null)
+				List<skillParameter> flagDefenses = this._listSkillParameterListBuf;
+				if (flagDefenses != null)
 				{
-					if (listSkillParameterListBuf2.Count > 0)
+					if (flagDefenses.Count > 0)
 					{
-						for (int k = 0; k < listSkillParameterListBuf2.Count; k++)
+						for (int k = 0; k < flagDefenses.Count; k++)
 						{
-							skillParameter skillParameter3 = listSkillParameterListBuf2[k];
-							long flag10 = skillParameter3.flag;
-							long num21 = attackFlag & flag10;
-							int num22 = (int)skillParameter3.param2;
-							int num23 = skillParameter3.iParam0;
+							skillParameter entry = flagDefenses[k];
+							long abilityFlag = entry.flag;
+							long matchedFlags = attackFlag & abilityFlag;
+							int targetHome = (int)entry.param2;
+							int jobBits = entry.iParam0;
 							// An entry applies if any attack flag bit matches, or its param2 home
 							// target matches the attacker, or bit jobType of iParam0 is set for
 							// the attacker's job. When several entries apply, their param0
 							// multipliers are multiplied together.
-							if (num21 != 0L || (num22 != 0 && BattleParam.IsTargetHome(num22, attacker)) || (attacker != null && (num23 & 1 << (int)attacker._param.jobType) != 0))
+							if (matchedFlags != 0L || (targetHome != 0 && BattleParam.IsTargetHome(targetHome, attacker)) || (attacker != null && (jobBits & 1 << (int)attacker._param.jobType) != 0))
 							{
-								float param = skillParameter3.param0;
-								num20 *= param;
-								num18 |= num21;
-								if (num22 != 0 && BattleParam.IsTargetHome(num22, attacker))
+								float param = entry.param0;
+								defenceRate *= param;
+								defendedFlags |= matchedFlags;
+								if (targetHome != 0 && BattleParam.IsTargetHome(targetHome, attacker))
 								{
-									flag12 = true;
+									homeMatched = true;
 								}
 								else
 								{
 									if (attacker != null)
 									{
-										if ((num23 & 1 << (int)attacker._param.jobType) != 0)
+										if ((jobBits & 1 << (int)attacker._param.jobType) != 0)
 										{
-											flag13 = true;
+											jobMatched = true;
 										}
 									}
 								}
 							}
 						}
-						if (num18 != 0L || flag12 || flag13)
+						if (defendedFlags != 0L || homeMatched || jobMatched)
 						{
 							// Records only the change made by FlagDefense, before ManaCostDefense
-							// further changes num20. Example: damage 100 with a combined
+							// further changes defenceRate. Example: damage 100 with a combined
 							// multiplier of 0.8 gives 80 - 100 = -20.
-							num19 = Mathf.FloorToInt((float)damage * num20) - damage;
+							flagDefenceDiff = Mathf.FloorToInt((float)damage * defenceRate) - damage;
 						}
 					}
 				}
@@ -458,20 +458,20 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				if (damageType == eDamageType.Skill)
 				{
 					this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.ManaCostDefense);
-					List<skillParameter> listSkillParameterListBuf3 = this._listSkillParameterListBuf;
-					if (listSkillParameterListBuf3 != null)
+					List<skillParameter> manaCostDefenses = this._listSkillParameterListBuf;
+					if (manaCostDefenses != null)
 					{
-						if (listSkillParameterListBuf3.Count > 0)
+						if (manaCostDefenses.Count > 0)
 						{
-							for (int l = 0; l < listSkillParameterListBuf3.Count; l++)
+							for (int l = 0; l < manaCostDefenses.Count; l++)
 							{
-								skillParameter skillParameter4 = listSkillParameterListBuf3[l];
-								int num24 = (int)skillParameter4.param2;
-								int num25 = skillParameter4.iParam0;
-								float num26 = 1f;
-								bool flag14 = num24 == 0 || (num24 != 0 && BattleParam.IsTargetHome(num24, attacker));
-								bool flag15 = num25 == 0 || (attacker != null && (num25 & 1 << (int)attacker._param.jobType) != 0);
-								if (flag14 && flag15 && attacker != null)
+								skillParameter entry = manaCostDefenses[l];
+								int targetHome = (int)entry.param2;
+								int jobBits = entry.iParam0;
+								float manaCostRate = 1f;
+								bool homeMatches = targetHome == 0 || (targetHome != 0 && BattleParam.IsTargetHome(targetHome, attacker));
+								bool jobMatches = jobBits == 0 || (attacker != null && (jobBits & 1 << (int)attacker._param.jobType) != 0);
+								if (homeMatches && jobMatches && attacker != null)
 								{
 									// The attacker's last skill mana cost, from 0 to 4, picks
 									// param1 to param5 as the multiplier. Any other cost leaves it
@@ -487,32 +487,32 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 												{
 													if (lastSkillUsedMana == 4)
 													{
-														num26 *= skillParameter4.param5;
-														num20 *= skillParameter4.param5;
+														manaCostRate *= entry.param5;
+														defenceRate *= entry.param5;
 													}
 												}
 												else
 												{
-													num26 *= skillParameter4.param4;
-													num20 *= skillParameter4.param4;
+													manaCostRate *= entry.param4;
+													defenceRate *= entry.param4;
 												}
 											}
 											else
 											{
-												num26 *= skillParameter4.param3;
-												num20 *= skillParameter4.param3;
+												manaCostRate *= entry.param3;
+												defenceRate *= entry.param3;
 											}
 										}
 										else
 										{
-											num26 *= skillParameter4.param2;
-											num20 *= skillParameter4.param2;
+											manaCostRate *= entry.param2;
+											defenceRate *= entry.param2;
 										}
 									}
 									else
 									{
-										num26 *= skillParameter4.param1;
-										num20 *= skillParameter4.param1;
+										manaCostRate *= entry.param1;
+										defenceRate *= entry.param1;
 									}
 								}
 							}
@@ -521,7 +521,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 				// Final defence formula. Example: 100 * 0.9 * 0.8 = 72. The result is never below
 				// 1 here. Crack-up and guard-break hits skip this whole block.
-				damage = Mathf.FloorToInt((float)damage * abilityDefence * num20);
+				damage = Mathf.FloorToInt((float)damage * abilityDefence * defenceRate);
 				if (damage <= 0)
 				{
 					damage = 1;
@@ -550,7 +550,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		bool flag16 = false;
 		// May change the damage, the attack flags, both rate multipliers, the push power and the
 		// stagger-cancel flag. The defence mask and difference are also passed in and may change.
-		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref flag16, ref num18, ref num19, damageType, attacker, this, guarded);
+		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref flag16, ref defendedFlags, ref flagDefenceDiff, damageType, attacker, this, guarded);
 		int num30 = damage;
 		damage = Mathf.FloorToInt((float)damage * num28 * num29);
 		// The minimum of 1 applies only to hits that were already positive, so zero-damage hits
@@ -845,11 +845,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		else if (damage > 0 && this._param.IsResistFlagDamageHeal(attackFlag, damageType, guarded))
 		{
 			damage = 1;
-			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, num18, num19, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
+			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, defendedFlags, flagDefenceDiff, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
 		}
 		else
 		{
-			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, num18, num19, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
+			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, defendedFlags, flagDefenceDiff, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
 		}
 		// Force hits with zero damage still go through the health and death handling.
 		if (damage > 0 || damageType == eDamageType.Force)
