@@ -547,15 +547,15 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		long num27 = 0L;
 		float num28 = 1f;
 		float num29 = 1f;
-		bool flag16 = false;
+		bool cancelStagger = false;
 		// May change the damage, the attack flags, both rate multipliers, the push power and the
 		// stagger-cancel flag. The defence mask and difference are also passed in and may change.
-		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref flag16, ref defendedFlags, ref flagDefenceDiff, damageType, attacker, this, guarded);
-		int num30 = damage;
+		this._charaStatus.CalcAttackedPre(ref damage, ref attackFlag, ref num27, ref num28, ref num29, ref pushPower, ref cancelStagger, ref defendedFlags, ref flagDefenceDiff, damageType, attacker, this, guarded);
+		int damageBeforeRates = damage;
 		damage = Mathf.FloorToInt((float)damage * num28 * num29);
 		// The minimum of 1 applies only to hits that were already positive, so zero-damage hits
 		// stay at zero.
-		if (num30 > 0)
+		if (damageBeforeRates > 0)
 		{
 			if (damage <= 0)
 			{
@@ -576,31 +576,31 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			// A guarded hit keeps 40% of the damage. Each HighGuard entry adds its param0 minus
 			// 0.4. Example: two entries of 0.3 give 0.4 - 0.1 - 0.1 = 0.2, so 100 damage becomes
 			// 20.
-			float num31 = 0.4f;
-			float num32 = 0f;
+			float guardDamageRate = 0.4f;
+			float highGuardBonus = 0f;
 			this._listSkillParameterListBuf.Clear();
 			this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.HighGuard);
-			List<skillParameter> listSkillParameterListBuf4 = this._listSkillParameterListBuf;
-			if (listSkillParameterListBuf4 != null)
+			List<skillParameter> highGuards = this._listSkillParameterListBuf;
+			if (highGuards != null)
 			{
-				if (listSkillParameterListBuf4.Count > 0)
+				if (highGuards.Count > 0)
 				{
-					for (int m = 0; m < listSkillParameterListBuf4.Count; m++)
+					for (int m = 0; m < highGuards.Count; m++)
 					{
-						skillParameter skillParameter5 = listSkillParameterListBuf4[m];
-						if (skillParameter5 != null)
+						skillParameter entry = highGuards[m];
+						if (entry != null)
 						{
-							num32 += skillParameter5.param0 - 0.4f;
+							highGuardBonus += entry.param0 - 0.4f;
 						}
 					}
-					num31 += num32;
+					guardDamageRate += highGuardBonus;
 				}
 			}
 			this._listSkillParameterListBuf.Clear();
 			this._param.incGuardNum(attacker, eGuardType.kGuard);
-			int num33 = damage;
-			damage = Mathf.FloorToInt((float)damage * num31);
-			if (num33 > 0)
+			int damageBeforeGuard = damage;
+			damage = Mathf.FloorToInt((float)damage * guardDamageRate);
+			if (damageBeforeGuard > 0)
 			{
 				if (damage <= 0)
 				{
@@ -634,8 +634,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			// matches its facing as reported by GetDirection.
 			if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.KNOCKBACK) && !Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.NOT_FALTER))
 			{
-				bool flag17 = this._state == eCharaState.Walk;
-				if (flag17 && bullet != null && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
+				bool walking = this._state == eCharaState.Walk;
+				if (walking && bullet != null && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.ISBULLET))
 				{
 					float x = bullet.Velocity.x;
 					eCharaType direction = this.charaMat.GetDirection();
@@ -648,8 +648,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 			}
 		}
-		bool flag18 = this._state == eCharaState.Move && this._param != null;
-		if (flag18)
+		bool moving = this._state == eCharaState.Move && this._param != null;
+		if (moving)
 		{
 			if (Constants.GetActionFlag(this._param.Aparam, ACTION_FLAG.HIT_DamageS))
 			{
@@ -676,8 +676,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 									{
 										this._listSkillParameterListBuf.Clear();
 										this._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.Counter);
-										List<skillParameter> listSkillParameterListBuf5 = this._listSkillParameterListBuf;
-										if (listSkillParameterListBuf5.Count > 0)
+										List<skillParameter> counters = this._listSkillParameterListBuf;
+										if (counters.Count > 0)
 										{
 											skillParameter skillParameter6 = null;
 											skillParameter skillParameter7 = null;
@@ -691,9 +691,9 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 											float num38 = 0f;
 											float num39 = 0f;
 											int num40 = 0;
-											for (int n = 0; n < listSkillParameterListBuf5.Count; n++)
+											for (int n = 0; n < counters.Count; n++)
 											{
-												skillParameter skillParameter11 = listSkillParameterListBuf5[n];
+												skillParameter skillParameter11 = counters[n];
 												// The counter values are merged across abilities.
 												// param0 to param3 take the largest, param4 (the
 												// recovery time) takes the smallest, and the entry
@@ -749,15 +749,15 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 												// param3 is above zero.
 												if (damageType != eDamageType.Critical || (damageType == eDamageType.Critical && skillParameter9.param3 > 0f))
 												{
-													bool flag19 = UnityEngine.Random.Range(0f, 1f) <= skillParameter6.param0;
-													if (flag19)
+													bool counterRolled = UnityEngine.Random.Range(0f, 1f) <= skillParameter6.param0;
+													if (counterRolled)
 													{
-														bool flag20 = false;
-														for (int num41 = 0; num41 < this._nearEnemyList.Count; num41++)
+														bool attackerNear = false;
+														for (int i = 0; i < this._nearEnemyList.Count; i++)
 														{
-															if (this._nearEnemyList[num41].Chara == attacker)
+															if (this._nearEnemyList[i].Chara == attacker)
 															{
-																flag20 = true;
+																attackerNear = true;
 																break;
 															}
 														}
@@ -765,7 +765,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 														// the nearby enemies. This also makes the counter
 														// recovery time start, which blocks further counters
 														// until it runs out.
-														if (flag20)
+														if (attackerNear)
 														{
 															this._param.incGuardNum(attacker, eGuardType.kCounter);
 															damageType = eDamageType.Counter;
@@ -777,11 +777,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 															this._CounterRigorTime = skillParameter10.param4;
 															this.SetMotionState(eCharaMotionState.MotionGuard, 1, 1f, 0f, 2f, true);
 															this.charaMat.SetShake(CharaMaterial.eShakeMode.OneShot, 0.4f, 0.6f);
-															int num42 = damage;
+															int damageBeforeCounter = damage;
 															// Countered damage is scaled by param2. It stays at
 															// least 1 if it was positive before.
 															damage = Mathf.FloorToInt((float)damage * skillParameter8.param2);
-															if (num42 > 0)
+															if (damageBeforeCounter > 0)
 															{
 																if (damage <= 0)
 																{
@@ -965,7 +965,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 			}
 			// Set by CalcAttackedPre. It also replaces the stagger with no push back.
-			if (flag16)
+			if (cancelStagger)
 			{
 				flag25 = false;
 				flag24 = true;
