@@ -802,8 +802,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 			}
 		}
-		bool flag21 = false;
-		bool flag22 = false;
+		bool revived = false;
+		bool savedByNoDead = false;
 		if (attacker != null)
 		{
 			if (Constants.GetActionFlag(attacker._param.Aparam, ACTION_FLAG.WARRIOR))
@@ -821,11 +821,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		}
 		// -1 means no curse damage. A curse adds a fixed amount to this hit and uses up one curse
 		// stack.
-		int num43 = -1;
+		int curseDamage = -1;
 		if (this._charaStatus.isCurse())
 		{
-			num43 = this._charaStatus.getCurseDamage();
-			damage += num43;
+			curseDamage = this._charaStatus.getCurseDamage();
+			damage += curseDamage;
 			this._charaStatus.decCurse();
 		}
 		// Only one of these outcomes applies, in this order: guts invincibility, hero, absorb (all
@@ -845,11 +845,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		else if (damage > 0 && this._param.IsResistFlagDamageHeal(attackFlag, damageType, guarded))
 		{
 			damage = 1;
-			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, defendedFlags, flagDefenceDiff, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
+			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, curseDamage, defendedFlags, flagDefenceDiff, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
 		}
 		else
 		{
-			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, num43, defendedFlags, flagDefenceDiff, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
+			this.EffectDamage(damage, num28, num29, damageType, attacker, attackFlag, curseDamage, defendedFlags, flagDefenceDiff, bullet, effDmgFlag, hitEffect, hitEffectName, isPlaySE);
 		}
 		// Force hits with zero damage still go through the health and death handling.
 		if (damage > 0 || damageType == eDamageType.Force)
@@ -860,8 +860,8 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			}
 			// The low-health state before the hit is saved so the code at the end can tell when
 			// this hit pushed a player into low health.
-			bool flag23 = this.isWarnLife();
-			int hp = this._param.hp;
+			bool wasWarnLife = this.isWarnLife();
+			int hpBefore = this._param.hp;
 			this._param.hp -= damage;
 			this._param.incDamagedNum(damage);
 			if (this._type == eCharaType.ENEMY)
@@ -876,11 +876,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				{
 					this._param.hp = 1;
 					this._statusGage.SetResultStatus(StatusMessage.eStatusType.NonDead, false);
-					flag22 = true;
+					savedByNoDead = true;
 				}
 			}
-			int hp2 = this._param.hp;
-			if (damage > 0 && hp2 > 0 && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.CANCEL))
+			int hpAfter = this._param.hp;
+			if (damage > 0 && hpAfter > 0 && Constants.GetAttackFlag(attackFlag, ATTACK_FLAG.CANCEL))
 			{
 				float skillAtkRate = this._param.skillAtkRate;
 				float skillMovRate = this._param.skillMovRate;
@@ -899,9 +899,9 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			{
 				this._enemyManager.SetRaidHp(this._param.hp);
 			}
-			bool flag24 = false;
-			bool flag25 = false;
-			bool flag26 = this._param.isBigBossType();
+			bool noPushBack = false;
+			bool stagger = false;
+			bool bigBoss = this._param.isBigBossType();
 			// A skill causes a stagger unless shock is disabled, it is guardable or non-faltering,
 			// or this character is in a hit-damage skill. Big bosses are staggered only while
 			// moving or waiting. A player who is charging a skill is not staggered.
@@ -911,11 +911,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				{
 					if (!inHitDamageSkill)
 					{
-						if (!flag26 || this._state == eCharaState.Move || this._state == eCharaState.Wait)
+						if (!bigBoss || this._state == eCharaState.Move || this._state == eCharaState.Wait)
 						{
 							if (this._type != eCharaType.PLAYER || !this.isSkillAccumulate)
 							{
-								flag25 = true;
+								stagger = true;
 							}
 						}
 					}
@@ -925,75 +925,75 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			{
 				if (!bNoSkillShock)
 				{
-					flag25 = true;
+					stagger = true;
 				}
 			}
 			if (this.isSkillAction)
 			{
 				if (this._type == eCharaType.ENEMY)
 				{
-					skillParameter ab_Param = this._param.GetAbility_Param0(ABILITY_TYPE.SuperArmor, null, true);
-					if (ab_Param != null)
+					skillParameter superArmor = this._param.GetAbility_Param0(ABILITY_TYPE.SuperArmor, null, true);
+					if (superArmor != null)
 					{
-						int num44 = this.SuperArmorDamage;
+						int superArmorDamage = this.SuperArmorDamage;
 						if (damageType == eDamageType.Skill)
 						{
-							if (ab_Param.param2 > 0f)
+							if (superArmor.param2 > 0f)
 							{
-								num44 += damage;
+								superArmorDamage += damage;
 							}
 						}
 						if (damageType != eDamageType.Skill)
 						{
-							if (ab_Param.param1 > 0f)
+							if (superArmor.param1 > 0f)
 							{
-								num44 += damage;
+								superArmorDamage += damage;
 							}
 						}
 						// SuperArmorDamage adds up over hits. While the total stays below param0,
 						// the stagger becomes no push back instead.
-						if (flag25)
+						if (stagger)
 						{
-							if (num44 < ab_Param.param0)
+							if (superArmorDamage < superArmor.param0)
 							{
-								flag25 = false;
-								flag24 = true;
+								stagger = false;
+								noPushBack = true;
 							}
 						}
-						this.SuperArmorDamage = num44;
+						this.SuperArmorDamage = superArmorDamage;
 					}
 				}
 			}
 			// Set by CalcAttackedPre. It also replaces the stagger with no push back.
 			if (cancelStagger)
 			{
-				flag25 = false;
-				flag24 = true;
+				stagger = false;
+				noPushBack = true;
 			}
-			if (flag25)
+			if (stagger)
 			{
 				this.reqState(eCharaState.DamageS);
 				this.SetState(eCharaState.Wait);
 				this.SetBehaviorIndex(this._behaviorArray.Count);
 			}
-			if (flag24)
+			if (noPushBack)
 			{
 				pushPower = 0f;
 			}
 			// True only for the hit that takes health from above zero to zero or below. A
 			// character already at zero or less does not revive again or count as killed again.
-			if (hp > 0 && hp2 <= 0)
+			if (hpBefore > 0 && hpAfter <= 0)
 			{
 				// An enchanted guts effect is used before the Guts ability and is used up. Its
 				// heal is capped at the maximum health.
 				if (this._charaStatus.IsEnchantedGuts())
 				{
 					CharaStatus.EnchantGutsParam enchantedGutsParam = this._charaStatus.GetEnchantedGutsParam();
-					hp2 = enchantedGutsParam._healHp;
-					hp2 = Mathf.Min(this._param.hpMax, hp2);
-					this._param.hp = hp2;
+					hpAfter = enchantedGutsParam._healHp;
+					hpAfter = Mathf.Min(this._param.hpMax, hpAfter);
+					this._param.hp = hpAfter;
 					this._fGutsInvincibilityTime = enchantedGutsParam._invincibilityTime;
-					flag21 = true;
+					revived = true;
 					if (!string.IsNullOrEmpty(enchantedGutsParam._effectName))
 					{
 						Transform transform = BattleEffectManager.Get().SetParticleSystem(false, enchantedGutsParam._effectName, this.cachedTransform.position + GroundManager.GetOffsetEffect(), this.BodyTransform.localScale);
@@ -1011,43 +1011,43 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 				else
 				{
-					skillParameter ab_Param2 = this._param.GetAbility_Param0(ABILITY_TYPE.Guts, null, false);
-					if (ab_Param2 != null)
+					skillParameter guts = this._param.GetAbility_Param0(ABILITY_TYPE.Guts, null, false);
+					if (guts != null)
 					{
 						// Guts can be used param5 times in total, and only when this hit dealt at
 						// least param0 damage. It restores param4 health, capped at the maximum,
 						// and gives 3 seconds of invincibility.
-						if (this._nGutsNum < (int)ab_Param2.param5)
+						if (this._nGutsNum < (int)guts.param5)
 						{
-							if (damage >= (int)ab_Param2.param0)
+							if (damage >= (int)guts.param0)
 							{
-								hp2 = (int)ab_Param2.param4;
-								hp2 = Mathf.Min(this._param.hpMax, hp2);
-								this._param.hp = hp2;
+								hpAfter = (int)guts.param4;
+								hpAfter = Mathf.Min(this._param.hpMax, hpAfter);
+								this._param.hp = hpAfter;
 								this._fGutsInvincibilityTime = 3f;
 								this._nGutsNum++;
-								float param2 = ab_Param2.param1;
-								float param3 = ab_Param2.param2;
-								float param4 = ab_Param2.param3;
-								if (Mathf.Abs(param2) > Mathf.Epsilon || Mathf.Abs(param3) > Mathf.Epsilon || Mathf.Abs(param4) > Mathf.Epsilon)
+								float attackUp = guts.param1;
+								float moveUp = guts.param2;
+								float defenseUp = guts.param3;
+								if (Mathf.Abs(attackUp) > Mathf.Epsilon || Mathf.Abs(moveUp) > Mathf.Epsilon || Mathf.Abs(defenseUp) > Mathf.Epsilon)
 								{
-									float param5 = ab_Param2.param6;
+									float supportTime = guts.param6;
 									CharaStatus.TimePowerUpData timePowerUpData2 = new CharaStatus.TimePowerUpData();
-									timePowerUpData2._attack = param2;
-									timePowerUpData2._move = param3;
-									timePowerUpData2._defense = param4;
-									this._charaStatus.setSupport2(this, ab_Param2, ab_Param2.skillid, ab_Param2.ability, SKILL_TYPE.NONE, timePowerUpData2, param5, false);
+									timePowerUpData2._attack = attackUp;
+									timePowerUpData2._move = moveUp;
+									timePowerUpData2._defense = defenseUp;
+									this._charaStatus.setSupport2(this, guts, guts.skillid, guts.ability, SKILL_TYPE.NONE, timePowerUpData2, supportTime, false);
 								}
-								if ((int)ab_Param2.param7 > 0)
+								if ((int)guts.param7 > 0)
 								{
-									this._param.ProduceManaFromField((int)ab_Param2.iParam0, (int)ab_Param2.param7);
+									this._param.ProduceManaFromField((int)guts.iParam0, (int)guts.param7);
 								}
-								flag21 = true;
+								revived = true;
 							}
 						}
 					}
 				}
-				if (flag21)
+				if (revived)
 				{
 					// After a revival, every member of this side runs its dead bonus. The others
 					// also run OnDeadAbilitySuperSkill here; the revived character runs it in the
@@ -1076,9 +1076,9 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 			}
 			this._charaStatus.execReactiveHeal(attackFlag, attacker, damageType);
 			this._param.OnDamageAbilityDamageHeal(damageType, guarded, attackFlag);
-			// Checked after revival, so a character saved by guts has hp2 above zero and gives the
+			// Checked after revival, so a character saved by guts has hpAfter above zero and gives the
 			// attacker no kill rewards.
-			if (hp > 0 && hp2 <= 0)
+			if (hpBefore > 0 && hpAfter <= 0)
 			{
 				if (attacker != null)
 				{
@@ -1334,7 +1334,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 				}
 				this._param.OnDeadAbilityCommon(attacker, originalDamageType);
 			}
-			if (this._type == eCharaType.PLAYER && !flag23)
+			if (this._type == eCharaType.PLAYER && !wasWarnLife)
 			{
 				// A player who just entered low health re-enters its current Wait or Move state.
 				if (this._state == eCharaState.Wait || this._state == eCharaState.Move)
@@ -1369,11 +1369,11 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 		// is not in guts invincibility, and was not saved by NO_DEAD.
 		if (guardBreak)
 		{
-			if (!flag21)
+			if (!revived)
 			{
 				if (!this.isGutsInvincibility)
 				{
-					if (!flag22)
+					if (!savedByNoDead)
 					{
 						this._charaStatus.execReflectionGuard();
 					}
