@@ -1087,36 +1087,36 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 					JOB_TYPE jobType = attacker._param.jobType;
 					attacker._param.deathEnemy(this, damageType);
 					attacker._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.KillUp);
-					List<skillParameter> listSkillParameterListBuf6 = this._listSkillParameterListBuf;
-					for (int num45 = 0; num45 < listSkillParameterListBuf6.Count; num45++)
+					List<skillParameter> killUps = this._listSkillParameterListBuf;
+					for (int i = 0; i < killUps.Count; i++)
 					{
-						skillParameter skillParameter12 = listSkillParameterListBuf6[num45];
-						attacker._param.AddSkillBonus(skillParameter12.param1, skillParameter12.param2, skillParameter12.param3, 0f, 0f);
-						float param4 = skillParameter12.param4;
-						if (Mathf.Abs(param4) > Mathf.Epsilon)
+						skillParameter entry = killUps[i];
+						attacker._param.AddSkillBonus(entry.param1, entry.param2, entry.param3, 0f, 0f);
+						float healRate = entry.param4;
+						if (Mathf.Abs(healRate) > Mathf.Epsilon)
 						{
-							attacker.Heal((int)((float)attacker._param.hpMax * param4), 0L, 0f, false, attacker, eDamageType.Normal);
+							attacker.Heal((int)((float)attacker._param.hpMax * healRate), 0L, 0f, false, attacker, eDamageType.Normal);
 						}
 					}
 					this._listSkillParameterListBuf.Clear();
 					attacker._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.KillUpPlus);
-					List<skillParameter> listSkillParameterListBuf7 = this._listSkillParameterListBuf;
-					for (int num46 = 0; num46 < listSkillParameterListBuf7.Count; num46++)
+					List<skillParameter> killUpPluses = this._listSkillParameterListBuf;
+					for (int i = 0; i < killUpPluses.Count; i++)
 					{
-						skillParameter skillParameter13 = listSkillParameterListBuf7[num46];
+						skillParameter entry = killUpPluses[i];
 						// Mode 0 always applies. Mode 1 needs the victim's status attack flags to
 						// overlap the entry's flag. Mode 2 needs the victim's job to be in
 						// iParam0. Any other mode is skipped.
-						int param6 = (int)skillParameter13.param0;
-						if (param6 != 0)
+						int mode = (int)entry.param0;
+						if (mode != 0)
 						{
-							if (param6 != 1)
+							if (mode != 1)
 							{
-								if (param6 != 2)
+								if (mode != 2)
 								{
 									continue;
 								}
-								if (!Constants.GetJobFlag((int)skillParameter13.iParam0, this._param.jobType))
+								if (!Constants.GetJobFlag((int)entry.iParam0, this._param.jobType))
 								{
 									continue;
 								}
@@ -1124,44 +1124,44 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 							else
 							{
 								long charaStatusAttackFlag = this._charaStatus.getCharaStatusAttackFlag();
-								if ((charaStatusAttackFlag & skillParameter13.flag) == 0L)
+								if ((charaStatusAttackFlag & entry.flag) == 0L)
 								{
 									continue;
 								}
 							}
 						}
 						CharaStatus.TimePowerUpData timePowerUpData3 = new CharaStatus.TimePowerUpData();
-						timePowerUpData3._attack = skillParameter13.param1;
-						timePowerUpData3._move = skillParameter13.param2;
-						timePowerUpData3._defense = skillParameter13.param3;
-						timePowerUpData3._critical = skillParameter13.param5;
-						timePowerUpData3._criticalDmgRate = skillParameter13.param6;
-						attacker._charaStatus.setSupport2(attacker, skillParameter13, skillParameter13.skillid, skillParameter13.ability, SKILL_TYPE.NONE, timePowerUpData3, skillParameter13.param4, false);
-						float param7 = skillParameter13.param7;
-						if (Mathf.Abs(param7) > Mathf.Epsilon)
+						timePowerUpData3._attack = entry.param1;
+						timePowerUpData3._move = entry.param2;
+						timePowerUpData3._defense = entry.param3;
+						timePowerUpData3._critical = entry.param5;
+						timePowerUpData3._criticalDmgRate = entry.param6;
+						attacker._charaStatus.setSupport2(attacker, entry, entry.skillid, entry.ability, SKILL_TYPE.NONE, timePowerUpData3, entry.param4, false);
+						float healRate = entry.param7;
+						if (Mathf.Abs(healRate) > Mathf.Epsilon)
 						{
-							attacker.Heal((int)((float)attacker._param.hpMax * param7), 0L, 0f, false, attacker, eDamageType.Normal);
+							attacker.Heal((int)((float)attacker._param.hpMax * healRate), 0L, 0f, false, attacker, eDamageType.Normal);
 						}
 					}
 					this._listSkillParameterListBuf.Clear();
 					// KillUpPlusAll buffs and heals every living member of the attacker's side,
 					// using the same mode rules. The attacker is recorded as the source.
-					List<CharaBehavior> memberList2 = this._battleManager.GetMemberList(attacker._type, true, false, true, true);
+					List<CharaBehavior> attackerMembers = this._battleManager.GetMemberList(attacker._type, true, false, true, true);
 					attacker._param.GetAbilityList(this._listSkillParameterListBuf, ABILITY_TYPE.KillUpPlusAll);
-					List<skillParameter> listSkillParameterListBuf8 = this._listSkillParameterListBuf;
-					for (int num47 = 0; num47 < listSkillParameterListBuf8.Count; num47++)
+					List<skillParameter> killUpPlusAlls = this._listSkillParameterListBuf;
+					for (int i = 0; i < killUpPlusAlls.Count; i++)
 					{
-						skillParameter skillParameter14 = listSkillParameterListBuf8[num47];
-						int param6 = (int)skillParameter14.param0;
-						if (param6 != 0)
+						skillParameter entry = killUpPlusAlls[i];
+						int mode = (int)entry.param0;
+						if (mode != 0)
 						{
-							if (param6 != 1)
+							if (mode != 1)
 							{
-								if (param6 != 2)
+								if (mode != 2)
 								{
 									continue;
 								}
-								if (!Constants.GetJobFlag((int)skillParameter14.iParam0, this._param.jobType))
+								if (!Constants.GetJobFlag((int)entry.iParam0, this._param.jobType))
 								{
 									continue;
 								}
@@ -1169,29 +1169,29 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 							else
 							{
 								long charaStatusAttackFlag = this._charaStatus.getCharaStatusAttackFlag();
-								if ((charaStatusAttackFlag & skillParameter14.flag) == 0L)
+								if ((charaStatusAttackFlag & entry.flag) == 0L)
 								{
 									continue;
 								}
 							}
 						}
 						CharaStatus.TimePowerUpData timePowerUpData4 = new CharaStatus.TimePowerUpData();
-						timePowerUpData4._attack = skillParameter14.param1;
-						timePowerUpData4._move = skillParameter14.param2;
-						timePowerUpData4._defense = skillParameter14.param3;
-						timePowerUpData4._critical = skillParameter14.param5;
-						timePowerUpData4._criticalDmgRate = skillParameter14.param6;
-						for (int num48 = 0; num48 < memberList2.Count; num48++)
+						timePowerUpData4._attack = entry.param1;
+						timePowerUpData4._move = entry.param2;
+						timePowerUpData4._defense = entry.param3;
+						timePowerUpData4._critical = entry.param5;
+						timePowerUpData4._criticalDmgRate = entry.param6;
+						for (int j = 0; j < attackerMembers.Count; j++)
 						{
-							if (!(memberList2[num48] == null))
+							if (!(attackerMembers[j] == null))
 							{
-								if (memberList2[num48].IsAlive())
+								if (attackerMembers[j].IsAlive())
 								{
-									memberList2[num48]._charaStatus.setSupport2(attacker, skillParameter14, skillParameter14.skillid, skillParameter14.ability, SKILL_TYPE.NONE, timePowerUpData4, skillParameter14.param4, false);
-									int num49 = Mathf.FloorToInt((float)memberList2[num48]._param.hpMax * skillParameter14.param7);
-									if (Mathf.Abs((float)num49) > Mathf.Epsilon)
+									attackerMembers[j]._charaStatus.setSupport2(attacker, entry, entry.skillid, entry.ability, SKILL_TYPE.NONE, timePowerUpData4, entry.param4, false);
+									int healAmount = Mathf.FloorToInt((float)attackerMembers[j]._param.hpMax * entry.param7);
+									if (Mathf.Abs((float)healAmount) > Mathf.Epsilon)
 									{
-										memberList2[num48].Heal(num49, 0L, 0f, false, attacker, eDamageType.Normal);
+										attackerMembers[j].Heal(healAmount, 0L, 0f, false, attacker, eDamageType.Normal);
 									}
 								}
 							}
@@ -1207,86 +1207,86 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								List<skillParameter> abilityList = attacker._param.GetAbilityList(ABILITY_TYPE.ManaHunter);
 								int stageNo = this._groundManager.GetStageNo();
 								int bgFlag = DataManager.battleinfo.GetBgFlag(stageNo);
-								float num50 = 0f;
-								float num51 = 0f;
-								skillParameter skillParameter15 = null;
-								skillParameter skillParameter16 = null;
-								for (int num52 = 0; num52 < abilityList.Count; num52++)
+								float bestChance = 0f;
+								float bestStageChance = 0f;
+								skillParameter bestEntry = null;
+								skillParameter bestStageEntry = null;
+								for (int i = 0; i < abilityList.Count; i++)
 								{
-									skillParameter skillParameter17 = abilityList[num52];
-									if (skillParameter17 != null)
+									skillParameter entry = abilityList[i];
+									if (entry != null)
 									{
-										int param8 = (int)skillParameter17.param6;
-										int param9 = (int)skillParameter17.param7;
-										int param10 = (int)skillParameter17.param8;
+										int stageBit0 = (int)entry.param6;
+										int stageBit1 = (int)entry.param7;
+										int stageBit2 = (int)entry.param8;
 										// param6 to param8 are bit positions matched against the
 										// stage background flag; values of zero or below are
 										// ignored. Example: 2, 0 and 5 give (1<<2)|(1<<5) = 36.
-										int num53 = ((param8 <= 0) ? 0 : (1 << param8)) | ((param9 <= 0) ? 0 : (1 << param9)) | ((param10 <= 0) ? 0 : (1 << param10));
+										int stageMask = ((stageBit0 <= 0) ? 0 : (1 << stageBit0)) | ((stageBit1 <= 0) ? 0 : (1 << stageBit1)) | ((stageBit2 <= 0) ? 0 : (1 << stageBit2));
 										// The best base chance and the best stage-matched chance
 										// are picked separately, then added together for one roll.
 										// Criticals use param1 and param4, skills use param2 and
 										// param5, and other hits use param0 and param5.
 										if (damageType == eDamageType.Critical)
 										{
-											float param11 = skillParameter17.param1;
-											if (skillParameter15 == null || num50 < param11)
+											float chance = entry.param1;
+											if (bestEntry == null || bestChance < chance)
 											{
-												skillParameter15 = skillParameter17;
-												num50 = param11;
+												bestEntry = entry;
+												bestChance = chance;
 											}
-											if ((bgFlag & num53) != 0)
+											if ((bgFlag & stageMask) != 0)
 											{
-												param11 = skillParameter17.param4;
-												if (skillParameter16 == null || num51 < param11)
+												chance = entry.param4;
+												if (bestStageEntry == null || bestStageChance < chance)
 												{
-													skillParameter16 = skillParameter17;
-													num51 = param11;
+													bestStageEntry = entry;
+													bestStageChance = chance;
 												}
 											}
 										}
 										else if (damageType == eDamageType.Skill)
 										{
-											float param13 = skillParameter17.param2;
-											if (skillParameter15 == null || num50 < param13)
+											float chance = entry.param2;
+											if (bestEntry == null || bestChance < chance)
 											{
-												skillParameter15 = skillParameter17;
-												num50 = param13;
+												bestEntry = entry;
+												bestChance = chance;
 											}
-											if ((bgFlag & num53) != 0)
+											if ((bgFlag & stageMask) != 0)
 											{
-												param13 = skillParameter17.param5;
-												if (skillParameter16 == null || num51 < param13)
+												chance = entry.param5;
+												if (bestStageEntry == null || bestStageChance < chance)
 												{
-													skillParameter16 = skillParameter17;
-													num51 = param13;
+													bestStageEntry = entry;
+													bestStageChance = chance;
 												}
 											}
 										}
 										else
 										{
-											float param12 = skillParameter17.param0;
-											if (skillParameter15 == null || num50 < param12)
+											float chance = entry.param0;
+											if (bestEntry == null || bestChance < chance)
 											{
-												skillParameter15 = skillParameter17;
-												num50 = param12;
+												bestEntry = entry;
+												bestChance = chance;
 											}
-											if ((bgFlag & num53) != 0)
+											if ((bgFlag & stageMask) != 0)
 											{
-												param12 = skillParameter17.param5;
-												if (skillParameter16 == null || num51 < param12)
+												chance = entry.param5;
+												if (bestStageEntry == null || bestStageChance < chance)
 												{
-													skillParameter16 = skillParameter17;
-													num51 = param12;
+													bestStageEntry = entry;
+													bestStageChance = chance;
 												}
 											}
 										}
 									}
 								}
-								if (skillParameter15 != null || skillParameter16 != null)
+								if (bestEntry != null || bestStageEntry != null)
 								{
-									float num54 = UnityEngine.Random.Range(0f, 1f);
-									if (num54 <= num50 + num51)
+									float roll = UnityEngine.Random.Range(0f, 1f);
+									if (roll <= bestChance + bestStageChance)
 									{
 										this._playerManager.GenerateManaBonus(this.cachedTransform.position);
 									}
