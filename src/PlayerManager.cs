@@ -793,7 +793,7 @@ public class PlayerManager : MonoBehaviour
                             // whether the attacking character qualifies. Both must pass before
                             // param4 is added.
                             int jobFlag = abilityParam.iParam0;
-                            long flag1 = abilityParam.flag;
+                            long flag = abilityParam.flag;
                             int home = (int)abilityParam.param8;
                             int home_flag = 0;
 
@@ -856,7 +856,7 @@ public class PlayerManager : MonoBehaviour
                                         // when it matches the weapon, job and home keys all
                                         // together. The home key counts only when param8 is
                                         // non-zero.
-                                        if ( ( targetChara._param.weaponTypeAttackFlag & flag1 ) != 0 )
+                                        if ( ( targetChara._param.weaponTypeAttackFlag & flag ) != 0 )
                                         {
                                             myCount++;
                                         }
@@ -908,16 +908,16 @@ public class PlayerManager : MonoBehaviour
                     if ( abilityParam != null )
                     {
                         int jobFlag = abilityParam.iParam0;
-                        long flag1 = abilityParam.flag;
+                        long flag = abilityParam.flag;
                         int shome = (int)abilityParam.param9;
 
                         // The last clause lets a keyless entry pass for any attacker. Any positive
                         // param9 also passes this gate, whatever the attacker's home, and leaves
                         // the real test to the check further down.
                         if ( ( jobFlag & ( 1 << jobType ) ) != 0 ||
-                                ( ( flag1 & Constants.sAttackFlagWeaponMask ) != 0 && ( param.weaponTypeAttackFlag & flag1 ) != 0 ) ||
+                                ( ( flag & Constants.sAttackFlagWeaponMask ) != 0 && ( param.weaponTypeAttackFlag & flag ) != 0 ) ||
                                 ( shome > 0 ||
-                                    ( ( flag1 & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 ) ) )
+                                    ( ( flag & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 ) ) )
                         {
                             int count = (int)abilityParam.param0;
                             int myCount = 0;
@@ -933,7 +933,7 @@ public class PlayerManager : MonoBehaviour
                                 }
                                 if ( targetChara._isActive )
                                 {
-                                    if ( ( targetChara._param.weaponTypeAttackFlag & flag1 ) != 0 )
+                                    if ( ( targetChara._param.weaponTypeAttackFlag & flag ) != 0 )
                                     {
                                         myCount++;
                                     }
@@ -945,12 +945,12 @@ public class PlayerManager : MonoBehaviour
                                     {
                                         myCount++;
                                     }
-                                    else if ( ( ( flag1 & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 ) )
+                                    else if ( ( ( flag & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 ) )
                                     {
                                         myCount++;
                                     }
                                 }
-                                else if ( ( flag1 & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 )
+                                else if ( ( flag & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 )
                                 {
                                     myCount++;
                                 }
@@ -963,9 +963,9 @@ public class PlayerManager : MonoBehaviour
                                 // when the count is met.
                                 if ( param.getCharaParameter() != null && param.getCharaParameter().denju_from > 0 && unionChara._isActive )
                                 {
-                                    if ( ( param.weaponTypeAttackFlag & flag1 ) != 0 ||
+                                    if ( ( param.weaponTypeAttackFlag & flag ) != 0 ||
                                             ( ( 1 << (int)param.jobType ) & jobFlag ) != 0 ||
-                                            ( BattleParam.IsTargetHome( shome, param.myCharaBehavior ) && shome != 0 || ( ( flag1 & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 ) ) )
+                                            ( BattleParam.IsTargetHome( shome, param.myCharaBehavior ) && shome != 0 || ( ( flag & Constants.sAttackFlagWeaponMask ) == 0 && jobFlag == 0 && shome == 0 ) ) )
                                     {
                                         CountCritical += abilityParam.param4;
                                     }
