@@ -248,13 +248,13 @@ public class BattleDataManager : ScriptableObject
 				int target_point_id = DataManager.battle.mopupTarget.target_point_id;
 				if (rare)
 				{
-					int target_point_id2 = DataManager.gameinfo.cover.point_list.GetEnemyID(target_point_id, TargetInfo.TargetType.Rare);
-					data = DataManager.chara.get(target_point_id2);
+					int enemy_id = DataManager.gameinfo.cover.point_list.GetEnemyID(target_point_id, TargetInfo.TargetType.Rare);
+					data = DataManager.chara.get(enemy_id);
 				}
 				else
 				{
-					int target_point_id2 = DataManager.gameinfo.cover.point_list.GetEnemyID(target_point_id, TargetInfo.TargetType.Normal);
-					data = DataManager.chara.get(target_point_id2);
+					int enemy_id = DataManager.gameinfo.cover.point_list.GetEnemyID(target_point_id, TargetInfo.TargetType.Normal);
+					data = DataManager.chara.get(enemy_id);
 				}
 				if (data != null)
 				{
