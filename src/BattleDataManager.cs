@@ -346,7 +346,7 @@ public class BattleDataManager : ScriptableObject
 		int count = _enesetList.Length;
 
 		List<EnesetListS> all_list = new List<EnesetListS>();
-		EnesetList[] array = new EnesetList[count];
+		EnesetList[] rare_enesets = new EnesetList[count];
 		int[] enemy_count = new int[count];
 		int[] rare_enemy_count = new int[count];
 
@@ -412,12 +412,12 @@ public class BattleDataManager : ScriptableObject
 		
 		for (int count_i = 0; count_i < count; count_i++)
 		{
-			array[count_i] = new EnesetList();
-			if (array[count_i].enemy == null)
+			rare_enesets[count_i] = new EnesetList();
+			if (rare_enesets[count_i].enemy == null)
 			{
 				// A wave that drew no enemies gets an empty array, which FromObject later leaves
 				// as a null enemy field.
-				array[count_i].enemy = new EnemyInfo[enemy_count[count_i] + rare_enemy_count[count_i]];
+				rare_enesets[count_i].enemy = new EnemyInfo[enemy_count[count_i] + rare_enemy_count[count_i]];
 			}
 			// ウェイト比
 			float wait_rate = 0.0f;
@@ -425,10 +425,10 @@ public class BattleDataManager : ScriptableObject
 			{
 				wait_rate += _enesetList[count_i].enemy[i].wait;
 			}
-			for (int i = 0; i < array[count_i].enemy.Length; i++)
+			for (int i = 0; i < rare_enesets[count_i].enemy.Length; i++)
 			{
 				RareEnemy rare = null;
-				if (array[count_i].enemy[i] != null)
+				if (rare_enesets[count_i].enemy[i] != null)
 				{
 					continue;
 				}
@@ -450,21 +450,21 @@ public class BattleDataManager : ScriptableObject
 					continue;
 				}
 
-				array[count_i].enemy[i] = new EnemyInfo();
-				array[count_i].enemy[i].advent = 1;
-				array[count_i].enemy[i].atk_spd = rare._rareEnemy.atk_spd;
-				array[count_i].enemy[i].attack = rare._rareEnemy.attack;
-				array[count_i].enemy[i].eneid = rare._rareEnemy.eneid;
-				array[count_i].enemy[i].enemyIdx = rare._rareEnemy.enemyIdx;
-				array[count_i].enemy[i].hp = rare._rareEnemy.hp;
-				array[count_i].enemy[i].hpMax = rare._rareEnemy.hpMax;
-				array[count_i].enemy[i].hpCrnt = rare._rareEnemy.hpCrnt;
-				array[count_i].enemy[i].m_spd = rare._rareEnemy.m_spd;
+				rare_enesets[count_i].enemy[i] = new EnemyInfo();
+				rare_enesets[count_i].enemy[i].advent = 1;
+				rare_enesets[count_i].enemy[i].atk_spd = rare._rareEnemy.atk_spd;
+				rare_enesets[count_i].enemy[i].attack = rare._rareEnemy.attack;
+				rare_enesets[count_i].enemy[i].eneid = rare._rareEnemy.eneid;
+				rare_enesets[count_i].enemy[i].enemyIdx = rare._rareEnemy.enemyIdx;
+				rare_enesets[count_i].enemy[i].hp = rare._rareEnemy.hp;
+				rare_enesets[count_i].enemy[i].hpMax = rare._rareEnemy.hpMax;
+				rare_enesets[count_i].enemy[i].hpCrnt = rare._rareEnemy.hpCrnt;
+				rare_enesets[count_i].enemy[i].m_spd = rare._rareEnemy.m_spd;
 				// px comes out as 1 or 2 and pz as 0, 1 or 2, since the upper bound is excluded.
-				array[count_i].enemy[i].px = UnityEngine.Random.Range(1, 3);
-				array[count_i].enemy[i].pz = UnityEngine.Random.Range(0, 3);
-				array[count_i].enemy[i].generateIdx = -1;
-				int num = (array[count_i].enemy.Length - i - 1);
+				rare_enesets[count_i].enemy[i].px = UnityEngine.Random.Range(1, 3);
+				rare_enesets[count_i].enemy[i].pz = UnityEngine.Random.Range(0, 3);
+				rare_enesets[count_i].enemy[i].generateIdx = -1;
+				int num = (rare_enesets[count_i].enemy.Length - i - 1);
 				if (num <= 0)
 				{
 					num = 1;
@@ -472,19 +472,19 @@ public class BattleDataManager : ScriptableObject
 				// The wait is drawn from 0 to the sum of the source wave's waits plus one. Source
 				// waits 30 and 20 give Random.Range(0, 52), so 0 to 51.
 				int rand = UnityEngine.Random.Range(0, (int)wait_rate + 2);
-				array[count_i].enemy[i].wait = rand;
+				rare_enesets[count_i].enemy[i].wait = rand;
 			}
-			array[count_i].enemy = Array.FindAll(array[count_i].enemy, e => e != null);
+			rare_enesets[count_i].enemy = Array.FindAll(rare_enesets[count_i].enemy, e => e != null);
 		}
 
-		for (int k = 0; k < array.Length; k++)
+		for (int k = 0; k < rare_enesets.Length; k++)
 		{
 			// The sort must come before the grouping and the gap step, since both rely on
 			// neighbours having adjacent waits.
-			if (array[k].enemy != null && array[k].enemy.Length > 0)
+			if (rare_enesets[k].enemy != null && rare_enesets[k].enemy.Length > 0)
 			{
 				//ウェイト順にソート
-				Array.Sort(array[k].enemy, new Comparison<EnemyInfo>(CompareWait));
+				Array.Sort(rare_enesets[k].enemy, new Comparison<EnemyInfo>(CompareWait));
 
 				//同一ウェイトの情報をリストでまとめる
 				List<int> same_waits = new List<int>();
@@ -492,9 +492,9 @@ public class BattleDataManager : ScriptableObject
 				// same_waits gathers the indices of a run of equal waits. When the next wait
 				// differs, or the array ends, the run is checked for shared positions and then
 				// cleared.
-				for (int i = 1; i <= array[k].enemy.Length; ++i)
+				for (int i = 1; i <= rare_enesets[k].enemy.Length; ++i)
 				{
-					if (i < array[k].enemy.Length && array[k].enemy[i - 1].wait == array[k].enemy[i].wait)
+					if (i < rare_enesets[k].enemy.Length && rare_enesets[k].enemy[i - 1].wait == rare_enesets[k].enemy[i].wait)
 					{
 						if (!same_waits.Contains( i - 1 ))
 						{
@@ -522,11 +522,11 @@ public class BattleDataManager : ScriptableObject
 							//waitが同じものでpx,pzが同じ場合は押し出しさせる
 							for( int k2 = 0; k2 < same_waits.Count; ++k2 )
 							{
-								if( j!=k2 && array[k].enemy[ same_waits[j] ].px == array[k].enemy[ same_waits[k2] ].px &&
-									array[k].enemy[ same_waits[j] ].pz == array[k].enemy[ same_waits[k2] ].pz )
+								if( j!=k2 && rare_enesets[k].enemy[ same_waits[j] ].px == rare_enesets[k].enemy[ same_waits[k2] ].px &&
+									rare_enesets[k].enemy[ same_waits[j] ].pz == rare_enesets[k].enemy[ same_waits[k2] ].pz )
 								{
-									array[k].enemy[ same_waits[j] ].px = UnityEngine.Random.Range(1,3);
-									array[k].enemy[ same_waits[j] ].pz = UnityEngine.Random.Range(0,3);
+									rare_enesets[k].enemy[ same_waits[j] ].px = UnityEngine.Random.Range(1,3);
+									rare_enesets[k].enemy[ same_waits[j] ].pz = UnityEngine.Random.Range(0,3);
 									same = true;
 									itr_num++;
 								}
@@ -541,26 +541,26 @@ public class BattleDataManager : ScriptableObject
 				}
 
 				//差分を設定
-				int[] sabun = new int[array[k].enemy.Length];
+				int[] sabun = new int[rare_enesets[k].enemy.Length];
 				// Waits become gaps from the previous enemy, read from the sabun copy so earlier
 				// rewrites don't feed later ones. Sorted waits 5, 12, 12, 20 become 5, 7, 0, 8,
 				// and the first enemy keeps its absolute wait.
-				for (int i = 0; i < array[k].enemy.Length; ++i)
+				for (int i = 0; i < rare_enesets[k].enemy.Length; ++i)
 				{
-					sabun[i] = array[k].enemy[i].wait;
+					sabun[i] = rare_enesets[k].enemy[i].wait;
 					if (i > 0)
 					{
-						array[k].enemy[i].wait = sabun[i] - sabun[i-1];
+						rare_enesets[k].enemy[i].wait = sabun[i] - sabun[i-1];
 					}
 				}
 			}
 			// An entry is added before the null check so all_list[k] stays aligned with wave k.
 			all_list.Add( new EnesetListS() );
-			if( array[k] == null )
+			if( rare_enesets[k] == null )
 			{
 				continue;
 			}
-			all_list[k].FromObject( array[k] );
+			all_list[k].FromObject( rare_enesets[k] );
 		}
 
 		_rareEnesetList = all_list.ToArray();
