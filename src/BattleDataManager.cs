@@ -464,10 +464,10 @@ public class BattleDataManager : ScriptableObject
 				rare_enesets[count_i].enemy[i].px = UnityEngine.Random.Range(1, 3);
 				rare_enesets[count_i].enemy[i].pz = UnityEngine.Random.Range(0, 3);
 				rare_enesets[count_i].enemy[i].generateIdx = -1;
-				int num = (rare_enesets[count_i].enemy.Length - i - 1);
-				if (num <= 0)
+				int remain_num = (rare_enesets[count_i].enemy.Length - i - 1);
+				if (remain_num <= 0)
 				{
-					num = 1;
+					remain_num = 1;
 				}
 				// The wait is drawn from 0 to the sum of the source wave's waits plus one. Source
 				// waits 30 and 20 give Random.Range(0, 52), so 0 to 51.
