@@ -594,15 +594,15 @@ public class BattleDataManager : ScriptableObject
 				IntPtr handleptr = handle.AddrOfPinnedObject();
 				createEnemyArray[j] = handleptr;
 			}
-			GCHandle handle2 = GCHandle.Alloc( createEnemyArray , GCHandleType.Pinned );
-			HandleList.Add(handle2);
-			IntPtr handleptr2 = handle2.AddrOfPinnedObject();
-			eneset_native.enemy = handleptr2;
+			GCHandle enemyArrayHandle = GCHandle.Alloc( createEnemyArray , GCHandleType.Pinned );
+			HandleList.Add(enemyArrayHandle);
+			IntPtr enemyArrayHandleptr = enemyArrayHandle.AddrOfPinnedObject();
+			eneset_native.enemy = enemyArrayHandleptr;
 			eneset_native.enemy_num = eneset.enemy.Length;
-			GCHandle handle3 = GCHandle.Alloc( eneset_native , GCHandleType.Pinned );
-			HandleList.Add(handle3);
-			IntPtr handleptr3 = handle3.AddrOfPinnedObject();
-			enesetList[i] = handleptr3;
+			GCHandle enesetHandle = GCHandle.Alloc( eneset_native , GCHandleType.Pinned );
+			HandleList.Add(enesetHandle);
+			IntPtr enesetHandleptr = enesetHandle.AddrOfPinnedObject();
+			enesetList[i] = enesetHandleptr;
 		}
 		{
 			GCHandle handle = GCHandle.Alloc( enesetList , GCHandleType.Pinned );
