@@ -272,8 +272,8 @@ public class SortieResultManager : MonoBehaviour, ISortieResultMessageTarget
 		// A tap made before this point must not skip the count, so the flag is cleared here.
 		_isTapScreen = false;
 
-		float start = (float)startValue;
-		float end = (float)goalValue;
+		float start = startValue;
+		float end = goalValue;
 
 		float displayValue = start;
 		float timer = 0.0f;
@@ -463,8 +463,8 @@ public class SortieResultManager : MonoBehaviour, ISortieResultMessageTarget
 	{
 		_isTapScreen = false;
 
-		float start = (float)startValue;
-		float end = (float)goalValue;
+		float start = startValue;
+		float end = goalValue;
 
 		var countUpFunc = GetCountUpDelegate(type);
 
