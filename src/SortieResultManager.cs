@@ -390,8 +390,8 @@ public class SortieResultManager : MonoBehaviour, ISortieResultMessageTarget
 
 		SequenceManager.ShowTouchPlease(false);
 
-		// num equals _treasures.Length, because both come from _initParams.items.
-		int num = _initParams.items.Length;
+		// itemCount equals _treasures.Length, because both come from _initParams.items.
+		int itemCount = _initParams.items.Length;
 		_isTapScreen = false;
 
 		// 宝箱を開けるアニメーション
@@ -406,13 +406,13 @@ public class SortieResultManager : MonoBehaviour, ISortieResultMessageTarget
 		// 最後の宝箱が開いたタイミングでおわる
 		yield return new WaitUntil(() =>
 									   {
-											if (num <= 0)
+											if (itemCount <= 0)
 											{
 												return true; // もともと開封するものがなかったらここで終わる
 											}
 											// The chests open in index order, so the result ends
 											// when the last one finishes.
-											return _treasures[num - 1].IsAnimationEnd();
+											return _treasures[itemCount - 1].IsAnimationEnd();
 									   });
 
 		context.Change(StateEndLoop);
@@ -679,8 +679,8 @@ public class SortieResultManager : MonoBehaviour, ISortieResultMessageTarget
 
 		// Names are zero-based and two digits wide. For example, a type with value 3 gives
 		// "TreasurBox02".
-		int num = (int)kind - 1;
-		return string.Format("TreasurBox{0:D2}", num);
+		int boxIndex = (int)kind - 1;
+		return string.Format("TreasurBox{0:D2}", boxIndex);
 	}
 
 	///
