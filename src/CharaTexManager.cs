@@ -514,9 +514,9 @@ public class CharaTexManager : MonoBehaviour {
 				_pAssetBundleManager.LoadRequest (typeof(Texture2D), "Bundle/Trimmed_Whole", name);
 				_bodyData.Add (new CharaTexData (cid, name));
 			}
-			var name2 = string.Format("cha_2d_icon_{0:D5}", cid);
-			_pAssetBundleManager.LoadRequest( typeof(Texture2D), "Bundle/Card_Icon", name2 );
-			_iconData.Add( new CharaTexData( cid, name2 ) );
+			var iconName = string.Format("cha_2d_icon_{0:D5}", cid);
+			_pAssetBundleManager.LoadRequest( typeof(Texture2D), "Bundle/Card_Icon", iconName );
+			_iconData.Add( new CharaTexData( cid, iconName ) );
 			
 		} 
 		if (hasBodyTexture (cid) == false) {
@@ -525,9 +525,9 @@ public class CharaTexManager : MonoBehaviour {
 			_pAssetBundleManager.LoadRequest (typeof(Texture2D), "Bundle/Trimmed_Whole", name);
 			_bodyData.Add (new CharaTexData (cid, name));			
 			// アイコン
-			var name2 = string.Format("cha_2d_icon_{0:D5}", cid);
-			_pAssetBundleManager.LoadRequest( typeof(Texture2D), "Bundle/Card_Icon", name2 );
-			_iconData.Add( new CharaTexData( cid, name2 ) );
+			var iconName = string.Format("cha_2d_icon_{0:D5}", cid);
+			_pAssetBundleManager.LoadRequest( typeof(Texture2D), "Bundle/Card_Icon", iconName );
+			_iconData.Add( new CharaTexData( cid, iconName ) );
 		}
 	}
 	
