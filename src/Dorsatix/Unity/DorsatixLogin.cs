@@ -55,12 +55,12 @@ namespace Dorsatix.Unity
 			if (mlc != null) {
 				return;
 			}
-			float f = 0;
+			float scale = 0;
 			GameObject gameObject = GameObject.CreatePrimitive(PrimitiveType.Quad);
 			gameObject.name = obj_name;
 			gameObject.GetComponent<Renderer>().enabled = false;
 			gameObject.AddComponent<DorsatixLoginCallback>();
-			gameObject.transform.localScale = new Vector3(f, f, f);
+			gameObject.transform.localScale = new Vector3(scale, scale, scale);
 			mlc = gameObject.GetComponent<DorsatixLoginCallback>();
 		}
 		
