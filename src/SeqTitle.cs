@@ -369,7 +369,7 @@ public class SeqTitle : MonoBehaviour
                     // dots animate.
                     for (int k = 0; k < 3; k++)
                     {
-                        if ((long)k <= dotCount)
+                        if (k <= dotCount)
                         {
                             message += "・";
                         }
@@ -403,7 +403,7 @@ public class SeqTitle : MonoBehaviour
                     float totalWorkNum = 52f;
                     // This is read before Update2 runs this frame, so the bar shows the work
                     // finished up to the previous frame.
-                    this._progressSlider.value = (float)this._settings.FinishWorkNum / totalWorkNum;
+                    this._progressSlider.value = this._settings.FinishWorkNum / totalWorkNum;
                     SettingFiles.State2 state = this._settings.Update2();
                     if (state == SettingFiles.State2.Done)
                     {
