@@ -960,10 +960,10 @@ public class SeqTitle : MonoBehaviour
         // Five slots, suffixes 0 to 4.
         for (int k = 0; k < 5; k++)
         {
-            string key2 = PanelTotalWar._playerPrefs + k;
-            if (PlayerPrefs.HasKey(key2))
+            string totalWarKey = PanelTotalWar._playerPrefs + k;
+            if (PlayerPrefs.HasKey(totalWarKey))
             {
-                PlayerPrefs.DeleteKey(key2);
+                PlayerPrefs.DeleteKey(totalWarKey);
             }
         }
         if (PlayerPrefs.HasKey(PanelTotalWarTargetSelect._playerPrefs))
@@ -1106,10 +1106,10 @@ public class SeqTitle : MonoBehaviour
         };
         for (int m = 0; m < townIds.Length; m++)
         {
-            string key3 = PanelV3Map._playerPrefsV3LastTownID + string.Format("_{0:D2}", townIds[m]);
-            if (PlayerPrefs.HasKey(key3))
+            string townKey = PanelV3Map._playerPrefsV3LastTownID + string.Format("_{0:D2}", townIds[m]);
+            if (PlayerPrefs.HasKey(townKey))
             {
-                PlayerPrefs.DeleteKey(key3);
+                PlayerPrefs.DeleteKey(townKey);
             }
         }
         if (PlayerPrefs.HasKey(NewQuestIcon.PlayerPrefNameNewEventQuest))
@@ -1172,15 +1172,15 @@ public class SeqTitle : MonoBehaviour
         {
             PlayerPrefs.DeleteKey(daTower.PlayerPrefNewTowerHelp);
         }
-        string towerFirstVisitReadPrefsName = daTower.GetTowerFirstVisitReadPrefsName(daTower.TowerType.Normal);
-        string towerFirstVisitReadPrefsName2 = daTower.GetTowerFirstVisitReadPrefsName(daTower.TowerType.Hard);
-        if (PlayerPrefs.HasKey(towerFirstVisitReadPrefsName))
+        string normalFirstVisitPrefsName = daTower.GetTowerFirstVisitReadPrefsName(daTower.TowerType.Normal);
+        string hardFirstVisitPrefsName = daTower.GetTowerFirstVisitReadPrefsName(daTower.TowerType.Hard);
+        if (PlayerPrefs.HasKey(normalFirstVisitPrefsName))
         {
-            PlayerPrefs.DeleteKey(towerFirstVisitReadPrefsName);
+            PlayerPrefs.DeleteKey(normalFirstVisitPrefsName);
         }
-        if (PlayerPrefs.HasKey(towerFirstVisitReadPrefsName2))
+        if (PlayerPrefs.HasKey(hardFirstVisitPrefsName))
         {
-            PlayerPrefs.DeleteKey(towerFirstVisitReadPrefsName2);
+            PlayerPrefs.DeleteKey(hardFirstVisitPrefsName);
         }
         if (PlayerPrefs.HasKey(PanelSortieEntrance.SortieFirstTutorialReadPrefsName))
         {
@@ -1222,10 +1222,10 @@ public class SeqTitle : MonoBehaviour
         // The bound is inclusive, so seven keys are cleared, from "_00" through "_06".
         for (int n = 0; n <= 6; n++)
         {
-            string key4 = string.Format("PortalFooterButtonNewPrefs_{0:D2}", n);
-            if (PlayerPrefs.HasKey(key4))
+            string footerKey = string.Format("PortalFooterButtonNewPrefs_{0:D2}", n);
+            if (PlayerPrefs.HasKey(footerKey))
             {
-                PlayerPrefs.DeleteKey(key4);
+                PlayerPrefs.DeleteKey(footerKey);
             }
         }
         daFile.ClearPrefsAdviceBundleDownload();
@@ -1233,10 +1233,10 @@ public class SeqTitle : MonoBehaviour
         // Twenty slots, indices 0 to 19.
         for (int i = 0; i < 20; i++)
         {
-            string key5 = daUzu.GetPlayerPrefsUzuClosedNewWord(i);
-            if (PlayerPrefs.HasKey(key5))
+            string uzuKey = daUzu.GetPlayerPrefsUzuClosedNewWord(i);
+            if (PlayerPrefs.HasKey(uzuKey))
             {
-                PlayerPrefs.DeleteKey(key5);
+                PlayerPrefs.DeleteKey(uzuKey);
             }
         }
         if (PlayerPrefs.HasKey(PanelStoryChart._playerPrefsTutorialTutorialStoryReward))
@@ -1272,10 +1272,10 @@ public class SeqTitle : MonoBehaviour
         string subKey = string.Empty;
         for (int j = 0; j < 42; j++)
         {
-            PartyManager.ListType listType2 = (PartyManager.ListType)j;
+            PartyManager.ListType filterListType = (PartyManager.ListType)j;
             // The base filter key, plus its _Home and _Kizuna variants, is cleared for every
             // index.
-            key = "CardFilter3_" + listType2.ToString();
+            key = "CardFilter3_" + filterListType.ToString();
             if (PlayerPrefs.HasKey(key))
             {
                 PlayerPrefs.DeleteKey(key);
