@@ -700,19 +700,19 @@ public class SeqTitle : MonoBehaviour
             case SeqTitle.TitleSeq.CacheClearFinish:
                 {
                     GameObject finishObject = NGUITools.AddChild(this._nullDialog, Resources.Load("2D/Prefab/Common/Panel_Common") as GameObject);
-                    PanelCommonDialog clear_dialog2 = finishObject.GetComponent<PanelCommonDialog>();
-                    string desc2 = "遊戲資訊已清除。";
-                    clear_dialog2.SetCommonDialog(delegate (bool res)
+                    PanelCommonDialog finish_dialog = finishObject.GetComponent<PanelCommonDialog>();
+                    string finishDesc = "遊戲資訊已清除。";
+                    finish_dialog.SetCommonDialog(delegate (bool res)
                     {
                         if (this.IsDestroyedWithAssert())
                         {
                             return;
                         }
                         SoundManager.GetSePlayer().PlaySE("SE_TOUCH");
-                        clear_dialog2.Dismiss(true);
+                        finish_dialog.Dismiss(true);
                         this._mode = SeqTitle.TitleSeq.WaitEntry;
-                    }, PanelCommonDialog.TitleType.None, string.Empty, desc2, true, false, false);
-                    clear_dialog2.SetOKButtonTxt("OK");
+                    }, PanelCommonDialog.TitleType.None, string.Empty, finishDesc, true, false, false);
+                    finish_dialog.SetOKButtonTxt("OK");
                     this._mode = SeqTitle.TitleSeq.CacheClearFinishWait;
                     break;
                 }
@@ -733,21 +733,21 @@ public class SeqTitle : MonoBehaviour
         {
             GameObject dialogPrefab = Resources.Load("2D/Prefab/Common/Panel_Common") as GameObject;
             GameObject dialogObject = NGUITools.AddChild(this._nullDialog, dialogPrefab);
-            PanelCommonDialog _checkDialog = dialogObject.GetComponent<PanelCommonDialog>();
+            PanelCommonDialog checkDialog = dialogObject.GetComponent<PanelCommonDialog>();
             string descTxt = "遊玩鎖鏈戰紀\n需同意使用規範\n";
-            _checkDialog.SetCommonDialog(delegate (bool res)
+            checkDialog.SetCommonDialog(delegate (bool res)
             {
                 if (this.IsDestroyedWithAssert())
                 {
                     return;
                 }
                 SoundManager.GetSePlayer().PlaySE("SE_TOUCH");
-                _checkDialog.Dismiss(true);
+                checkDialog.Dismiss(true);
                 // Declining always returns to StartEntry, so the terms are asked again on the next
                 // tap.
                 this._mode = SeqTitle.TitleSeq.StartEntry;
             }, PanelCommonDialog.TitleType.None, string.Empty, descTxt, true, false, false);
-            _checkDialog.SetOKButtonTxt("上一頁");
+            checkDialog.SetOKButtonTxt("上一頁");
         }
     }
 
