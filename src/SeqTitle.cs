@@ -93,8 +93,7 @@ public class SeqTitle : MonoBehaviour
         this._waitMessage.text = string.Empty;
         this._waitMessage.cachedGameObject.SetActive(false);
         this._txtVersion.text = "ver " + AppInit.relVersion;
-        string savedId = PlayerPrefs.GetString("YourID", string.Empty);
-        this._txtYourID.text = savedId;
+        this._txtYourID.text = PlayerPrefs.GetString("YourID", string.Empty);
         // Stale cached files are wiped before anything on this screen loads from the documents
         // folder.
         this.CheckVersion();
@@ -572,8 +571,7 @@ public class SeqTitle : MonoBehaviour
                     SoundManager.GetBgmPlayer().FadeOut(0.5f);
                     if (ret)
                     {
-                        CharaResultInfo composeInfo = DataManager.rune.compose.CreateCharaResultInfo();
-                        DataManager.user.player.composeInfo = composeInfo;
+                        DataManager.user.player.composeInfo = DataManager.rune.compose.CreateCharaResultInfo();
                         SeqComposeResult.ReturnSeqName = "Map";
                         if (DataManager.user.player.composeInfo.IsChangeWeapon())
                         {
