@@ -1245,7 +1245,7 @@ public class SeqTitle : MonoBehaviour
     }
 
     /// <summary>
-    /// The bounds 28 and 42 are fixed numbers. A ListType value at or above them keeps its keys. An
+    /// The bounds are 28 and ListType.Max (42). A ListType value at or above them keeps its keys. An
     /// undefined enum value formats as its number, which gives keys such as "CardFilter3_41".
     /// </summary>
     private void ClearUserPrefSortFilter()
@@ -1268,7 +1268,7 @@ public class SeqTitle : MonoBehaviour
             }
         }
         string subKey = string.Empty;
-        for (int j = 0; j < 42; j++)
+        for (int j = 0; j < (int)PartyManager.ListType.Max; j++)
         {
             PartyManager.ListType filterListType = (PartyManager.ListType)j;
             // The base filter key, plus its _Home and _Kizuna variants, is cleared for every
