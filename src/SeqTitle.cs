@@ -762,7 +762,7 @@ public class SeqTitle : MonoBehaviour
             {
                 return;
             }
-            // Any result other than API_NOERROR throws with this message instead of showing a
+            // Any result other than OK throws with this message instead of showing a
             // dialog here.
             if (result != DP_RESULT.OK)
             {
