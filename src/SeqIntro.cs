@@ -188,11 +188,11 @@ public class SeqIntro : MonoBehaviour {
 
 			// save user id
 			// upadte後の仕様変更により、自分のIDは最新化されなくなったので、読み込み時に毎回書き込む
-			int num = 0;
-			if (Int32.TryParse (DataManager.user.player.open_id, out num) == true) {
+			int openId = 0;
+			if (Int32.TryParse (DataManager.user.player.open_id, out openId) == true) {
 				// "#,0" adds the current culture's group separator, so 1234567 becomes
 				// "ID:1,234,567". If parsing fails, the stored value is left unchanged.
-				string yourID = "ID:" + num.ToString ("#,0");
+				string yourID = "ID:" + openId.ToString ("#,0");
 				PlayerPrefs.SetString ("YourID", yourID);
 			}
 
@@ -476,14 +476,14 @@ public class SeqIntro : MonoBehaviour {
 	void SetPlayerName(string input)
 	{
 		// スペースを消す
-		string tmp = input.Replace(" ", string.Empty);
-		tmp = tmp.Replace("　", string.Empty);
+		string withoutSpaces = input.Replace(" ", string.Empty);
+		withoutSpaces = withoutSpaces.Replace("　", string.Empty);
 		// Spaces, both ASCII and full-width, are removed only to reject blank names. The
 		// 6-character limit counts the original input, spaces included, and that original is what
 		// gets sent. For example, "  " is rejected and "ab cd" (5 characters) passes.
-		bool ret = (tmp.Length > 0 && input.Length <= 6);
+		bool valid = (withoutSpaces.Length > 0 && input.Length <= 6);
 
-		if (ret) {
+		if (valid) {
 			// Blocks other transitions while the confirmation is open. Cancel returns to
 			// NameEntry.
 			_state = SeqState.Proceed;
