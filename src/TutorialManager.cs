@@ -144,7 +144,7 @@ public static class TutorialManager
 		int skipTutorial = PlayerPrefs.GetInt( _playerPrefSkipTutorial, 0 );
 		// With the skip flag set to exactly 1, every step up to IntroduceCompose restarts from the
 		// Intro scene at World 1, Area 1, before the per-step setup runs.
-		if ( skipTutorial == 1 && (int)_tutorialStep <= (int)TutorialManager.TutorialStep.IntroduceCompose )
+		if ( skipTutorial == 1 && _tutorialStep <= TutorialManager.TutorialStep.IntroduceCompose )
 		{
 			_tutorialQuestID = 210001;
 			SeqMap._currentMapType = SeqMap.MapType.Area;
@@ -543,7 +543,7 @@ public static class TutorialManager
 	public static string GetTutorialSeqName( TutorialStep step )
 	{
 		// Max or higher maps to "Map". None maps to "Intro".
-		if ( (int)step >= (int)TutorialStep.Max )
+		if ( step >= TutorialStep.Max )
 		{
 			return "Map";	// 存在しないはずのステップ
 		}
@@ -557,7 +557,7 @@ public static class TutorialManager
 		int skipTutorial = PlayerPrefs.GetInt( _playerPrefSkipTutorial, 0 );
 		// This checks the stored current step, not the step argument. As a result, a skip flag of
 		// 1 returns "Intro" for any argument while the current step is at most IntroduceCompose.
-		if ( skipTutorial == 1 && (int)_tutorialStep <= (int)TutorialManager.TutorialStep.IntroduceCompose )
+		if ( skipTutorial == 1 && _tutorialStep <= TutorialManager.TutorialStep.IntroduceCompose )
 		{
 			return "Intro";
 		}
@@ -644,15 +644,15 @@ public static class TutorialManager
 		// Steps are grouped in enum order. None through IntroEnd give "A", the two tutorial quests
 		// give "B", SelectRouteQuest through FortuneTellerComment give "C", and everything later,
 		// including Max, gives "D".
-		if ( (int)step <= (int)TutorialStep.IntroEnd )
+		if ( step <= TutorialStep.IntroEnd )
 		{
 			return "A";
 		}
-		else if ( (int)step <= (int)TutorialStep.TutorialQuest_2 )
+		else if ( step <= TutorialStep.TutorialQuest_2 )
 		{
 			return "B";
 		}
-		else if ( (int)step <= (int)TutorialStep.FortuneTellerComment )
+		else if ( step <= TutorialStep.FortuneTellerComment )
 		{
 			return "C";
 		}
