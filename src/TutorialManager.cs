@@ -8,8 +8,7 @@ public static class TutorialManager
 {
 	/// <summary>
 	/// Values double as indices into _tutorialSeqName, so a new step needs an entry there at the
-	/// same position. IsTutorial also hard-codes 20 as the last valid step, which is
-	/// DirectToPresent.
+	/// same position. IsTutorial also takes DirectToPresent as the last valid step.
 	/// </summary>
 	public enum TutorialStep
 	{
@@ -350,7 +349,7 @@ public static class TutorialManager
 		int tutorialStep = DataManager.user.player.tutorial;
 		// 0..20 covers IntroDrama through DirectToPresent. None (-1) and Max (21) count as outside
 		// the tutorial.
-		if ( tutorialStep < 0 || tutorialStep > 20 ) return false;	// 値が範囲外ならチュートリアル外
+		if ( tutorialStep < (int)TutorialStep.IntroDrama || tutorialStep > (int)TutorialStep.DirectToPresent ) return false;	// 値が範囲外ならチュートリアル外
 
 		return true;
 	}
