@@ -200,7 +200,7 @@ public class SeqIntro : MonoBehaviour {
 			// A step of zero or less means a fresh start: download, wait for bundles, then play
 			// the intro. Otherwise the intro is skipped and the sequence goes straight to the
 			// drama.
-			if ( (int)step <= 0) {
+			if ( step <= TutorialManager.TutorialStep.IntroDrama) {
 				DataManager.accessor.getTutorialBundleFiles( (res, list) => {
 					StartDataDownload(list);
 					_state = SeqState.WaitAssetBundle;
