@@ -200,11 +200,11 @@ public static class TutorialManager
 			SeqMap._currentWorldID = 1;
 			SeqMap._currentTownID = -1;
 
-			int skipTutorial2 = PlayerPrefs.GetInt( _playerPrefSkipTutorial, 0 );
+			int skipState = PlayerPrefs.GetInt( _playerPrefSkipTutorial, 0 );
 			// Any positive skip value opens the world map with no area selected. The value 1 only
 			// reaches this point for DirectToPresent, because the earlier check returns first for
 			// other steps.
-			if ( skipTutorial2 > 0)
+			if ( skipState > 0)
 			{
 				SeqMap._currentMapType = SeqMap.MapType.World;
 				SeqMap._currentAreaID = -1;
