@@ -307,13 +307,13 @@ public class SeqAlchemy : MonoBehaviour
 					daAlchemyEvent currentEvent = DataManager.alchemyEvent;
 					AlchemyEventData data = currentEvent.GetNowAlchemyEventData();
 					if ( data != null && data.IsEvent(AlchemyEventData.EventType.SpecialEvent) ) {
-						bool flg = currentEvent.IsEventCharaComment();
+						bool hasCharaComment = currentEvent.IsEventCharaComment();
 						// The saved value is the last comment number shown. Each new number is
 						// shown once, e.g. saved 3 and current 4 shows it, then saves 4.
 						int registerData = PlayerPrefs.GetInt(EventFirstEnterRegistryName);
 						int number = currentEvent.GetEventCharaCommentNo();
 
-						if ( flg && registerData != number ) {
+						if ( hasCharaComment && registerData != number ) {
 							// 非表示へ
 							PlayerPrefs.SetInt(EventFirstEnterRegistryName, number);
 
