@@ -145,7 +145,7 @@ public class CommonStatusCheck : MonoBehaviour {
 			}else{
 
 				// 必要AP消費アイテムを算出
-				long itemStamina01 = DataManager.user.player.GetItemNum(ItemCode.CUT_STAMINA);
+				long cutStaminaNum = DataManager.user.player.GetItemNum(ItemCode.CUT_STAMINA);
 				int insufficientAP = useVal - DataManager.user.player.staminaNow;
 				// Rounds up. For example, 25 AP short with 10 per item gives 2 remainder 5, so 3
 				// items.
@@ -171,7 +171,7 @@ public class CommonStatusCheck : MonoBehaviour {
 				
 				// Any fruit or stone is enough to open the selector. Cut-stamina items count only
 				// if they cover the whole shortfall.
-				if( item2 > 0 || item1 > 0 || soulStone > 0 || itemStamina01 >= itemNum ){
+				if( item2 > 0 || item1 > 0 || soulStone > 0 || cutStaminaNum >= itemNum ){
 					//AP消費アイテム選択ウィンドウを表示
 					CreateRecoverSelect( PanelRecoverSelect.ItemUseType.Normal );
 					_panelRecoverSelect.Initialize( this.gameObject, PanelRecoverSelect.ItemUseType.Normal, useVal );
@@ -819,11 +819,11 @@ public class CommonStatusCheck : MonoBehaviour {
 		string msg = "";
 		
 		// 必要AP消費アイテムを算出
-		long itemStamina01 = DataManager.user.player.GetItemNum(ItemCode.UZU_CHALLENGE_RECOVER);
+		long challengeRecoverNum = DataManager.user.player.GetItemNum(ItemCode.UZU_CHALLENGE_RECOVER);
 
 		// Only recovery items are counted, and the selector opens only when at least
 		// ChallengeItemUseNum are held; stones are not considered.
-		if (itemStamina01 >= DataManager.Uzu.ChallengeItemUseNum) {
+		if (challengeRecoverNum >= DataManager.Uzu.ChallengeItemUseNum) {
 			//AP消費アイテム選択ウィンドウを表示
 			CreateRecoverSelect(PanelRecoverSelect.ItemUseType.Uzu);
 			_panelRecoverSelect.Initialize(this.gameObject, PanelRecoverSelect.ItemUseType.Uzu, DataManager.Uzu.ChallengeItemUseNum);
