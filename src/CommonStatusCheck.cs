@@ -664,8 +664,8 @@ public class CommonStatusCheck : MonoBehaviour {
 		ITEMUSE_TYPE itemUseType = ITEMUSE_TYPE.USE_STONE;
 		// Defaults are for a stone. Slices take their count from the selector as the last
 		// argument.
-		int useCnt = 1;
-		int decCode = 1;
+		int itemCode = (int)ItemCode.STAMINA_01;
+		int useNum = 1;
 
 		if( recoverItem == PanelRecoverSelect.RecoverApItem.Use_Stamina_01 )
 		{
@@ -676,8 +676,8 @@ public class CommonStatusCheck : MonoBehaviour {
 		{
 			itemName = "體力果切片";
 			itemUseType = ITEMUSE_TYPE.USE_ITEM;
-			useCnt = 16;
-			decCode = _panelRecoverSelect.GetItemUseNum();
+			itemCode = (int)ItemCode.CUT_STAMINA;
+			useNum = _panelRecoverSelect.GetItemUseNum();
 		}
 		
 		string msg = itemName + "已使用。";
@@ -731,7 +731,7 @@ public class CommonStatusCheck : MonoBehaviour {
 						
 					}, itemName + "無法使用、\n AP無法回復。\n請再次選擇", "OK", null, false );
 			}
-		}, itemUseType, useCnt, decCode );
+		}, itemUseType, itemCode, useNum );
 	}
 
 	// 新規設置のHPUP回復アイテムのリカバーの実装
