@@ -746,10 +746,10 @@ public class CommonStatusCheck : MonoBehaviour {
 			itemUseType = ITEMUSE_TYPE.USE_STONE;
 			itemName = "精靈石";
 		}else if( item == PanelRecoverSelect.RecoverSoulItem.Use_Guts_01 ){
-			itemCode = 2;
+			itemCode = (int)ItemCode.GUTS_01;
 			itemName = "魂力果實";
 		}else{
-			itemCode = 5;
+			itemCode = (int)ItemCode.GUTS_02;
 			itemName = "超魂力果實";
 		}
 		
@@ -863,7 +863,7 @@ public class CommonStatusCheck : MonoBehaviour {
 			itemName = "精靈石";
 		} else if(item == PanelRecoverSelect.RecoverChallengeKeyItem.Use_ChallengeRecover)
 		{
-			itemCode = 35;
+			itemCode = (int)ItemCode.UZU_CHALLENGE_RECOVER;
 			itemName = DataManager.item.GetName( itemCode );
 		}
 		
