@@ -144,13 +144,13 @@ public partial class SeqMap : MonoBehaviour
                             // no focus is set.
                             if (nextMain.isRouteQuest)
                             {
-                                daRouteInfo lhs = null;
+                                daRouteInfo route = null;
                                 for (int i = 0; i < area.routes.Count; i++)
                                 {
-                                    lhs = area.routes[i];
-                                    if (lhs.from == nextMain.from && lhs.to == nextMain.to)
+                                    route = area.routes[i];
+                                    if (route.from == nextMain.from && route.to == nextMain.to)
                                     {
-                                        _panelAreaMap.SetFocus(area.getLandmarkPos(lhs.to));
+                                        _panelAreaMap.SetFocus(area.getLandmarkPos(route.to));
                                         break;
                                     }
                                 }
@@ -554,13 +554,13 @@ public partial class SeqMap : MonoBehaviour
                             daAreaInfo area = DataManager.map.getAreaInfo(nextCover.area_id);
                             if (nextCover.isRouteQuest)
                             {
-                                daRouteInfo lhs = null;
+                                daRouteInfo route = null;
                                 for (int i = 0; i < area.routes.Count; i++)
                                 {
-                                    lhs = area.routes[i];
-                                    if (lhs.from == nextCover.from && lhs.to == nextCover.to)
+                                    route = area.routes[i];
+                                    if (route.from == nextCover.from && route.to == nextCover.to)
                                     {
-                                        _panelAreaMap.SetFocus(area.getLandmarkPos(lhs.to));
+                                        _panelAreaMap.SetFocus(area.getLandmarkPos(route.to));
                                         break;
                                     }
                                 }
