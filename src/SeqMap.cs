@@ -475,7 +475,7 @@ public partial class SeqMap : MonoBehaviour
         QuestDigest nextCover = null;
 
         QuestCurrent[] currents = DataManager.quest.getAllQuest(QuestType.Event);
-        bool _next = false;
+        bool found = false;
         if (currents != null)
         {
             // Candidates are checked in the order getAllQuest returns, and the first that
@@ -508,21 +508,21 @@ public partial class SeqMap : MonoBehaviour
                     // 殲滅戦は同じ殲滅戦のクエストのみ
                     if (curCover.mop_up_point_id != 0 && curCover.mop_up_point_id == nextCover.mop_up_point_id)
                     {
-                        _next = true;
+                        found = true;
                         break;
                     }
                 }
                 else
                 {
-                    _next = true;
+                    found = true;
                     break;
                 }
             }
         }
 
-        // When no candidate qualified, nextCover may still hold the last digest checked, so _next
+        // When no candidate qualified, nextCover may still hold the last digest checked, so found
         // is the only valid signal.
-        if (_next == false)
+        if (found == false)
         {
             _state = MapSeqState.SelectQuest;
             return;
