@@ -811,10 +811,10 @@ public partial class SeqMap : MonoBehaviour
                 _selectedTotalWarTargetInfo = null;
                 _selectedUzu = null;
 
-                float situation = DataManager.various.GetAPBonus(_selectedQuest.quest_id);
+                float apBonus = DataManager.various.GetAPBonus(_selectedQuest.quest_id);
                 // The cost is the quest's stamina times its AP bonus, cut toward zero by the int
                 // cast; for example, 15 × 0.5 = 7.5 becomes 7.
-                int stamina = (int)(_selectedQuest.stamina * situation);
+                int stamina = (int)(_selectedQuest.stamina * apBonus);
                 {
                     bool hasEnoughAp = CheckAP(stamina);
                     if (hasEnoughAp)
