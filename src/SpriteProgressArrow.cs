@@ -59,8 +59,8 @@ public class SpriteProgressArrow : MonoBehaviour
 
 			// Requires a CommonTag component on this object. tagNum 0 picks the plain prefab, and
 			// any other value picks the "L" variant.
-			string str = string.Format( "2D/Prefab/Map/Ver3/Town/{0}", ( townSpriteTag.tagNum == 0 ) ? "SpriteProgressArrowClear01" : "SpriteProgressArrowClear01L" );
-			_nullEffect = NGUITools.AddChild( gameObject, (Resources.Load( str ) as GameObject) );
+			string prefabPath = string.Format( "2D/Prefab/Map/Ver3/Town/{0}", ( townSpriteTag.tagNum == 0 ) ? "SpriteProgressArrowClear01" : "SpriteProgressArrowClear01L" );
+			_nullEffect = NGUITools.AddChild( gameObject, (Resources.Load( prefabPath ) as GameObject) );
 
 			_particleEffect = _nullEffect.GetComponentsInChildren<ParticleSystem>();
 			_animationEffect = _nullEffect.GetComponentsInChildren<Animation>();
