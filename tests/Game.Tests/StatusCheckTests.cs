@@ -41,7 +41,7 @@ public class StatusCheckTests : GameTest
 	[Fact]
 	public void EachRecoverySpendsAndRestoresOnBothSides()
 	{
-		Holds("200013", (16, 5));
+		Holds("200013", ((int)ItemCode.CUT_STAMINA, 5));
 		Account("200013").player["soulStone"] = 1;
 		ChooseRouteQuest("200013", "full13");
 		Assert.Equal("體力果切片 ×5", Text("Map/_nullCommonDialog/Panel_RecoverSelect/_window/Use_Stamina_03"));
@@ -61,7 +61,7 @@ public class StatusCheckTests : GameTest
 	[Fact]
 	public void TheSuperFruitStartsTheFeverWithItsEffect()
 	{
-		Holds("200013", (4, 1));
+		Holds("200013", ((int)ItemCode.STAMINA_02, 1));
 		ChooseRouteQuest("200013", "full13");
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_Stamina_02");
 		Assert.Equal(FeverType.Fever, DataManager.cover.feverMode);
@@ -133,7 +133,7 @@ public class StatusCheckTests : GameTest
 	public void AFullKeyAnswerStillOpensTheVortex()
 	{
 		Account("200003").player["challengeKeyNow"] = 0;
-		Holds("200003", (35, 1));
+		Holds("200003", ((int)ItemCode.UZU_CHALLENGE_RECOVER, 1));
 		ToLandmark("200003", "map333", 1, 4);
 		Account("200003").player["challengeKeyNow"] = 3;
 		Tap("Panel_RecoverSelect", "OnSelectItem", "Use_ChallengeRecover");
