@@ -10,16 +10,16 @@ public partial class PartyManager
 
         CardInfo[] cardInfoArr = DataManager.user.player.card;
 
-        int num = _maxPartySetNum;
+        int setNum = _maxPartySetNum;
         if (type == PartyType.Tower)
         {
-            num = _maxTowerPartySetNum;
+            setNum = _maxTowerPartySetNum;
         }
 
         // There is one member list per saved team set. Tower mode uses its own set count, so
         // indexes into _memberList must stay below the count chosen here.
-        _memberList = new List<MemberData>[num];
-        for (int i = 0; i < num; ++i)
+        _memberList = new List<MemberData>[setNum];
+        for (int i = 0; i < setNum; ++i)
         {
             _memberList[i] = new List<MemberData>(cardInfoArr.Length);
         }
@@ -344,9 +344,9 @@ public partial class PartyManager
         }
 
         _voiceActorList = new List<string>(tmpDic.Keys.Count);
-        foreach (var cw in tmpDic.Keys)
+        foreach (var name in tmpDic.Keys)
         {
-            _voiceActorList.Add(cw);
+            _voiceActorList.Add(name);
         }
 
         // Names are sorted with string.CompareTo, which compares by the current culture rather
@@ -399,9 +399,9 @@ public partial class PartyManager
         }
 
         _charaHomeList = new List<string>(tmpDic.Keys.Count);
-        foreach(var cw in tmpDic.OrderBy(p => p.Value).Select(p => p.Key))
+        foreach(var name in tmpDic.OrderBy(p => p.Value).Select(p => p.Key))
         {
-            _charaHomeList.Add(cw);
+            _charaHomeList.Add(name);
         }
     }
 
@@ -460,9 +460,9 @@ public partial class PartyManager
         }
 
         _graphicDesignerList = new List<string>(tmpDic.Keys.Count);
-        foreach (var cw in tmpDic.Keys)
+        foreach (var name in tmpDic.Keys)
         {
-            _graphicDesignerList.Add(cw);
+            _graphicDesignerList.Add(name);
         }
 
         _graphicDesignerList.Sort(delegate (string x, string y) {
