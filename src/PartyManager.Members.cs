@@ -893,8 +893,8 @@ public partial class PartyManager
         }
         
         //とりあえず格納しておく幅として(サポーターレベルに達していない)disList、secListに入れておくが本来的には(格納幅なしリスト)とでも言うべきリスト
-        long lockIdx = -1;
-        // tmpList0 and tmpList1 below refer to these same lists rather than copies, so the Clear
+        long cardIdx = -1;
+        // workSecList and workDisList below refer to these same lists rather than copies, so the Clear
         // calls in the filter branch also empty secList and disList.
         List<MemberData> memberList = _memberList[_mainPartyIdx];
         for (int i = 0; i < memberList.Count; ++i)
@@ -904,10 +904,10 @@ public partial class PartyManager
                 continue;
             }
 
-            lockIdx = memberList[i]._cardInfo.idx;
+            cardIdx = memberList[i]._cardInfo.idx;
 
             // The base card can't support itself, so it is left out of the list.
-            if (baseCardIdx > 0 && lockIdx == baseCardIdx)
+            if (baseCardIdx > 0 && cardIdx == baseCardIdx)
             {
                 continue;
             }
@@ -915,7 +915,7 @@ public partial class PartyManager
             // The supporter currently set on the base card is kept out of the filter and sort
             // steps and is put first at the end, so it stays visible even if a filter would drop
             // it. An idx of 0 or less counts as no supporter.
-            if (target > 0 && lockIdx == target)
+            if (target > 0 && cardIdx == target)
             {
                 tmpData = memberList[i];
             }
@@ -953,11 +953,11 @@ public partial class PartyManager
             //フィルター検索の場合
 
             //一連
-            List<MemberData> tmpList0 = secList;
-            List<MemberData> tmpList1 = disList;
+            List<MemberData> workSecList = secList;
+            List<MemberData> workDisList = disList;
             
-            bool flg = false;
-            bool cl = true;
+            bool endedOnStatusFilter = false;
+            bool rarityApplied = true;
             
             if (filterList != null && filterList.Count > 0)
             {
@@ -965,20 +965,20 @@ public partial class PartyManager
 
                 for (int i = 0; i < filterList.Count; ++i)
                 {
-                    // HP, ATK and DEF narrow the working lists one after another. flg records that
+                    // HP, ATK and DEF narrow the working lists one after another. endedOnStatusFilter records that
                     // the last filter was one of these, so its result still has to be merged into
                     // the parent lists after the loop.
                     if (filterList[i] == (int)FilterType.HP || filterList[i] == (int)FilterType.ATK || filterList[i] == (int)FilterType.DEF)
                     {
-                        tmpList0 = FilterSupporter(ref tmpList0, (FilterType)filterList[i], curPartyIdx);
-                        tmpList1 = FilterSupporter(ref tmpList1, (FilterType)filterList[i], curPartyIdx);
-                        flg = true;
+                        workSecList = FilterSupporter(ref workSecList, (FilterType)filterList[i], curPartyIdx);
+                        workDisList = FilterSupporter(ref workDisList, (FilterType)filterList[i], curPartyIdx);
+                        endedOnStatusFilter = true;
                     }
                     else if (filterList[i] >= (int)FilterType.R3 && filterList[i] <= (int)FilterType.R7)
                     {
-                        childSecList = FilterSupporter(ref tmpList0, (FilterType)filterList[i], curPartyIdx);
-                        childDisList = FilterSupporter(ref tmpList1, (FilterType)filterList[i], curPartyIdx);
-                        flg = false;
+                        childSecList = FilterSupporter(ref workSecList, (FilterType)filterList[i], curPartyIdx);
+                        childDisList = FilterSupporter(ref workDisList, (FilterType)filterList[i], curPartyIdx);
+                        endedOnStatusFilter = false;
 
                         for (int j = 0; j < childSecList.Count; ++j)
                         {
@@ -995,29 +995,29 @@ public partial class PartyManager
                             }
                         }
 
-                        cl = false;
+                        rarityApplied = false;
                     }
                     else
                     {
                         // When this filter comes after one or more rarity filters, the merged
                         // rarity result replaces the working lists first. For example, R3, R4, X
                         // keeps the cards of rarity R3 or R4 that also pass X.
-                        if (!cl)
+                        if (!rarityApplied)
                         {
-                            tmpList0.Clear();
+                            workSecList.Clear();
                             for (int j = 0; j < parentSecList.Count; j++)
                             {
-                                if (!tmpList0.Contains(parentSecList[j]))
+                                if (!workSecList.Contains(parentSecList[j]))
                                 {
-                                    tmpList0.Add(parentSecList[j]);
+                                    workSecList.Add(parentSecList[j]);
                                 }
                             }
-                            tmpList1.Clear();
+                            workDisList.Clear();
                             for (int j = 0; j < parentDisList.Count; j++)
                             {
-                                if (!tmpList1.Contains(parentDisList[j]))
+                                if (!workDisList.Contains(parentDisList[j]))
                                 {
-                                    tmpList1.Add(parentDisList[j]);
+                                    workDisList.Add(parentDisList[j]);
                                 }
                             }
                             parentSecList.Clear();
@@ -1026,10 +1026,10 @@ public partial class PartyManager
 
                         // _curfilterList is the same list as filterList here, because it was
                         // assigned above, so index i points at the same filter.
-                        childSecList = FilterSupporter(ref tmpList0, (FilterType)_curfilterList[i], curPartyIdx);
-                        childDisList = FilterSupporter(ref tmpList1, (FilterType)_curfilterList[i], curPartyIdx);
-                        cl = true;
-                        flg = false;
+                        childSecList = FilterSupporter(ref workSecList, (FilterType)_curfilterList[i], curPartyIdx);
+                        childDisList = FilterSupporter(ref workDisList, (FilterType)_curfilterList[i], curPartyIdx);
+                        rarityApplied = true;
+                        endedOnStatusFilter = false;
 
                         for (int j = 0; j < childSecList.Count; ++j)
                         {
@@ -1050,21 +1050,21 @@ public partial class PartyManager
 
                 // Only needed when the loop ended on an HP, ATK or DEF filter. Rarity filters and
                 // other filters have already written their result into the parent lists.
-                if (flg)
+                if (endedOnStatusFilter)
                 {
                     //残り処理
-                    for (int j = 0; j < tmpList0.Count; ++j)
+                    for (int j = 0; j < workSecList.Count; ++j)
                     {
-                        if (!parentSecList.Contains(tmpList0[j]))
+                        if (!parentSecList.Contains(workSecList[j]))
                         {
-                            parentSecList.Add(tmpList0[j]);
+                            parentSecList.Add(workSecList[j]);
                         }
                     }
-                    for (int j = 0; j < tmpList1.Count; ++j)
+                    for (int j = 0; j < workDisList.Count; ++j)
                     {
-                        if (!parentDisList.Contains(tmpList1[j]))
+                        if (!parentDisList.Contains(workDisList[j]))
                         {
-                            parentDisList.Add(tmpList1[j]);
+                            parentDisList.Add(workDisList[j]);
                         }
                     }
                 }
