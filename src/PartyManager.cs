@@ -703,7 +703,7 @@ public partial class PartyManager{
 				indexNameList = skillParameter.GetAbilityFilterIndexNameList();
 			}
 			
-			int _extraListIdx = 0;
+			int writtenCount = 0;
 			// Names are written in table order, not selection order, with a comma only between
 			// entries. IDs missing from the table are not written to prefs but still enter the
 			// in-memory list below.
@@ -711,11 +711,11 @@ public partial class PartyManager{
 			{
 				if (extraList.Contains(nameItem.Key))
 				{
-					if (_extraListIdx > 0) {
+					if (writtenCount > 0) {
 						subPrefStr += ",";
 					}
 					subPrefStr += ToBase64(nameItem.Value);
-					++_extraListIdx;
+					++writtenCount;
 				}
 			}
 			
@@ -739,18 +739,18 @@ public partial class PartyManager{
 				indexNameList = skillParameter.GetAbilityFilterIndexNameList();
 			}
 
-			int _extraListIdx = 0;
+			int writtenCount = 0;
 			// The ability list is only meaningful for types accepted by IsNeedAbilityFilter.
 			foreach (KeyValuePair<int, string> nameItem in indexNameList)
 			{
 				if (abilityList.Contains(nameItem.Key))
 				{
-					if (_extraListIdx > 0)
+					if (writtenCount > 0)
 					{
 						subPrefStr2 += ",";
 					}
 					subPrefStr2 += ToBase64(nameItem.Value);
-					++_extraListIdx;
+					++writtenCount;
 				}
 			}
 
