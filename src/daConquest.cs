@@ -634,7 +634,7 @@ public class daConquest
     {
         // Opening always takes effect, but closing only does so when the list is null or empty.
         // The return is true only when listEnable actually changed.
-        bool flag_eql = listEnable;
+        bool wasEnabled = listEnable;
         
         if (_isOpen)
         {   
@@ -646,7 +646,7 @@ public class daConquest
             conquestEventList = null;
         }
 
-        return !(flag_eql == listEnable);
+        return !(wasEnabled == listEnable);
     }
 
     /// <summary>
@@ -689,16 +689,16 @@ public class daConquest
     {
         FirstClearReward retval = null;
 
-        FirstClearReward[] percent_boost = getCurrentExpenditionData().first_clear_reward;
+        FirstClearReward[] rewards = getCurrentExpenditionData().first_clear_reward;
         // This returns the first entry in array order whose num reaches the next expedition to be
         // reached. For example, with 4 reached and entries 3, 5 and 10, the entry for 5 is
         // returned.
         int current_reach = data.reached_expedition_cnt + 1;
-        for (int i = 0; i < percent_boost.Length; i++)
+        for (int i = 0; i < rewards.Length; i++)
         {
-            if (percent_boost[i].num >= current_reach)
+            if (rewards[i].num >= current_reach)
             {
-                retval = percent_boost[i];
+                retval = rewards[i];
                 break;
             }
         }
