@@ -141,7 +141,7 @@ public class daConquest
 	/// </summary>
 	public ConquestBlockData getCurrentBlock (int expedition_cnt)
 	{
-		bool flag = false;
+		bool found = false;
         ConquestBlockData ret = null;
 		for (int i = 0; i < subjugation_expedition_info.Length; i++)
 		{
@@ -150,11 +150,11 @@ public class daConquest
                 if (subjugation_expedition_info[i].blocks[j].start_expedition_cnt <= expedition_cnt &&
                     subjugation_expedition_info[i].blocks[j].end_expedition_cnt >= expedition_cnt)
                 {
-                    ret = subjugation_expedition_info[i].blocks[j]; flag = true; break;
+                    ret = subjugation_expedition_info[i].blocks[j]; found = true; break;
                 }
             }
 
-            if (flag)
+            if (found)
             {
                 break;
             }
@@ -167,7 +167,7 @@ public class daConquest
     /// </summary>
     public int getBlockNum(int expedition_cnt)
     {
-        bool flag = false;
+        bool found = false;
         int ret = 0;
         for (int i = 0; i < subjugation_expedition_info.Length; i++)
         {
@@ -177,12 +177,12 @@ public class daConquest
                     subjugation_expedition_info[i].blocks[j].end_expedition_cnt >= expedition_cnt)
                 {
                     ret = j;
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
 
-            if(flag)
+            if(found)
             {
                 break;
             }
@@ -195,18 +195,18 @@ public class daConquest
 	/// </summary>
 	public int getCurrentBlockNum ()
 	{
-		bool flag = false;
+		bool found = false;
 		int ret = 0;
 		for (int i = 0; i < subjugation_expedition_info.Length; i++)
 		{
 			for (int j = 0; j < subjugation_expedition_info[i].blocks.Length; j++) {
 				if (subjugation_expedition_info[i].blocks[j].start_expedition_cnt <= data.expedition_cnt &&
 					subjugation_expedition_info[i].blocks[j].end_expedition_cnt >= data.expedition_cnt) {
-					ret = j; flag = true; break;
+					ret = j; found = true; break;
 				}
 			}
 			
-			if(flag)
+			if(found)
 			{
 				break;
 			}
