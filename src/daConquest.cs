@@ -610,17 +610,17 @@ public class daConquest
             return null;
         }
 
-        foreach (ConquestParam i in conquestEventList)
+        foreach (ConquestParam param in conquestEventList)
         {
 			// Scanning stops at the first null entry, so entries after a null are never searched.
-			if (i == null)
+			if (param == null)
 			{
 				break;
 			}
 
-            if (conquestID == i.base_id)
+            if (conquestID == param.base_id)
             {
-                return i;
+                return param;
             }
         }
 
@@ -758,9 +758,9 @@ public class daConquest
     {
         bool flag = true;
         ConquestParam[] list = conquestEventList;
-        foreach(ConquestParam i in list)
+        foreach(ConquestParam param in list)
         {
-            if (!i.turn_end)
+            if (!param.turn_end)
             {
                 flag = false;
                 break;
@@ -773,10 +773,10 @@ public class daConquest
     {
         int count = 0;
         ConquestParam[] list = conquestEventList;
-        foreach(ConquestParam i in list)
+        foreach(ConquestParam param in list)
         {
             // Status 1 is treated as cleared both here and in isAllClear.
-            if (i.status != 1) {
+            if (param.status != 1) {
                 count++;
             }
         }
@@ -787,9 +787,9 @@ public class daConquest
     {
         bool flag = true;
         ConquestParam[] list = conquestEventList;
-        foreach (ConquestParam i in list)
+        foreach (ConquestParam param in list)
         {
-            if (i.status != 1)
+            if (param.status != 1)
             {
                 flag = false;
                 break;
@@ -802,9 +802,9 @@ public class daConquest
     {
         bool flag = true;
         ConquestParam[] list = conquestEventList;
-        foreach (ConquestParam i in list)
+        foreach (ConquestParam param in list)
         {
-            if (i.turn_end)
+            if (param.turn_end)
             {
                 flag = false;
                 break;
