@@ -735,8 +735,7 @@ public class daConquest
     /// </summary>
     public bool isDusk()
     {
-        bool flag = false;
-        return flag;
+        return false;
     }
 
     /// <summary>
