@@ -74,7 +74,7 @@ public class PanelItemList : MonoBehaviour {
 			// never show in this list.
 			if(itemData.item_id >= (int)ItemCode.CASINO_TICKET_SR) continue;
 			//超スタミナ
-			if(itemData.item_id == 4) {
+			if(itemData.item_id == (int)ItemCode.STAMINA_02) {
 				if(DataManager.cover == null || !DataManager.cover.isOpen) continue;
 			}
 			if (itemData.item_id == (int)ItemCode.BEGINNER_GACHA_SPECIAL_SR) continue;
