@@ -266,10 +266,10 @@ public class PanelItemList : MonoBehaviour {
 				SetItemInfo(item, casinoCoin);
 				break;
 			case ItemCode.HORNOR_01:
-				string horror = "";
-				horror += "討伐戰商店中與道具或卡片進行\n";
-				horror += "交換時可以使用的到喔。";
-				SetItemInfo(item, horror);
+				string honorMsg = "";
+				honorMsg += "討伐戰商店中與道具或卡片進行\n";
+				honorMsg += "交換時可以使用的到喔。";
+				SetItemInfo(item, honorMsg);
 				break;
 			case ItemCode.PIPE_01:
 			case ItemCode.PIPE_02:
@@ -381,14 +381,14 @@ public class PanelItemList : MonoBehaviour {
 					expUpCounts = ((expUpSecond / 60)) + "分鐘";
 				}
 
-				string itemCommaMsg = "戰鬥中獲得的角色經驗値増加！\n";
-				itemCommaMsg += "效果從使用後" + NGUIFontColorTag.red + expUpCounts + NGUIFontColorTag.end + "。";
+				string statueMsg = "戰鬥中獲得的角色經驗値増加！\n";
+				statueMsg += "效果從使用後" + NGUIFontColorTag.red + expUpCounts + NGUIFontColorTag.end + "。";
 				//使用する
 				if(item.IsUseable()) {
-					itemCommaMsg += "\n\n";
-					UseRecoverItem(item, itemCommaMsg);
+					statueMsg += "\n\n";
+					UseRecoverItem(item, statueMsg);
 				} else {
-					SetItemInfo(item, itemCommaMsg);
+					SetItemInfo(item, statueMsg);
 				}
 				break;
 			default:
