@@ -385,7 +385,7 @@ public class PanelDmmMobileID : MonoBehaviour {
     private void ShowWeb()
     {
         // パネルを生成して
-        GameObject addObj = GameObject.Instantiate(Resources.Load<GameObject>("2D/Prefab/Common/Panel_Web")) as GameObject;
+        GameObject addObj = GameObject.Instantiate(Resources.Load<GameObject>("2D/Prefab/Common/Panel_Web"));
         addObj.name = "Panel_Web";
         PanelWebDialog webDialog = addObj.GetComponent<PanelWebDialog>();
 

@@ -636,7 +636,7 @@ public class PanelItemList : MonoBehaviour {
 	/// </summary>
 	private void CreateWebDialog() {
 		if(_webDialog == null) {
-			GameObject webObj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("2D/Prefab/Common/Panel_Web")) as GameObject;
+			GameObject webObj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("2D/Prefab/Common/Panel_Web"));
 			webObj.name = "Panel_Web";
 			_webDialog = webObj.GetComponent<PanelWebDialog>();
 		}

@@ -271,7 +271,7 @@ public class PanelScenarioStoryList : MonoBehaviour
         // included, is what Effect_Clear waits on.
         _clearEffect = NGUITools.AddChild(_nullClearEffect, Resources.Load("2D/Prefab/Common/Clear_Logo") as GameObject);
         Animation[] anim = _clearEffect.GetComponentsInChildren<Animation>(true);
-        _clearEffectAnim = (Animation)anim[0] as Animation;
+        _clearEffectAnim = anim[0];
         _clearEffect.SetActive(false);
 
         _type = type;
@@ -546,7 +546,7 @@ public class PanelScenarioStoryList : MonoBehaviour
     private void SetCompleteEffect()
     {
         _compEffect = NGUITools.AddChild(_nullClearEffect, Resources.Load("2D/Prefab/Scenario/Scenario_Comp") as GameObject);
-        _compEffectAnim = (Animation)_compEffect.gameObject.GetComponent<Animation>() as Animation;
+        _compEffectAnim = _compEffect.gameObject.GetComponent<Animation>();
         _compEffectAnim.Play();
 
         // Seconds to wait after the complete animation ends.
