@@ -336,8 +336,7 @@ public class PanelDmmMobileID : MonoBehaviour {
 	{
         // フラグリセット
 		this.CancelIssue();
-		string s2 = "[c][000000]" + DataManager.getTimeString( DataManager.user.dmmmobile.pass_validtime, false ) + NGUIFontColorTag.end;
-		this._passValidTime.text = s2;
+		this._passValidTime.text = "[c][000000]" + DataManager.getTimeString( DataManager.user.dmmmobile.pass_validtime, false ) + NGUIFontColorTag.end;
 
 		// メッセージを組み立てて
 		string sMsg =	"資料連動ID/密碼\n已發行完畢\n";
