@@ -137,7 +137,7 @@ public class ItemListItem : MonoBehaviour {
 			ItemTreasureBox.GetIconName( TreasureKind.item, _itemId, itemNum, out iconName, out itemName );
 
 			// リストにアイテム情報を設定
-			if( _itemId == 15 )
+			if( _itemId == (int)ItemCode.CASINO_COIN )
 			{
 				_itemName.text	= itemName;
 				_itemNameS.text	= itemName;
@@ -177,8 +177,8 @@ public class ItemListItem : MonoBehaviour {
 			_isUsable = false;
 			// Items in this first list are tappable and may show the use label. Items in the
 			// second list are tappable only. Any other id is not tappable.
-			if( _itemId == 1 || _itemId == 4 || _itemId == 16 || _itemId == 2
-			||	_itemId == 5 || _itemId == 18 || _itemId == 19 || _itemId == 14
+			if( _itemId == (int)ItemCode.STAMINA_01 || _itemId == (int)ItemCode.STAMINA_02 || _itemId == (int)ItemCode.CUT_STAMINA || _itemId == (int)ItemCode.GUTS_01
+			||	_itemId == (int)ItemCode.GUTS_02 || _itemId == (int)ItemCode.PIPE_01 || _itemId == (int)ItemCode.PIPE_02 || _itemId == (int)ItemCode.STATUE_01
 			)
 			{
 				// 設定完了
@@ -187,13 +187,13 @@ public class ItemListItem : MonoBehaviour {
 				// conquest state decides.
 				_isUsable		= CheckUsability( (ItemCode)_itemId, itemNum );
 			}
-			else if( _itemId == 3 || _itemId == 6 || _itemId == 7 || _itemId == 8 || _itemId == 9
-			||	_itemId == 32 || _itemId == 36 || _itemId == 37 || _itemId == 38
-			||	_itemId == 13 || _itemId == 15 || _itemId == 17 || _itemId == 20
-			||	_itemId == 23 || _itemId == 24 || _itemId == 25 || _itemId == 26
-			||	_itemId == 27 || _itemId == 28 || _itemId == 29 || _itemId == 30
-			||	_itemId == 31 || _itemId == 21 || _itemId == 22
-			||	_itemId >= 1001
+			else if( _itemId == (int)ItemCode.REVIVAL_01 || _itemId == (int)ItemCode.REVIVAL_02 || _itemId == (int)ItemCode.PREMIUM_TICKET || _itemId == (int)ItemCode.CAMPAIGN_TICKET || _itemId == (int)ItemCode.TICKET_03
+			||	_itemId == (int)ItemCode.SSR_TRADE_TICKET || _itemId == (int)ItemCode.SSR_TRADE_TICKETG || _itemId == (int)ItemCode.SSR_TRADE_TICKETW || _itemId == (int)ItemCode.SSR_TRADE_TICKET_BEGINNER
+			||	_itemId == (int)ItemCode.RING || _itemId == (int)ItemCode.CASINO_COIN || _itemId == (int)ItemCode.HORNOR_01 || _itemId == (int)ItemCode.GACHA_COIN
+			||	_itemId == (int)ItemCode.ATK_UP_01 || _itemId == (int)ItemCode.DEF_UP_01 || _itemId == (int)ItemCode.SPD_UP_01 || _itemId == (int)ItemCode.COST_UP_SILVER_01
+			||	_itemId == (int)ItemCode.COST_UP_SILVER_02 || _itemId == (int)ItemCode.COST_UP_SILVER_03 || _itemId == (int)ItemCode.COST_UP_GOLD_01 || _itemId == (int)ItemCode.COST_UP_GOLD_02
+			||	_itemId == (int)ItemCode.COST_UP_GOLD_03 || _itemId == (int)ItemCode.EXP_UP_01 || _itemId == (int)ItemCode.EXP_UP_02
+			||	_itemId >= (int)ItemCode.SP_TICKET_01
 			)
 			{
 				// 設定完了
