@@ -343,7 +343,7 @@ public class CharaTexManager : MonoBehaviour {
 				};
 				for (int j = 0; j < 4; j++)
 				{
-					spriteArray[j] = Sprite.Create(tex as Texture2D, rects[j], 64f * Vector2.one / (64f * 2), 128f);
+					spriteArray[j] = Sprite.Create(tex, rects[j], 64f * Vector2.one / (64f * 2), 128f);
 				}
 				return spriteArray;
 			}

@@ -61,10 +61,10 @@ public class CharaWeaponModel
 	/// Indexed by DISP_TYOE, so the size must match DISP_TYOE.Num. The index order is also the
 	/// display priority: Denju, then Normal, then ChangeForm.
 	/// </summary>
-	public weaponObject[] 	_weapons = new weaponObject[3];
+	public weaponObject[] 	_weapons = new weaponObject[(int)DISP_TYOE.Num];
 
 	// 武器非表示フラグ.
-	private bool[] 			_hideFlags = new bool[2];
+	private bool[] 			_hideFlags = new bool[(int)HIDE_TYPE.Num];
 	private bool[] 			_dispFlags = {true,false,false};
 
 
@@ -105,8 +105,7 @@ public class CharaWeaponModel
 	/// </summary>
 	public bool HasParentNode()
 	{
-		bool rc = ( null == _parentNode ) ? false: true;
-		return rc;
+		return ( null == _parentNode ) ? false: true;
 	}
 
 

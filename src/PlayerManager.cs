@@ -179,7 +179,6 @@ public class PlayerManager : MonoBehaviour
                                 continue;
                             }
 
-                            int target_stage = (int)ab_param.param0;
                             if (BattleParam.IsTargetStage((int)ab_param.param0) == false)
                             {
                                 continue;
@@ -237,7 +236,7 @@ public class PlayerManager : MonoBehaviour
                                 }
                                 // In C#, << binds tighter than &, so this tests (1 << jobType) &
                                 // iParam0. For example, jobType 3 tests the bit of value 8.
-                                if ( ( 1 << (int)jobType & abilityParam.iParam0 ) == 0 )
+                                if ( ( 1 << jobType & abilityParam.iParam0 ) == 0 )
                                 {
                                     continue;
                                 }
@@ -333,12 +332,7 @@ public class PlayerManager : MonoBehaviour
                                 }
                                 if ( count > 0 )
                                 {
-                                    float addP = 0.0f;
-                                    float addV = abilityParam.param6;
-
-                                    addP += addV * count;
-
-                                    critical += addP;
+                                    critical += abilityParam.param6 * count;
                                 }
                             }
                         }
