@@ -679,77 +679,77 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 										List<skillParameter> counters = this._listSkillParameterListBuf;
 										if (counters.Count > 0)
 										{
-											skillParameter skillParameter6 = null;
-											skillParameter skillParameter7 = null;
-											skillParameter skillParameter8 = null;
-											skillParameter skillParameter9 = null;
-											skillParameter skillParameter10 = null;
-											long num34 = 0L;
-											float num35 = 0f;
-											float num36 = 0f;
-											float num37 = 0f;
-											float num38 = 0f;
-											float num39 = 0f;
-											int num40 = 0;
+											skillParameter chanceEntry = null;
+											skillParameter rateEntry = null;
+											skillParameter damageEntry = null;
+											skillParameter criticalEntry = null;
+											skillParameter rigorEntry = null;
+											long counterFlags = 0L;
+											float maxChance = 0f;
+											float maxRate = 0f;
+											float maxDamageRate = 0f;
+											float maxCritical = 0f;
+											float minRigorTime = 0f;
+											int mergedCount = 0;
 											for (int n = 0; n < counters.Count; n++)
 											{
-												skillParameter skillParameter11 = counters[n];
+												skillParameter entry = counters[n];
 												// The counter values are merged across abilities.
 												// param0 to param3 take the largest, param4 (the
 												// recovery time) takes the smallest, and the entry
 												// that supplied each value is remembered. The first
 												// entry sets all of them.
-												num34 |= skillParameter11.flag;
-												if (num40 == 0)
+												counterFlags |= entry.flag;
+												if (mergedCount == 0)
 												{
-													num35 = skillParameter11.param0;
-													num36 = skillParameter11.param1;
-													num37 = skillParameter11.param2;
-													num38 = skillParameter11.param3;
-													num39 = skillParameter11.param4;
-													skillParameter6 = skillParameter11;
-													skillParameter7 = skillParameter11;
-													skillParameter8 = skillParameter11;
-													skillParameter9 = skillParameter11;
-													skillParameter10 = skillParameter11;
+													maxChance = entry.param0;
+													maxRate = entry.param1;
+													maxDamageRate = entry.param2;
+													maxCritical = entry.param3;
+													minRigorTime = entry.param4;
+													chanceEntry = entry;
+													rateEntry = entry;
+													damageEntry = entry;
+													criticalEntry = entry;
+													rigorEntry = entry;
 												}
 												else
 												{
-													if (num35 < skillParameter11.param0)
+													if (maxChance < entry.param0)
 													{
-														num35 = skillParameter11.param0;
-														skillParameter6 = skillParameter11;
+														maxChance = entry.param0;
+														chanceEntry = entry;
 													}
-													if (num36 < skillParameter11.param1)
+													if (maxRate < entry.param1)
 													{
-														num36 = skillParameter11.param1;
-														skillParameter7 = skillParameter11;
+														maxRate = entry.param1;
+														rateEntry = entry;
 													}
-													if (num37 < skillParameter11.param2)
+													if (maxDamageRate < entry.param2)
 													{
-														num37 = skillParameter11.param2;
-														skillParameter8 = skillParameter11;
+														maxDamageRate = entry.param2;
+														damageEntry = entry;
 													}
-													if (num38 < skillParameter11.param3)
+													if (maxCritical < entry.param3)
 													{
-														num38 = skillParameter11.param3;
-														skillParameter9 = skillParameter11;
+														maxCritical = entry.param3;
+														criticalEntry = entry;
 													}
-													if (num39 > skillParameter11.param4)
+													if (minRigorTime > entry.param4)
 													{
-														num39 = skillParameter11.param4;
-														skillParameter10 = skillParameter11;
+														minRigorTime = entry.param4;
+														rigorEntry = entry;
 													}
 												}
-												num40++;
+												mergedCount++;
 											}
-											if (skillParameter6 != null && skillParameter7 != null && skillParameter8 != null && skillParameter9 != null && skillParameter10 != null)
+											if (chanceEntry != null && rateEntry != null && damageEntry != null && criticalEntry != null && rigorEntry != null)
 											{
 												// A critical hit can only be countered if the merged
 												// param3 is above zero.
-												if (damageType != eDamageType.Critical || (damageType == eDamageType.Critical && skillParameter9.param3 > 0f))
+												if (damageType != eDamageType.Critical || (damageType == eDamageType.Critical && criticalEntry.param3 > 0f))
 												{
-													bool counterRolled = UnityEngine.Random.Range(0f, 1f) <= skillParameter6.param0;
+													bool counterRolled = UnityEngine.Random.Range(0f, 1f) <= chanceEntry.param0;
 													if (counterRolled)
 													{
 														bool attackerNear = false;
@@ -771,16 +771,16 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 															damageType = eDamageType.Counter;
 															this.ResetActionTime(0f, 0f);
 															this._isCounterReq = true;
-															this._CounterAttackFlag = num34;
+															this._CounterAttackFlag = counterFlags;
 															this._CounterTarget = attacker;
-															this._counterRate = skillParameter7.param1;
-															this._CounterRigorTime = skillParameter10.param4;
+															this._counterRate = rateEntry.param1;
+															this._CounterRigorTime = rigorEntry.param4;
 															this.SetMotionState(eCharaMotionState.MotionGuard, 1, 1f, 0f, 2f, true);
 															this.charaMat.SetShake(CharaMaterial.eShakeMode.OneShot, 0.4f, 0.6f);
 															int damageBeforeCounter = damage;
 															// Countered damage is scaled by param2. It stays at
 															// least 1 if it was positive before.
-															damage = Mathf.FloorToInt((float)damage * skillParameter8.param2);
+															damage = Mathf.FloorToInt((float)damage * damageEntry.param2);
 															if (damageBeforeCounter > 0)
 															{
 																if (damage <= 0)
