@@ -212,7 +212,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								// The other values are merged from all of them: param0 to param4
 								// take the largest, param5 (the cooldown) takes the smallest, and
 								// the flags are OR-ed together.
-								float param = listSkillParameterListBuf[0].param6;
+								float reflectionMode = listSkillParameterListBuf[0].param6;
 								for (int i = 0; i < listSkillParameterListBuf.Count; i++)
 								{
 									skillParameter entry = listSkillParameterListBuf[i];
@@ -252,7 +252,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 								skillParameter.param3 = maxParam3;
 								skillParameter.param4 = maxParam4;
 								skillParameter.param5 = minParam5;
-								skillParameter.param6 = param;
+								skillParameter.param6 = reflectionMode;
 								skillParameter.iParam0 = 0;
 								skillParameter.flag = mergedFlags;
 								this._listSkillParameterListBuf.Clear();
@@ -426,8 +426,7 @@ public partial class CharaBehavior : MonoBehaviour, ICharaMotionEvent
 							// multipliers are multiplied together.
 							if (matchedFlags != 0L || (targetHome != 0 && BattleParam.IsTargetHome(targetHome, attacker)) || (attacker != null && (jobBits & 1 << (int)attacker._param.jobType) != 0))
 							{
-								float param = entry.param0;
-								defenceRate *= param;
+								defenceRate *= entry.param0;
 								defendedFlags |= matchedFlags;
 								if (targetHome != 0 && BattleParam.IsTargetHome(targetHome, attacker))
 								{
